@@ -1,0 +1,92 @@
+namespace LanneVex.Helpers
+{
+    using ProtoBuf;
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Security.Cryptography;
+    using System.Text;
+
+    internal class TsaSettings
+    {
+        public static string TsaSettingsFilename = "TsaSettings.bin";
+
+        private const string AccountKey = "TsaAccountKey";
+
+        private const string SecretKey = "TsaSecretKey";
+
+        public static List<TimeStampingServer> LoadTimestampAuthorities()
+        {
+            using var AES = new AesCryptoServiceProvider();
+
+            AES.Mode = CipherMode.ECB;
+            AES.Key = aesKey;
+            AES.IV = aesIV;
+
+            using var decryptor = AES.CreateDecryptor(AES.Key, AES.IV);
+            using var fileStreamRead = File.Open(TsaSettingsFilename, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using var memoryStream = new MemoryStream();
+            using var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Write);
+
+            fileStreamRead.CopyTo(cryptoStream);
+            cryptoStream.FlushFinalBlock();
+            memoryStream.Position = 0;
+
+            var deserialized = Serializer.Deserialize<List<TimeStampingServer>>(memoryStream);
+
+            return deserialized;
+        }
+
+        public static bool Save(List<TimeStampingServer> timestampAuthorities)
+        {
+            try
+            {
+                using var AES = new AesCryptoServiceProvider();
+
+                AES.Mode = CipherMode.ECB;
+                AES.Key = aesKey;
+                AES.IV = aesIV;
+
+                using var encryptor = AES.CreateEncryptor(AES.Key, AES.IV);
+                using var fileStreamWrite = File.Open(TsaSettingsFilename, FileMode.Create, FileAccess.Write, FileShare.None);
+                using var cryptoStream = new CryptoStream(fileStreamWrite, encryptor, CryptoStreamMode.Write);
+
+                Serializer.Serialize(cryptoStream, timestampAuthorities);
+
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        private static byte[] aesKey
+        {
+            get
+            {
+                var key = AccountKey;
+                while (key.Length < 32)
+                {
+                    key += key;
+                }
+
+                return Encoding.ASCII.GetBytes(key.Substring(0, 32));
+            }
+        }
+
+        private static byte[] aesIV
+        {
+            get
+            {
+                var key = SecretKey;
+                while (key.Length < 16)
+                {
+                    key += key;
+                }
+
+                return Encoding.ASCII.GetBytes(key.Substring(0, 16));
+            }
+        }
+    }
+}

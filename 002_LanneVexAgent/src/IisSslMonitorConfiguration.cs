@@ -1,0 +1,22 @@
+using ProtoBuf;
+using System;
+
+namespace LanneVexAgent
+{
+    [Serializable]
+    [ProtoContract]
+    class IisSslMonitorConfiguration
+    {
+        [ProtoMember(1)]
+        public string Status { get; set; }
+
+        [ProtoMember(2)]
+        public int Interval { get; set; }
+
+        [ProtoMember(3)]
+        public DateTime oneTime { get; set; }
+
+        [ProtoMember(4)]
+        public DateTime lastScannedTime { get; set; }
+    }
+}

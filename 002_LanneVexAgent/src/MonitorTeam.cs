@@ -1,0 +1,19 @@
+using ProtoBuf;
+using System;
+
+namespace LanneVexAgent
+{
+    [Serializable]
+    [ProtoContract]
+    class MonitorTeam
+    {
+        [ProtoMember(1)]
+        public string AccountKey { set; get; }
+
+        [ProtoMember(2)]
+        public string SecretKey { set; get; }
+
+        [ProtoMember(3)]
+        public string LanneVexRef { set; get; }
+    }
+}

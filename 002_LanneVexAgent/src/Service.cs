@@ -1,0 +1,387 @@
+using ProtoBuf;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace LanneVexAgent
+{
+    [ProtoContract]
+    [Serializable]
+    public class SettingValue : IEquatable<SettingValue>
+    {
+        [ProtoMember(1)]
+        public string RequestId { get; set; }
+        [ProtoMember(2)]
+        public string DomainName { get; set; }
+        [ProtoMember(3)]
+        public string CSRContent { get; set; }
+        [ProtoMember(4)]
+        public DateTime RecordStamp { get; set; }
+        [ProtoMember(5)]
+        public bool SentToCA { get; set; }
+        [ProtoMember(6)]
+        public string CertificateOrderRef { get; set; }
+        [ProtoMember(7)]
+        public string CertificateType { get; set; }
+        [ProtoMember(8)]
+        public string CertificateStatus { get; set; }
+        [ProtoMember(9)]
+        public string Pkcs7 { get; set; }
+        [ProtoMember(10)]
+        public string lastDcvMethod { get; set; }
+        [ProtoMember(11)]
+        public string SshAction { get; set; }
+        [ProtoMember(12)]
+        public string CommonName { get; set; }
+        [ProtoMember(13)]
+        public string Organization { get; set; }
+        [ProtoMember(14)]
+        public string Department { get; set; }
+        [ProtoMember(15)]
+        public string City { get; set; }
+        [ProtoMember(16)]
+        public string State { get; set; }
+        [ProtoMember(17)]
+        public string Email { get; set; }
+        [ProtoMember(18)]
+        public string Street { get; set; }
+        [ProtoMember(19)]
+        public string PostalCode { get; set; }
+        [ProtoMember(20)]
+        public string Country { get; set; }
+        [ProtoMember(21)]
+        public string AttestationCert { get; set; }
+        [ProtoMember(22)]
+        public string AttestationIssuerCert { get; set; }
+        [ProtoMember(23)]
+        public string Street2 { get; set; }
+        [ProtoMember(24)]
+        public string DunsNumber { get; set; }
+        [ProtoMember(25)]
+        public string RegistrationNumber { get; set; }
+        [ProtoMember(26)]
+        public string FirstName { get; set; }
+        [ProtoMember(27)]
+        public string LastName { get; set; }
+        [ProtoMember(28)]
+        public string Phone { get; set; }
+        [ProtoMember(29)]
+        public string Title { get; set; }
+        [ProtoMember(30)]
+        public string Ext { get; set; }
+        [ProtoMember(31)]
+        public string Fax { get; set; }
+        [ProtoMember(32)]
+        public string Street3 { get; set; }
+        [ProtoMember(33)]
+        public string PostOfficeBox { get; set; }
+        [ProtoMember(34)]
+        public string locality { get; set; }
+
+        public bool Equals(SettingValue other)
+        {
+            return (this.RequestId == other.RequestId && this.RecordStamp == other.RecordStamp && this.DomainName == other.DomainName);
+        }
+    }
+
+    internal sealed class UpdateSettingsBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var asmName = assemblyName;
+            var tpName = typeName;
+            if (assemblyName.Equals(asmName) && typeName.Equals(tpName))
+            {
+                assemblyName = Assembly.GetExecutingAssembly().FullName;
+                typeName = typeof(SettingValue).FullName;
+                if (tpName.Contains("Generic.List"))
+                    return Type.GetType(typeof(List<SettingValue>).FullName);
+            }
+            return Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
+        }
+    }
+
+
+    internal class Settings
+    {
+
+        public static string settingsFileName;
+        public static string protoBufFileName;
+
+        /// <summary>
+        /// Reads the old settings file format, mapping its stored types to SettingValue and List<SettingValue>.
+        /// </summary>
+        static BinaryFormatter loadSettingsFormatter
+        {
+            get
+            {
+                return new BinaryFormatter()
+                {
+                    Binder = new UpdateSettingsBinder()
+                };
+            }
+        }
+
+        private static byte[] aesKey
+        {
+            get
+            {
+                var key = "SSLTools.dat";
+                while (key.Length < 32) key += key;
+                return Encoding.ASCII.GetBytes(key.Substring(0, 32));
+            }
+        }
+        private static byte[] aesIV
+        {
+            get
+            {
+                var key = "Settings.bin";
+                while (key.Length < 16) key += key;
+                return Encoding.ASCII.GetBytes(key.Substring(0, 16));
+            }
+        }
+        /// <summary>
+        /// use the same name but add a suffix to distinguish it
+        /// </summary>
+        /// <param name="filename"></param>
+        /// <returns></returns>
+        private static string GenerateProtoBufFileName(string filename)
+        {
+            if (String.IsNullOrWhiteSpace(filename))
+            {
+                return protoBufFileName;
+            }
+            return filename.Replace(settingsFileName, protoBufFileName);
+        }
+
+        /// <summary>
+        /// Attempts to generate the new format file
+        /// </summary>
+        /// <param name="fileName"></param>
+        /// <param name="settings"></param>
+        /// <returns></returns>
+        private static Boolean TrySaveProtoBufFormat(string fileName, List<SettingValue> settings)
+        {
+            try
+            {
+                using (var aes = new AesCryptoServiceProvider())
+                {
+                    aes.Mode = CipherMode.ECB;
+                    aes.Key = Settings.aesKey;
+                    aes.IV = Settings.aesIV;
+                    using (ICryptoTransform encryptor = aes.CreateEncryptor(aes.Key, aes.IV))
+                    using (FileStream file = File.Open(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
+                    using (CryptoStream cs = new CryptoStream(file, encryptor, CryptoStreamMode.Write))
+                    {
+                        ProtoBuf.Serializer.Serialize(cs, settings);
+                    }
+                }
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+        /// <summary>
+        /// Attempts to deserialize the new format
+        /// </summary>
+        /// <param name="fileName"></param>
+        /// <returns></returns>
+        private static List<SettingValue> TryLoadProtoBufFormat(string fileName)
+        {
+            Logger.Log(null, "Filename exists : " + File.Exists(fileName).ToString());
+            if (File.Exists(fileName))
+            {
+                try
+                {
+                    using (var aes = new AesCryptoServiceProvider())
+                    {
+                        aes.Mode = CipherMode.ECB;
+                        aes.Key = Settings.aesKey;
+                        aes.IV = Settings.aesIV;
+                        using (ICryptoTransform decryptor = aes.CreateDecryptor(aes.Key, aes.IV))
+                        using (FileStream file = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        using (MemoryStream ms = new MemoryStream())
+                        using (CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Write))
+                        {
+                            file.CopyTo(cs);
+                            cs.FlushFinalBlock();
+                            ms.Position = 0;
+                            return ProtoBuf.Serializer.Deserialize<List<SettingValue>>(ms);
+                        }
+
+                    }
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+            return null;
+        }
+
+        public static List<SettingValue> Load()
+        {
+            try
+            {
+                dynamic settings = null;
+                string fileName = settingsFileName;
+                Logger.Log(null, "filename : " + fileName);
+                if (!File.Exists(fileName))
+                {
+                    fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), settingsFileName);
+                }
+                string pbFileName = GenerateProtoBufFileName(fileName);
+
+                Logger.Log(null, "pbFileName : " + pbFileName);
+                List<SettingValue> pbSettings = TryLoadProtoBufFormat(pbFileName);
+                Logger.Log(null, "settings : " + pbSettings?.ToString());
+                if (pbSettings != null)
+                {
+                    return pbSettings;
+                }
+
+                using (FileStream input = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    settings = loadSettingsFormatter.Deserialize(input);
+                    input.Close();
+                }
+                if (settings != null)
+                {
+                    //Older files hold a List<string> of request ids; these are converted to SettingValue entries with an unknown domain
+
+                    List<SettingValue> ListSettingValue = new List<SettingValue>();
+
+                    if (settings is List<String>)
+                    {
+                        List<string> priorValue = settings as List<string>;
+                        foreach (string v in priorValue)
+                        {
+                            SettingValue value = new SettingValue { DomainName = "unknown", RecordStamp = DateTime.MinValue };
+                            value.RequestId = v;
+                            ListSettingValue.Add(value);
+                        }
+                        Save(ListSettingValue);
+                    }
+                    else if (settings is List<SettingValue>)
+                    {
+                        ListSettingValue = settings as List<SettingValue>;
+                    }
+                    if (!File.Exists(pbFileName) && TrySaveProtoBufFormat(pbFileName, ListSettingValue))
+                    {
+                        //we are able to convert, get rid of the old one
+                        if (File.Exists(fileName))
+                        {
+                            try { File.Delete(fileName); } catch { Console.WriteLine("Failed to delete old settings file after conversion to new format!"); }
+                        }
+                    }
+                    return ListSettingValue;
+                }
+                return new List<SettingValue>();
+            }
+#pragma warning disable CS0168 // The variable 'ex' is declared but never used
+            catch (Exception ex)
+#pragma warning restore CS0168 // The variable 'ex' is declared but never used
+            {
+
+                return new List<SettingValue>();
+            }
+        }
+
+        public static bool Save(List<SettingValue> settings)
+        {
+            try
+            {
+                string fileName = settingsFileName;
+                if (!File.Exists(fileName))
+                {
+                    fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), settingsFileName);
+                }
+                if (!TrySaveProtoBufFormat(GenerateProtoBufFileName(fileName), settings))
+                {
+                    using (FileStream output = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+                    {
+                        new BinaryFormatter().Serialize(output, settings);
+                        output.Close();
+                    }
+                }
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public static bool AddSetting(SettingValue value)
+        {
+            try
+            {
+                var list = Load();
+                list.Add(value);
+                return Save(list);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public static bool UpdateSetting(SettingValue value)
+        {
+            try
+            {
+                if (value == null)
+                    return false;
+
+                var list = Load();
+                if (!list.Contains(value))
+                    return false;
+
+                var blah = list.Remove(value);
+                if (!blah)
+                    return false;
+
+                list.Add(value);
+                return Save(list);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public static bool RemoveSetting(SettingValue value)
+        {
+            try
+            {
+                if (value == null)
+                    return false;
+
+                var list = Load();
+                if (!list.Contains(value))
+                    return false;
+
+                //NOTE: Ensure we dispose the private key before removing it.
+                if (!CSR.RemoveKeyFromStore(value.RequestId))
+                    return false;
+
+                if (!list.Remove(value))
+                    return false;
+
+                return Save(list);
+            }
+            catch
+            {
+                return false;
+            }
+
+        }
+    }
+}
