@@ -233,7 +233,7 @@ namespace LanneVex
                     // Only text from the marker onward is searched, so earlier "Subject :" fields
                     // are not taken as chain entries. Each occurrence found adds one chain entry.
                     var indexes = HTMLParser.IndexOfAll(newContent, "Subject :");
-                    foreach (var i in indexes)
+                    foreach (int i in indexes)
                     {
                         AddCertChildNode(newContent, "Subject :", "Subject: {0}", i);
                     }

@@ -57,7 +57,7 @@ namespace LanneVex
             }
         }
 
-        public static bool BuildUrl(string protocol, string host, out string url, bool isDiag)
+        public static bool BuildUrl(string protocol, string host, out string url, bool isDiag = false)
         {
             string prefix = host.Replace("https://", string.Empty).Replace("http://", string.Empty);
 
@@ -152,7 +152,7 @@ namespace LanneVex
             return html.Substring(startIdx, endIdx - startIdx).Trim();
         }
 
-        public static int GetCertFieldIndex(string html, string label, int startIdx)
+        public static int GetCertFieldIndex(string html, string label, int startIdx = 0)
         {
             return html.IndexOf(label, startIdx);
         }

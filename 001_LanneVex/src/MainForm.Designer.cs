@@ -370,7 +370,13 @@ namespace LanneVex
             this.tsExport,
             this.tsDelete,
             this.tsBindSep,
-            this.tsBindToIIS});
+            this.tsBindToIIS,
+            this.tsFriendlyName,
+            this.tsSetReminder,
+            this.tsCheck,
+            this.tsMatcherSep,
+            this.tsMatcher,
+            this.tsProperties});
             this.cmOptions.Name = "cmOptions";
             this.cmOptions.Size = new System.Drawing.Size(158, 132);
             this.cmOptions.Opening += new System.ComponentModel.CancelEventHandler(this.cmOptions_Opening);
@@ -635,7 +641,8 @@ namespace LanneVex
             this.tsDeleteCSR,
             this.tsSepBindSsh,
             this.tsBindSsh,
-            this.tsUnbindSsh});
+            this.tsUnbindSsh,
+            this.tsCheckCSR});
             this.cmCSR.Name = "cmCSR";
             this.cmCSR.Size = new System.Drawing.Size(192, 214);
             this.cmCSR.Opening += new System.ComponentModel.CancelEventHandler(this.cmCSR_Opening);
@@ -998,6 +1005,8 @@ namespace LanneVex
             this.miCodeSign,
             this.miSettings,
             this.sSHDeploymentsToolStripMenuItem,
+            this.miDiag,
+            this.miReminders,
             this.miHelp});
             this.mnuMain.Location = new System.Drawing.Point(0, 0);
             this.mnuMain.Name = "mnuMain";
@@ -1074,6 +1083,7 @@ namespace LanneVex
             // 
             this.miManage.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tsGenCsr,
+            this.tsGenSelfSignedSSL,
             this.tsGenSep,
             this.tsCompleteCsr,
             this.tsPending,
@@ -1149,6 +1159,7 @@ namespace LanneVex
             // 
             this.miCodeSign.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tsGenCodeSignCsr,
+            this.tsGenSelfSignedCS,
             this.tsCodeSignSep,
             this.tsCodeSign,
             this.importCertificateUSBTokenToolStripMenuItem});
@@ -1299,6 +1310,10 @@ namespace LanneVex
             // miHelp
             // 
             this.miHelp.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.tsSendLog,
+            this.tsDebugSep,
+            this.tsRemoveFiddlerCerts,
+            this.tsHelpSep,
             this.tsAbout});
             this.miHelp.Name = "miHelp";
             this.miHelp.Size = new System.Drawing.Size(40, 20);

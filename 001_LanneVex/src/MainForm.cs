@@ -204,9 +204,9 @@ namespace LanneVex
                     else
                     {
                         itemPending = new ListViewItem(setting.DomainName + " (" + setting.CertificateStatus + ")", lvGroupPending);
-                        Utils.AddSubItem(itemPending);
-                        Utils.AddSubItem(itemPending);
-                        Utils.AddSubItem(itemPending);
+                        Utils.AddSubItem(itemPending, string.Empty, 1);
+                        Utils.AddSubItem(itemPending, string.Empty, 1);
+                        Utils.AddSubItem(itemPending, string.Empty, 1);
                         itemPending.SubItems.Add(orderNo);
                         lvCert.Items.Add(itemPending);
                     }
@@ -2517,7 +2517,7 @@ namespace LanneVex
                             return;
                         }
 
-                        Session session = slots[0].OpenSession(SessionType.ReadWrite);
+                        var session = slots[0].OpenSession(SessionType.ReadWrite);
 
                         List<ObjectAttribute> certAttributes = new List<ObjectAttribute>();
                         certAttributes.Add(new ObjectAttribute(CKA.CKA_CLASS, CKO.CKO_CERTIFICATE));

@@ -13,6 +13,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Permissions;
 using System.Security.Principal;
 
+using LanneVex.DTO;
+
 namespace LanneVexAgent
 {
     class DeploySshSettings

@@ -13,6 +13,8 @@ using System.IO;
 // Protobuf
 using ProtoBuf;
 
+using LanneVex.DTO;
+
 namespace LanneVexAgent
 {
     class IisSslMonitorSettings

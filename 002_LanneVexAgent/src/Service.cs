@@ -8,87 +8,11 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using System.Text;
 
+using LanneVex;
+using LanneVex.Core;
+
 namespace LanneVexAgent
 {
-    [ProtoContract]
-    [Serializable]
-    public class SettingValue : IEquatable<SettingValue>
-    {
-        [ProtoMember(1)]
-        public string RequestId { get; set; }
-        [ProtoMember(2)]
-        public string DomainName { get; set; }
-        [ProtoMember(3)]
-        public string CSRContent { get; set; }
-        [ProtoMember(4)]
-        public DateTime RecordStamp { get; set; }
-        [ProtoMember(5)]
-        public bool SentToCA { get; set; }
-        [ProtoMember(6)]
-        public string CertificateOrderRef { get; set; }
-        [ProtoMember(7)]
-        public string CertificateType { get; set; }
-        [ProtoMember(8)]
-        public string CertificateStatus { get; set; }
-        [ProtoMember(9)]
-        public string Pkcs7 { get; set; }
-        [ProtoMember(10)]
-        public string lastDcvMethod { get; set; }
-        [ProtoMember(11)]
-        public string SshAction { get; set; }
-        [ProtoMember(12)]
-        public string CommonName { get; set; }
-        [ProtoMember(13)]
-        public string Organization { get; set; }
-        [ProtoMember(14)]
-        public string Department { get; set; }
-        [ProtoMember(15)]
-        public string City { get; set; }
-        [ProtoMember(16)]
-        public string State { get; set; }
-        [ProtoMember(17)]
-        public string Email { get; set; }
-        [ProtoMember(18)]
-        public string Street { get; set; }
-        [ProtoMember(19)]
-        public string PostalCode { get; set; }
-        [ProtoMember(20)]
-        public string Country { get; set; }
-        [ProtoMember(21)]
-        public string AttestationCert { get; set; }
-        [ProtoMember(22)]
-        public string AttestationIssuerCert { get; set; }
-        [ProtoMember(23)]
-        public string Street2 { get; set; }
-        [ProtoMember(24)]
-        public string DunsNumber { get; set; }
-        [ProtoMember(25)]
-        public string RegistrationNumber { get; set; }
-        [ProtoMember(26)]
-        public string FirstName { get; set; }
-        [ProtoMember(27)]
-        public string LastName { get; set; }
-        [ProtoMember(28)]
-        public string Phone { get; set; }
-        [ProtoMember(29)]
-        public string Title { get; set; }
-        [ProtoMember(30)]
-        public string Ext { get; set; }
-        [ProtoMember(31)]
-        public string Fax { get; set; }
-        [ProtoMember(32)]
-        public string Street3 { get; set; }
-        [ProtoMember(33)]
-        public string PostOfficeBox { get; set; }
-        [ProtoMember(34)]
-        public string locality { get; set; }
-
-        public bool Equals(SettingValue other)
-        {
-            return (this.RequestId == other.RequestId && this.RecordStamp == other.RecordStamp && this.DomainName == other.DomainName);
-        }
-    }
-
     internal sealed class UpdateSettingsBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)
@@ -97,7 +21,7 @@ namespace LanneVexAgent
             var tpName = typeName;
             if (assemblyName.Equals(asmName) && typeName.Equals(tpName))
             {
-                assemblyName = Assembly.GetExecutingAssembly().FullName;
+                assemblyName = typeof(SettingValue).Assembly.FullName;
                 typeName = typeof(SettingValue).FullName;
                 if (tpName.Contains("Generic.List"))
                     return Type.GetType(typeof(List<SettingValue>).FullName);
@@ -382,6 +306,15 @@ namespace LanneVexAgent
                 return false;
             }
 
+        }
+    }
+
+    // SCAFFOLD (issue 11): the service itself, to be written.
+    public class Service : System.ServiceProcess.ServiceBase
+    {
+        public Service()
+        {
+            ServiceName = "LanneVex";
         }
     }
 }

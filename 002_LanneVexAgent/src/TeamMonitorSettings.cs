@@ -5,6 +5,8 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
+using LanneVex.DTO;
+
 namespace LanneVexAgent
 {
     class TeamMonitorSettings

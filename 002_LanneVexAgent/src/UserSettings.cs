@@ -3,35 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using LanneVex.DTO;
 
 namespace LanneVexAgent
 {
-    [ProtoBuf.ProtoContract]
-    [Serializable]
-    class Account
-    {
-        [ProtoBuf.ProtoMember(1)]
-        public string UserName { get; set; }
-        [ProtoBuf.ProtoMember(2)]
-        public string Password { get; set; }
-        [ProtoBuf.ProtoMember(3)]
-        public List<Team> Teams { get; set; }
-    }
-
-    [ProtoBuf.ProtoContract]
-    [Serializable]
-    class Team
-    {
-        [ProtoBuf.ProtoMember(1)]
-        public string AccountNumber { get; set; }
-        [ProtoBuf.ProtoMember(2)]
-        public string CompanyName { get; set; }
-        [ProtoBuf.ProtoMember(3)]
-        public string AccountKey { get; set; }
-        [ProtoBuf.ProtoMember(4)]
-        public string SecretKey { get; set; }
-    }
-
     class TeamInfo
     {
         public string AccountKey { get; set; }

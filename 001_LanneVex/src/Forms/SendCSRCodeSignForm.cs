@@ -266,7 +266,7 @@ namespace LanneVex.Forms
             {
                 // The PEM header and footer lines are removed so only the Base64 body is decoded
                 // into a PKCS#10 request.
-                var cr = ((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", ""))))
+                var cr = (((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))))
                         .GetCertificationRequestInfo());
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
@@ -436,7 +436,7 @@ namespace LanneVex.Forms
 
             if (_csr != null)
             {
-                var cr = ((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", ""))))
+                var cr = (((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))))
                         .GetCertificationRequestInfo());
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 

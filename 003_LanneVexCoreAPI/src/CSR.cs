@@ -18,13 +18,13 @@ using IO = System.IO;
 using Runtime = System.Runtime;
 using X509Extension = System.Security.Cryptography.X509Certificates.X509Extension;
 
-namespace LanneVexAgent
+namespace LanneVex
 {
     /// <summary>
     /// This class handles private keys held in the machine key store and merges
     /// issued certificates with them.
     /// </summary>
-    class CSR
+    public class CSR
     {
 
         private static string accessDeniedMessage;
@@ -187,5 +187,16 @@ namespace LanneVexAgent
                 return false;
             }
         }
+
+        // SCAFFOLD (issue 4): the app's members, to be written.
+        public static OutputCSR CreateCSR(InputCSR input, bool codeSigning) { throw new NotImplementedException(); }
+        public static bool IsValidCSR(string pemOrPath) { throw new NotImplementedException(); }
+        public static DecodedCSR DecodeCSR(string csr) { throw new NotImplementedException(); }
+        public static DecodedCSR ParseCSRInfo(CertificationRequestInfo info) { throw new NotImplementedException(); }
+        public static int GetKeySize(AsymmetricCipherKeyPair keyPair) { throw new NotImplementedException(); }
+        public static AsymmetricCipherKeyPair LoadKeyPairFromFileOrString(string keyOrPath) { throw new NotImplementedException(); }
+        public static AsymmetricCipherKeyPair GenerateKeyPair(int keySize) { throw new NotImplementedException(); }
+        public static bool ExportPrivateKeyFromCSR(string requestId, string path) { throw new NotImplementedException(); }
+        public static bool CompleteCSR(string path) { throw new NotImplementedException(); }
     }
 }

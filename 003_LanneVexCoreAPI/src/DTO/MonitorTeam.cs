@@ -1,11 +1,11 @@
 using ProtoBuf;
 using System;
 
-namespace LanneVexAgent
+namespace LanneVex.DTO
 {
     [Serializable]
     [ProtoContract]
-    class MonitorTeam
+    public class MonitorTeam
     {
         [ProtoMember(1)]
         public string AccountKey { set; get; }

@@ -1,11 +1,11 @@
 using ProtoBuf;
 using System;
 
-namespace LanneVexAgent
+namespace LanneVex.DTO
 {
     [Serializable]
     [ProtoContract]
-    class IisSslMonitorConfiguration
+    public class IisSslMonitorConfiguration
     {
         [ProtoMember(1)]
         public string Status { get; set; }

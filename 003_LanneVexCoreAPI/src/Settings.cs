@@ -9,7 +9,7 @@ using System.Text;
 
 namespace LanneVex
 {
-    class Settings
+    public class Settings
     {
         // Constants / properties //
         public static string settingsFileName;

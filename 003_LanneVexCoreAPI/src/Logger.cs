@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using System.Runtime.InteropServices;
 
-namespace LanneVexAgent
+namespace LanneVex.Core
 {
     /// <summary>
     /// The Logger class globally provides a static Log message which
@@ -50,7 +50,7 @@ namespace LanneVexAgent
 
                 // Write log buffer all at once
                 string filePath = Assembly.GetEntryAssembly().Location;
-                File.AppendAllText(filePath.Substring(0, filePath.LastIndexOf('\\')) + "\\LanneVexAgent.log", logBuffer);
+                File.AppendAllText(Path.Combine(Path.GetDirectoryName(filePath), "LanneVexAgent.log"), logBuffer);
             }
             catch {
                 // Can't log :(

@@ -1,11 +1,11 @@
 using ProtoBuf;
 using System;
 
-namespace LanneVexAgent
+namespace LanneVex.DTO
 {
     [Serializable]
     [ProtoContract]
-    class DeploySsh
+    public class DeploySsh
     {
         [ProtoMember(1)]
         public string ActionName { set; get; }

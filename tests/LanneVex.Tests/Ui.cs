@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace LanneVex.Tests
+{
+    /// <summary>
+    /// Answers the modal windows that the code under test opens, as a person would: message
+    /// boxes (their text is kept in Messages; the first button is pressed unless an answer is
+    /// queued), file dialogs (a queued path is typed and Open/Save pressed) and forms of a given
+    /// type (a queued action fills and closes them).
+    /// </summary>
+    public sealed class Ui : IDisposable
+    {
+        public readonly List<string> Messages = new List<string>();
+        private readonly Queue<Func<Form, bool>> handlers = new Queue<Func<Form, bool>>();
+        private readonly HashSet<Form> seen = new HashSet<Form>();
+        private readonly Timer timer = new Timer { Interval = 50 };
+        private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
+        private static readonly Type DialogForm = typeof(Form).Assembly.GetType("System.Windows.Forms.CommonDialog+DialogForm");
+
+        public Ui()
+        {
+            foreach (Form f in Application.OpenForms) seen.Add(f);
+            timer.Tick += (s, e) => Pump();
+            timer.Start();
+        }
+
+        /// <summary>The next message box is answered with this result.</summary>
+        public Ui Answer(DialogResult result)
+        {
+            handlers.Enqueue(f => { if (f.GetType() != MessageBoxForm) return false; Record(f); f.DialogResult = result; return true; });
+            return this;
+        }
+
+        /// <summary>The next file dialog gets this path typed in and Open/Save pressed.</summary>
+        public Ui File(string path)
+        {
+            handlers.Enqueue(f =>
+            {
+                if (f.GetType() != DialogForm || !(Field<object>(f, "owner") is FileDialog dialog)) return false;
+                Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Field<Button>(dialog, "openSaveButton").PerformClick();
+                return true;
+            });
+            return this;
+        }
+
+        /// <summary>The next form of type T is handed to the action, which fills and closes it.</summary>
+        public Ui On<T>(Action<T> action) where T : Form
+        {
+            handlers.Enqueue(f => { if (!(f is T t)) return false; action(t); return true; });
+            return this;
+        }
+
+        private void Pump()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (seen.Contains(form) || !form.Visible) continue;
+                seen.Add(form);
+                if (handlers.Count > 0 && handlers.Peek()(form)) { handlers.Dequeue(); continue; }
+                if (form.GetType() == MessageBoxForm)
+                {
+                    Record(form);
+                    Field<Button[]>(form, "buttons").First(b => b != null).PerformClick();
+                }
+            }
+        }
+
+        private void Record(Form messageBox)
+        {
+            Messages.Add(Field<string>(messageBox, "msgbox_text"));
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null) return (T)f.GetValue(target);
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        /// <summary>Calls a private method, such as a click handler, as the form would.</summary>
+        public static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+            timer.Dispose();
+        }
+    }
+}
