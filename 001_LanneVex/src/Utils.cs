@@ -213,9 +213,10 @@ namespace LanneVex
                 var service = new ServiceController("World Wide Web Publishing Service");
                 var status = service.Status;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                isIIS = false;
+                // Mono's ServiceController reads no service (NotImplementedException): there the IISInstalled setting answers.
+                isIIS = ex is NotImplementedException && System.Configuration.ConfigurationManager.AppSettings["IISInstalled"] == "true";
             }
 
             return isIIS;
