@@ -45,8 +45,11 @@ namespace LanneVex.Forms
             }
 
             YubikeyTool.SlotType slot = yubikeyCert.CertType.Equals("DS") ? YubikeyTool.SlotType.DigitalSignature : YubikeyTool.SlotType.EVCodeSigning;
+            // A disabled form cannot be closed, so it is enabled again first.
             Enabled = false;
-            if (ImportEvCodeSignCertYubiKeyForm.Import(yubiTool, txtMgmtKey.Text, slot, issued))
+            bool imported = ImportEvCodeSignCertYubiKeyForm.Import(yubiTool, txtMgmtKey.Text, slot, issued);
+            Enabled = true;
+            if (imported)
             {
                 List<YubikeyCert> certs = YubikeyFileUtils.LoadCerts() ?? new List<YubikeyCert>();
                 certs.RemoveAll(x => x.OderId == yubikeyCert.OderId);
@@ -62,7 +65,6 @@ namespace LanneVex.Forms
                 }
                 Close();
             }
-            Enabled = true;
         }
 
         private void btnClose_Click(object sender, EventArgs e)

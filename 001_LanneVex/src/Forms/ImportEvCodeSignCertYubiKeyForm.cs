@@ -103,12 +103,14 @@ namespace LanneVex.Forms
             }
 
             YubikeyTool.SlotType slot = radioDocument.Checked ? YubikeyTool.SlotType.DigitalSignature : YubikeyTool.SlotType.EVCodeSigning;
+            // A disabled form cannot be closed, so it is enabled again first.
             Enabled = false;
-            if (Import(yubiTool, txtMgmtKey.Text, slot, certificate))
+            bool imported = Import(yubiTool, txtMgmtKey.Text, slot, certificate);
+            Enabled = true;
+            if (imported)
             {
                 Close();
             }
-            Enabled = true;
         }
 
         private void btnClose_Click(object sender, EventArgs e)
