@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using LanneVex.Forms;
+using Org.BouncyCastle.Security;
+using Xunit;
+using YubikeyTool;
+
+namespace LanneVex.Tests
+{
+    public class YubikeyTests
+    {
+        /// <summary>Plugs a factory-fresh stand-in device in a new temp folder (or none) and returns the folder.</summary>
+        private static string Device(bool present = true)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "yk-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("YUBIKEY_DEVICE_DIR", dir);
+            if (present) YubikeyTool.Program.Main(new[] { "init", dir });
+            return dir;
+        }
+
+        private static string State(string dir, string key)
+        {
+            return File.ReadAllLines(Path.Combine(dir, "yubikey.txt")).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).SingleOrDefault();
+        }
+
+        private static Ui Pin(Ui ui, string pin, Action<string> retries = null)
+        {
+            return ui.On<YubikeyPinForm>(f =>
+            {
+                retries?.Invoke(Ui.Field<Label>(f, "lblRetries").Text);
+                Ui.Field<TextBox>(f, "txtPin").Text = pin;
+                if (pin == null) Ui.Field<Button>(f, "btnCancel").PerformClick(); else Ui.Field<Button>(f, "btnOK").PerformClick();
+            });
+        }
+
+        /// <summary>Fills the generation form (default management key, the purpose) and presses Generate.</summary>
+        private static void Generate(bool document, string mgmtKey = null)
+        {
+            using (var form = new GenEvKeyPairYubiKeyForm())
+            {
+                form.Show();
+                Ui.Field<RadioButton>(form, document ? "radioDocument" : "radioEV").Checked = true;
+                Ui.Field<CheckBox>(form, "useDefaultKeyMgr").Checked = true;
+                if (mgmtKey != null) Ui.Field<TextBox>(form, "txtMgmtKey").Text = mgmtKey;
+                Ui.Call(form, "btnGenKeyPair_Click", null, EventArgs.Empty);
+            }
+        }
+
+        [Fact]
+        public void GenerateKeyPairAsksThePinAgainAfterAWrongOneAndOffersTheNextStep()
+        {
+            string dir = Device();
+            var prompts = new System.Collections.Generic.List<string>();
+            string route = null;
+            using (var ui = new Ui())
+            {
+                Pin(Pin(ui, "000000", prompts.Add), "123456", prompts.Add)
+                    .On<AttestationRouteForm>(f => { route = Ui.Field<Label>(f, "lblKeyPair").Text; f.Close(); });
+                Generate(document: true);
+                Assert.Equal(new[] { "Key pair generated successfully inside YubiKey device" }, ui.Messages);
+            }
+            Assert.StartsWith("3 tries", prompts[0]);
+            Assert.StartsWith("2 tries", prompts[1]);
+            Assert.Contains("slot 9c", route);
+            Assert.NotNull(State(dir, "9c-key"));
+            Assert.Null(State(dir, "9a-key"));
+            Assert.Equal("3", State(dir, "pin-retries"));
+        }
+
+        [Fact]
+        public void GenerateKeyPairRefusesWithoutDeviceManagementKeyOrPin()
+        {
+            Device(present: false);
+            using (var ui = new Ui())
+            {
+                Generate(document: false);
+                Assert.Equal(new[] { "Yubikey device not found", "Yubikey device not found" }, ui.Messages);
+            }
+
+            string dir = Device();
+            using (var ui = new Ui())
+            {
+                Generate(document: false, mgmtKey: "0102030405060708010203040506070801020304050607FF");
+                Pin(ui, null);
+                Generate(document: false);
+                Pin(Pin(Pin(ui, "1"), "2"), "3");
+                Generate(document: false);
+                Assert.Equal(new[]
+                {
+                    "Management Key Invalid",
+                    "YubiKey PIN was not provided - key pair was not generated",
+                    "Unable to generate key pair inside Yubikey device - PIN is blocked",
+                }, ui.Messages);
+            }
+            Assert.Null(State(dir, "9a-key"));
+            Assert.Equal("0", State(dir, "pin-retries"));
+        }
+
+        [Fact]
+        public void KeyPairAttestationShowsTheSlotKeysCertificateSignedByTheDevice()
+        {
+            string dir = Device();
+            using (var ui = new Ui())
+            {
+                Pin(ui, "123456").On<AttestationRouteForm>(f => f.Close());
+                Generate(document: false);
+            }
+            string attestation = null, issuer = null;
+            using (var ui = new Ui())
+            using (var form = new AttestOnlyForm())
+            {
+                ui.On<ViewAttCertsForm>(f => { attestation = Ui.Field<TextBox>(f, "attCertText").Text; issuer = Ui.Field<TextBox>(f, "attCertIssuerText").Text; f.Close(); });
+                form.Show();
+                Ui.Call(form, "btnAttest_Click", null, EventArgs.Empty);
+                Assert.Empty(ui.Messages);
+            }
+            var statement = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(System.Text.Encoding.ASCII.GetBytes(attestation));
+            var device = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(System.Text.Encoding.ASCII.GetBytes(issuer));
+            statement.Verify(device.GetPublicKey());
+            Assert.Equal(State(dir, "9a-public"), Convert.ToBase64String(statement.CertificateStructure.SubjectPublicKeyInfo.GetDerEncoded()));
+            Assert.Equal(Convert.FromBase64String(State(dir, "attestation-cert")), device.GetEncoded());
+        }
+
+        [Fact]
+        public void ImportCertificateWritesTheFileIntoTheChosenSlot()
+        {
+            Device();
+            var cert = TestCerts.Make("yubikey-import.test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1));
+            string file = Path.Combine(Path.GetTempPath(), "yubikey-import.cer");
+            File.WriteAllBytes(file, cert.RawData);
+            using (var ui = new Ui())
+            using (var form = new ImportEvCodeSignCertYubiKeyForm())
+            {
+                form.Show();
+                Ui.Field<RadioButton>(form, "radioDocument").Checked = true;
+                Ui.Field<TextBox>(form, "txtFile").Text = file;
+                Ui.Field<TextBox>(form, "txtMgmtKey").Text = "00";
+                Ui.Call(form, "btnImport_Click", null, EventArgs.Empty);
+                Assert.Empty(new YubikeyToolImpl().GetCertificates());
+                Ui.Field<CheckBox>(form, "useDefaultKeyMgr").Checked = true;
+                Pin(ui, "123456");
+                Ui.Call(form, "btnImport_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Management Key Invalid", "Certificate imported successfully into Yubikey device slot 9c" }, ui.Messages);
+            }
+            Assert.Equal(cert.Thumbprint, new YubikeyToolImpl().GetCertificates().Single().Thumbprint);
+        }
+    }
+}
