@@ -2359,8 +2359,8 @@ namespace LanneVex
             request.Timeout = 10000;
             Logger.Log(null, "Certificate Order No : " + certificateOrder);
             request.AddUrlSegment("Certificate_order", certificateOrder);
-            request.AddUrlSegment("account_key", accountKey);
-            request.AddUrlSegment("secret_key", secretKey);
+            request.AddOrUpdateParameter("account_key", accountKey, ParameterType.QueryString);
+            request.AddOrUpdateParameter("secret_key", secretKey, ParameterType.QueryString);
             Dictionary<string, object> res = client.Execute<Dictionary<string, object>>(request).Data;
 
             if (res == null)
