@@ -50,6 +50,12 @@ namespace LanneVex.Tests
             }
         }
 
+        /// <summary>Clicks after the Ui handler returns, so that the dialogs the click opens are answered too.</summary>
+        private static void Later(Form form, string handler)
+        {
+            form.BeginInvoke((Action)(() => Ui.Call(form, handler, null, EventArgs.Empty)));
+        }
+
         [Fact]
         public void GenerateKeyPairAsksThePinAgainAfterAWrongOneAndOffersTheNextStep()
         {
@@ -147,6 +153,89 @@ namespace LanneVex.Tests
                 Assert.Equal(new[] { "Management Key Invalid", "Certificate imported successfully into Yubikey device slot 9c" }, ui.Messages);
             }
             Assert.Equal(cert.Thumbprint, new YubikeyToolImpl().GetCertificates().Single().Thumbprint);
+        }
+        [Fact]
+        public void OrderCertificateForTheAttestedKeyThenInstallItOnTheDevice()
+        {
+            string dir = Device();
+            using (var ui = new Ui())
+            {
+                Pin(ui, "123456").On<AttestationRouteForm>(f => f.Close());
+                Generate(document: false);
+            }
+            string work = Path.Combine(Path.GetTempPath(), "yk-order-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(work);
+            Directory.SetCurrentDirectory(work);
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            File.WriteAllText("hostname.bin", "http://127.0.0.1:" + port);
+            MainForm.userLoginRequest = new API.UserLoginRequest { Login = "alice", Password = "alice-pass-1" };
+            MainForm.userLoginResponse = new API.UserLoginResponse { AccountKey = "ak-alice-web-7f3d", SecretKey = "sk-alice-web-91c2" };
+            Settings.protoBufFileName = Path.Combine(work, "team.bin");
+            Settings.settingsFileName = Path.Combine(work, "team-tools.bin");
+            try
+            {
+                using (new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")).Start())
+                using (var ui = new Ui())
+                using (var form = new MainForm())
+                {
+                    form.Show();
+                    var list = Ui.Field<ListView>(form, "lvCert");
+                    Func<string, ListViewItem> select = text => { var i = list.Items.Cast<ListViewItem>().Single(x => x.Text == text); i.Selected = true; return i; };
+                    string org = null, attestation = null;
+                    ui.On<KeyPairAttestationForm>(f =>
+                    {
+                        foreach (var field in new[] { "txFirstName", "txLastName", "txPhone", "txOrganization", "txStreetAddress1", "txLocality", "txStateorProvince", "txPostalCode" })
+                            f.Controls.Find(field, true)[0].Text = field == "txOrganization" ? "Yubi Org Ltd" : "x1";
+                        f.Controls.Find("txEmailAddress", true)[0].Text = "yubi@example.com";
+                        Later(f, "btnAttest_Click");
+                    })
+                    .On<ViewAttestationRequestForm>(f => { org = Ui.Field<TextBox>(f, "txtOrg").Text; f.Close(); })
+                    .On<ViewAttCertsForm>(f => { attestation = Ui.Field<TextBox>(f, "attCertText").Text; f.Close(); })
+                    .On<SendCSRCodeSignForm>(f =>
+                    {
+                        Ui.Field<RadioButton>(f, "radioNewOrder").Checked = true;
+                        Ui.Field<TextBox>(f, "txFirstName").Text = Ui.Field<TextBox>(f, "txLastName").Text = Ui.Field<TextBox>(f, "txtPhone").Text = "x1";
+                        Ui.Field<TextBox>(f, "txEmail").Text = "yubi@example.com";
+                        Later(f, "btnPlaceOrder_Click");
+                    });
+                    Ui.Call(form, "orderCertificateToolStripMenuItem_Click", null, EventArgs.Empty);
+                    Assert.StartsWith("Pending Certificate Requests", select("Yubi Org Ltd (Key Pair Attested)").Group.Header);
+                    Ui.Call(form, "tsViewCSR_Click", null, EventArgs.Empty);
+                    Ui.Call(form, "tsViewAttCerts_Click", null, EventArgs.Empty);
+                    Assert.Equal("Yubi Org Ltd", org);
+                    Assert.Equal(Settings.Load().Single().AttestationCert, attestation);
+                    Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                    Ui.Call(form, "btnRefresh_Click", null, EventArgs.Empty);
+                    select("Yubi Org Ltd (Certificate Issued)");
+                    Pin(ui.On<ImportCodeSignCertYubiKeyForm>(f =>
+                    {
+                        Ui.Field<CheckBox>(f, "useDefaultKeyMgr").Checked = true;
+                        Later(f, "btnImport_Click");
+                    }), "123456");
+                    Ui.Call(form, "tsInstallCert_Click", null, EventArgs.Empty);
+                    Assert.Equal("Certificates on Yubikey Device (1)", list.Items.Cast<ListViewItem>().Single(x => x.Text == "Yubi Org Ltd").Group.Header);
+                    Assert.Equal(new[]
+                    {
+                        "Key pair attested successfully. Use Send to DormeNix on the pending request to order the certificate.",
+                        "Successfully placed the order to DormeNix", "Refresh process completed successfully",
+                        "Certificate imported successfully into Yubikey device slot 9a",
+                    }, ui.Messages);
+                }
+                var installed = new YubikeyToolImpl().GetCertificates().Single();
+                Assert.Equal(State(dir, "9a-public"), Convert.ToBase64String(DotNetUtilities.FromX509Certificate(installed).CertificateStructure.SubjectPublicKeyInfo.GetDerEncoded()));
+                var setting = Settings.Load().Single();
+                Assert.Equal("Certificate Installed", setting.CertificateStatus);
+                Assert.True(Core.YubikeyFileUtils.LoadCerts().Single(c => c.OderId == setting.CertificateOrderRef).IsInstalled);
+            }
+            finally
+            {
+                MainForm.userLoginRequest = null;
+                MainForm.userLoginResponse = null;
+                File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "YubikeyIssuedCert.txt"));
+            }
         }
     }
 }
