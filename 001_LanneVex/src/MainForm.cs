@@ -2010,8 +2010,8 @@ namespace LanneVex
             var Client = new RestClient(Utils.TestApiAddress());
             var request = new RestRequest("users/get_teams?login={user_name}&password={password}", Method.GET);
             request.Timeout = 10000;
-            request.AddUrlSegment("user_name", userLoginRequest.Login);
-            request.AddUrlSegment("password", userLoginRequest.Password);
+            request.AddOrUpdateParameter("login", userLoginRequest.Login, ParameterType.QueryString);
+            request.AddOrUpdateParameter("password", userLoginRequest.Password, ParameterType.QueryString);
             JsonArray res = Client.Execute<JsonArray>(request).Data;
 
 
@@ -2102,7 +2102,7 @@ namespace LanneVex
 
                 Helpers.UserSettings.Save(new List<DTO.Account>() { ac }, apiUrlBase + "/users/" + userLoginRequest.Login + ".bin");
 
-                Settings.AddSetting(new SettingValue() { RequestId = "dummy-request-id-123" });
+                Settings.AddSetting(new SettingValue() { RequestId = "dummy-request-id-123", CertificateStatus = "" });
             }
             else if (File.Exists(apiUrlBase + "/users/" + userLoginRequest.Login + ".bin") && !File.Exists(apiUrlBase + "/teams/" + Forms.TeamsForm.selectedAccountNumber + ".bin"))
             {
@@ -2123,7 +2123,7 @@ namespace LanneVex
 
                 Helpers.UserSettings.Save(exAccounts, apiUrlBase + "/users/" + userLoginRequest.Login + ".bin");
 
-                Settings.AddSetting(new SettingValue() { RequestId = "dummy-request-id-123" });
+                Settings.AddSetting(new SettingValue() { RequestId = "dummy-request-id-123", CertificateStatus = "" });
             }
             else if (File.Exists(apiUrlBase + "/users/" + userLoginRequest.Login + ".bin") && File.Exists(apiUrlBase + "/teams/" + Forms.TeamsForm.selectedAccountNumber + ".bin"))
             {
@@ -2359,8 +2359,8 @@ namespace LanneVex
             request.Timeout = 10000;
             Logger.Log(null, "Certificate Order No : " + certificateOrder);
             request.AddUrlSegment("Certificate_order", certificateOrder);
-            request.AddUrlSegment("account_key", accountKey);
-            request.AddUrlSegment("secret_key", secretKey);
+            request.AddOrUpdateParameter("account_key", accountKey, ParameterType.QueryString);
+            request.AddOrUpdateParameter("secret_key", secretKey, ParameterType.QueryString);
             Dictionary<string, object> res = client.Execute<Dictionary<string, object>>(request).Data;
 
             if (res == null)

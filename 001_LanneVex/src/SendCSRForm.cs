@@ -694,8 +694,8 @@ namespace LanneVex
             request.Timeout = 50000;
 
             // The key pair fills the placeholders in the query string.
-            request.AddUrlSegment("account_key", MainForm.userLoginResponse.AccountKey);
-            request.AddUrlSegment("secret_key", MainForm.userLoginResponse.SecretKey);
+            request.AddOrUpdateParameter("account_key", MainForm.userLoginResponse.AccountKey, ParameterType.QueryString);
+            request.AddOrUpdateParameter("secret_key", MainForm.userLoginResponse.SecretKey, ParameterType.QueryString);
 
             // The response is an array of objects, and an error comes back as an element without
             // "ref".

@@ -634,8 +634,8 @@ namespace LanneVex.Forms
                     , Method.GET);
             // 50 s, longer than the 20 s used for order submission.
             request.Timeout = 50000;
-            request.AddUrlSegment("account_key", MainForm.userLoginResponse.AccountKey);
-            request.AddUrlSegment("secret_key", MainForm.userLoginResponse.SecretKey);
+            request.AddOrUpdateParameter("account_key", MainForm.userLoginResponse.AccountKey, ParameterType.QueryString);
+            request.AddOrUpdateParameter("secret_key", MainForm.userLoginResponse.SecretKey, ParameterType.QueryString);
 
             var result = client.Execute<JsonArray>(request);
 

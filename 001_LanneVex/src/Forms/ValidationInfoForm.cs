@@ -92,8 +92,8 @@ namespace LanneVex.Forms
             request.Timeout = 10000;
             Console.WriteLine("Certificate Order No : " + certOrderNo);
             request.AddUrlSegment("Certificate_order", certOrderNo);
-            request.AddUrlSegment("account_key", MainForm.userLoginResponse.AccountKey);
-            request.AddUrlSegment("secret_key", MainForm.userLoginResponse.SecretKey);
+            request.AddOrUpdateParameter("account_key", MainForm.userLoginResponse.AccountKey, ParameterType.QueryString);
+            request.AddOrUpdateParameter("secret_key", MainForm.userLoginResponse.SecretKey, ParameterType.QueryString);
 
             // Data is null when the call fails, passes the 10000 ms (10 s) timeout, or the body
             // cannot be deserialized.
