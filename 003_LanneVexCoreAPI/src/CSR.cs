@@ -14,6 +14,9 @@ using Org.BouncyCastle.X509;
 using Org.BouncyCastle.Asn1;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Asn1.Pkcs;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509.Store;
 using IO = System.IO;
 using Runtime = System.Runtime;
 using X509Extension = System.Security.Cryptography.X509Certificates.X509Extension;
@@ -188,15 +191,288 @@ namespace LanneVex
             }
         }
 
-        // SCAFFOLD (issue 4): the app's members, to be written.
-        public static OutputCSR CreateCSR(InputCSR input, bool codeSigning) { throw new NotImplementedException(); }
-        public static bool IsValidCSR(string pemOrPath) { throw new NotImplementedException(); }
-        public static DecodedCSR DecodeCSR(string csr) { throw new NotImplementedException(); }
-        public static DecodedCSR ParseCSRInfo(CertificationRequestInfo info) { throw new NotImplementedException(); }
-        public static int GetKeySize(AsymmetricCipherKeyPair keyPair) { throw new NotImplementedException(); }
-        public static AsymmetricCipherKeyPair LoadKeyPairFromFileOrString(string keyOrPath) { throw new NotImplementedException(); }
-        public static AsymmetricCipherKeyPair GenerateKeyPair(int keySize) { throw new NotImplementedException(); }
-        public static bool ExportPrivateKeyFromCSR(string requestId, string path) { throw new NotImplementedException(); }
-        public static bool CompleteCSR(string path) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Makes a key pair (or takes the imported one), the request signed with it, keeps the key
+        /// in the machine key store under the new RequestId and adds the request to the settings.
+        /// </summary>
+        public static OutputCSR CreateCSR(InputCSR input, bool codeSigning)
+        {
+            AsymmetricCipherKeyPair keyPair = input.ImportedPrivateKey as AsymmetricCipherKeyPair;
+            if (keyPair == null)
+                keyPair = GenerateKeyPair(input.KeySize);
+
+            // Same order of subject fields as the self-signed certificates; empty fields are left out.
+            DerObjectIdentifier[] oids = { X509Name.C, X509Name.L, X509Name.ST, X509Name.Street, X509Name.PostalCode, X509Name.O, X509Name.OU, X509Name.EmailAddress, X509Name.CN };
+            string[] fields = { input.Country, input.City, input.State, input.Street, input.PostalCode, input.Organization, input.Department, input.Email, input.CommonName };
+            var ordering = new System.Collections.ArrayList();
+            var values = new System.Collections.ArrayList();
+            for (int i = 0; i < oids.Length; i++)
+            {
+                if (!string.IsNullOrWhiteSpace(fields[i]))
+                {
+                    ordering.Add(oids[i]);
+                    values.Add(fields[i].Trim());
+                }
+            }
+
+            // SANs (comma-separated or one per line) only for server requests.
+            Asn1Set attributes = new DerSet();
+            if (!codeSigning && !string.IsNullOrWhiteSpace(input.Subject))
+            {
+                var names = input.Subject.Split(new[] { ',', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(x => x.Trim().ToLower()).Where(x => x.Length > 0)
+                    .Select(x => new GeneralName(GeneralName.DnsName, x)).ToArray();
+                if (names.Length > 0)
+                {
+                    var extensions = new X509ExtensionsGenerator();
+                    extensions.AddExtension(X509Extensions.SubjectAlternativeName, false, new GeneralNames(names));
+                    attributes = new DerSet(new AttributePkcs(PkcsObjectIdentifiers.Pkcs9AtExtensionRequest, new DerSet(extensions.Generate())));
+                }
+            }
+
+            var request = new Pkcs10CertificationRequest("SHA256WITHRSA", new X509Name(ordering, values), keyPair.Public, attributes, keyPair.Private);
+            var output = new OutputCSR { CSRPem = ToPem(request), PrivateKeyPem = ToPem(keyPair.Private) };
+
+            string requestId = string.Join("-", codeSigning ? "VelriDorReq-CodeSign" : "VelriDorReq", Guid.NewGuid().ToString().ToUpper());
+            try
+            {
+                CspParameters csp = new CspParameters();
+                csp.KeyContainerName = requestId;
+                csp.Flags = CspProviderFlags.UseMachineKeyStore;
+                using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
+                {
+                    rsa.PersistKeyInCsp = true;
+                    rsa.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
+                }
+            }
+            catch (Exception e)
+            {
+                Core.Logger.Log(e, "Failed to save the private key of " + requestId);
+                throw new Exception("STORE-PK");
+            }
+
+            SettingValue value = new SettingValue
+            {
+                RequestId = requestId,
+                DomainName = input.CommonName,
+                CSRContent = output.CSRPem,
+                RecordStamp = DateTime.Now,
+                CertificateType = codeSigning ? "CS" : "SSL",
+                CertificateStatus = "CSR Generated",
+                CommonName = input.CommonName,
+                Organization = input.Organization,
+                Department = input.Department,
+                City = input.City,
+                State = input.State,
+                Email = input.Email,
+                Street = input.Street,
+                PostalCode = input.PostalCode,
+                Country = input.Country
+            };
+            if (!Settings.AddSetting(value))
+            {
+                RemoveKeyFromStore(requestId);
+                throw new Exception("SETTINGS-KCN");
+            }
+
+            return output;
+        }
+
+        /// <summary>
+        /// True when the PEM text (or the file it names) holds a request whose signature verifies.
+        /// </summary>
+        public static bool IsValidCSR(string pemOrPath)
+        {
+            try
+            {
+                Pkcs10CertificationRequest request = ReadCSR(pemOrPath);
+                return request != null && request.Verify();
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public static DecodedCSR DecodeCSR(string csr)
+        {
+            Pkcs10CertificationRequest request = ReadCSR(csr);
+            DecodedCSR decoded = ParseCSRInfo(request.GetCertificationRequestInfo());
+            byte[] der = request.GetDerEncoded();
+            decoded.Algorithm = request.SignatureAlgorithm.Algorithm.Id;
+            decoded.MD5Thumbprint = BitConverter.ToString(MD5.Create().ComputeHash(der)).Replace("-", "");
+            decoded.SHA1Thumbprint = BitConverter.ToString(SHA1.Create().ComputeHash(der)).Replace("-", "");
+            return decoded;
+        }
+
+        /// <summary>
+        /// The subject fields, key size, SANs (one per line) and challenge password of a request.
+        /// </summary>
+        public static DecodedCSR ParseCSRInfo(CertificationRequestInfo info)
+        {
+            X509Name subject = info.Subject;
+            DecodedCSR decoded = new DecodedCSR
+            {
+                CommonName = GetName(subject, X509Name.CN),
+                Organization = GetName(subject, X509Name.O),
+                Department = GetName(subject, X509Name.OU),
+                City = GetName(subject, X509Name.L),
+                State = GetName(subject, X509Name.ST),
+                Email = GetName(subject, X509Name.EmailAddress),
+                Street = GetName(subject, X509Name.Street),
+                PostalCode = GetName(subject, X509Name.PostalCode),
+                Country = GetName(subject, X509Name.C),
+                SAN = string.Empty,
+                ChallengePassword = string.Empty
+            };
+            RsaKeyParameters key = PublicKeyFactory.CreateKey(info.SubjectPublicKeyInfo) as RsaKeyParameters;
+            decoded.KeySize = key == null ? 0 : key.Modulus.BitLength;
+
+            if (info.Attributes != null)
+            {
+                foreach (Asn1Encodable item in info.Attributes)
+                {
+                    AttributePkcs attribute = AttributePkcs.GetInstance(item);
+                    if (attribute.AttrType.Equals(PkcsObjectIdentifiers.Pkcs9AtChallengePassword))
+                    {
+                        decoded.ChallengePassword = ((IAsn1String)attribute.AttrValues[0]).GetString();
+                    }
+                    else if (attribute.AttrType.Equals(PkcsObjectIdentifiers.Pkcs9AtExtensionRequest))
+                    {
+                        var san = X509Extensions.GetInstance(attribute.AttrValues[0]).GetExtension(X509Extensions.SubjectAlternativeName);
+                        if (san != null)
+                        {
+                            decoded.SAN = string.Join("\r\n", GeneralNames.GetInstance(Asn1Object.FromByteArray(san.Value.GetOctets())).GetNames().Select(n => n.Name.ToString()));
+                        }
+                    }
+                }
+            }
+            return decoded;
+        }
+
+        /// <summary>
+        /// The RSA modulus length in bits; 0 for no key or a key that is not RSA.
+        /// </summary>
+        public static int GetKeySize(AsymmetricCipherKeyPair keyPair)
+        {
+            RsaKeyParameters key = keyPair == null ? null : keyPair.Public as RsaKeyParameters;
+            return key == null ? 0 : key.Modulus.BitLength;
+        }
+
+        /// <summary>
+        /// Reads an RSA private key (PKCS#1 or PKCS#8 PEM) from the file named, or else from the text
+        /// itself; null when there is none.
+        /// </summary>
+        public static AsymmetricCipherKeyPair LoadKeyPairFromFileOrString(string keyOrPath)
+        {
+            try
+            {
+                object obj = new PemReader(new IO.StringReader(IO.File.Exists(keyOrPath) ? IO.File.ReadAllText(keyOrPath) : keyOrPath)).ReadObject();
+                RsaPrivateCrtKeyParameters key = obj as RsaPrivateCrtKeyParameters;
+                if (key != null)
+                {
+                    return new AsymmetricCipherKeyPair(new RsaKeyParameters(false, key.Modulus, key.PublicExponent), key);
+                }
+                return obj as AsymmetricCipherKeyPair;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public static AsymmetricCipherKeyPair GenerateKeyPair(int keySize)
+        {
+            RsaKeyPairGenerator generator = new RsaKeyPairGenerator();
+            generator.Init(new KeyGenerationParameters(new SecureRandom(), keySize));
+            return generator.GenerateKeyPair();
+        }
+
+        /// <summary>
+        /// Writes the request's key from the machine key store to the file as PEM. Throws when the
+        /// store holds no such key; false when the file cannot be written.
+        /// </summary>
+        public static bool ExportPrivateKeyFromCSR(string requestId, string path)
+        {
+            CspParameters csp = new CspParameters();
+            csp.KeyContainerName = requestId;
+            csp.Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey;
+            string pem;
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
+            {
+                pem = ToPem(DotNetUtilities.GetRsaKeyPair(rsa.ExportParameters(true)).Private);
+            }
+
+            try
+            {
+                IO.File.WriteAllText(path, pem);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Core.Logger.Log(e, "Failed to export the private key to " + path);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Installs the certificate in a .cer/.p7b file with the key of the request it was issued for
+        /// (found by public key) and marks the request "Certificate Installed".
+        /// </summary>
+        public static bool CompleteCSR(string path)
+        {
+            try
+            {
+                System.Collections.ICollection certificates = new X509CertificateParser().ReadCertificates(IO.File.ReadAllBytes(path));
+                foreach (Org.BouncyCastle.X509.X509Certificate certificate in certificates)
+                {
+                    byte[] publicKey = certificate.CertificateStructure.SubjectPublicKeyInfo.GetDerEncoded();
+                    SettingValue setting = Settings.Load().Find(x => x.CSRContent != null && IsValidCSR(x.CSRContent)
+                        && ReadCSR(x.CSRContent).GetCertificationRequestInfo().SubjectPublicKeyInfo.GetDerEncoded().SequenceEqual(publicKey));
+                    if (setting == null)
+                        continue;
+
+                    if (!MergeCertificateWithPrivateKey(new X509Certificate2(certificate.GetEncoded()), setting))
+                    {
+                        Core.Logger.Log(null, accessDeniedMessage ?? "Failed to install the certificate for " + setting.DomainName);
+                        return false;
+                    }
+
+                    // Kept as a certs-only PKCS#7, like the orders the CA issues.
+                    var generator = new Org.BouncyCastle.Cms.CmsSignedDataGenerator();
+                    generator.AddCertificates(X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(new System.Collections.ArrayList(certificates))));
+                    setting.Pkcs7 = Convert.ToBase64String(generator.Generate(new Org.BouncyCastle.Cms.CmsProcessableByteArray(new byte[0])).GetEncoded());
+                    setting.CertificateStatus = "Certificate Installed";
+                    return Settings.UpdateSetting(setting);
+                }
+                Core.Logger.Log(null, "No pending certificate request matches " + path);
+            }
+            catch (Exception e)
+            {
+                Core.Logger.Log(e, "Failed to complete the certificate request from " + path);
+            }
+            return false;
+        }
+
+        private static Pkcs10CertificationRequest ReadCSR(string pemOrPath)
+        {
+            string pem = IO.File.Exists(pemOrPath) ? IO.File.ReadAllText(pemOrPath) : pemOrPath;
+            return new PemReader(new IO.StringReader(pem)).ReadObject() as Pkcs10CertificationRequest;
+        }
+
+        private static string GetName(X509Name name, DerObjectIdentifier oid)
+        {
+            var values = name.GetValueList(oid);
+            return values.Count > 0 ? (string)values[0] : string.Empty;
+        }
+
+        private static string ToPem(object obj)
+        {
+            IO.StringWriter writer = new IO.StringWriter();
+            PemWriter pem = new PemWriter(writer);
+            pem.WriteObject(obj);
+            pem.Writer.Flush();
+            return writer.ToString();
+        }
     }
 }

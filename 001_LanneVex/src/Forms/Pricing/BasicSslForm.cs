@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class BasicSslForm : Form
+    /// <summary>
+    /// Basic SSL prices (product 106).
+    /// </summary>
+    public class BasicSslForm : PricingForm
     {
-        public BasicSslForm(ComboBox validity) { }
+        public BasicSslForm(ComboBox validity) : base(validity, "106", "Basic SSL")
+        {
+        }
     }
 }

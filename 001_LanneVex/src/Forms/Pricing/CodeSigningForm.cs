@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class CodeSigningForm : Form
+    /// <summary>
+    /// Code Signing prices (product 350).
+    /// </summary>
+    public class CodeSigningForm : PricingForm
     {
-        public CodeSigningForm(ComboBox validity) { }
+        public CodeSigningForm(ComboBox validity) : base(validity, "350", "Code Signing")
+        {
+        }
     }
 }

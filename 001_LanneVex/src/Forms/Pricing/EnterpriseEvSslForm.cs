@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class EnterpriseEvSslForm : Form
+    /// <summary>
+    /// Enterprise EV SSL prices (product 102).
+    /// </summary>
+    public class EnterpriseEvSslForm : PricingForm
     {
-        public EnterpriseEvSslForm(ComboBox validity) { }
+        public EnterpriseEvSslForm(ComboBox validity) : base(validity, "102", "Enterprise EV SSL")
+        {
+        }
     }
 }

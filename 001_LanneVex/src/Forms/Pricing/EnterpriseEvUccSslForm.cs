@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class EnterpriseEvUccSslForm : Form
+    /// <summary>
+    /// Enterprise EV UCC SSL prices (product 100).
+    /// </summary>
+    public class EnterpriseEvUccSslForm : PricingForm
     {
-        public EnterpriseEvUccSslForm(ComboBox validity) { }
+        public EnterpriseEvUccSslForm(ComboBox validity) : base(validity, "100", "Enterprise EV UCC SSL")
+        {
+        }
     }
 }

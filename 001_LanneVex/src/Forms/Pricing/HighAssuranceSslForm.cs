@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class HighAssuranceSslForm : Form
+    /// <summary>
+    /// High Assurance SSL prices (product 103).
+    /// </summary>
+    public class HighAssuranceSslForm : PricingForm
     {
-        public HighAssuranceSslForm(ComboBox validity) { }
+        public HighAssuranceSslForm(ComboBox validity) : base(validity, "103", "High Assurance SSL")
+        {
+        }
     }
 }

@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class MultidomainUccSslForm : Form
+    /// <summary>
+    /// Multi-Domain UCC SSL prices (product 101).
+    /// </summary>
+    public class MultidomainUccSslForm : PricingForm
     {
-        public MultidomainUccSslForm(ComboBox validity) { }
+        public MultidomainUccSslForm(ComboBox validity) : base(validity, "101", "Multi-Domain UCC SSL")
+        {
+        }
     }
 }

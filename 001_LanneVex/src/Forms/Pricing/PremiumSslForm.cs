@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class PremiumSslForm : Form
+    /// <summary>
+    /// Premium SSL prices (product 107).
+    /// </summary>
+    public class PremiumSslForm : PricingForm
     {
-        public PremiumSslForm(ComboBox validity) { }
+        public PremiumSslForm(ComboBox validity) : base(validity, "107", "Premium SSL")
+        {
+        }
     }
 }

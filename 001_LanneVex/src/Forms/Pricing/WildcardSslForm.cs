@@ -1,14 +1,14 @@
-// SCAFFOLD: placeholder so the app compiles; replaced by its issue's real code.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanneVex.Forms.Pricing
 {
-    public class WildcardSslForm : Form
+    /// <summary>
+    /// Wildcard SSL prices (product 105).
+    /// </summary>
+    public class WildcardSslForm : PricingForm
     {
-        public WildcardSslForm(ComboBox validity) { }
+        public WildcardSslForm(ComboBox validity) : base(validity, "105", "Wildcard SSL")
+        {
+        }
     }
 }
