@@ -79,11 +79,12 @@ namespace LanneVex
             try
             {
                 // Add the pkcs111 private key stream to the certificate.
-                certificate.PrivateKey = rsa;
+                certificate = certificate.CopyWithPrivateKey(rsa);
                 if (!IsCodeSigning(certificate,true)) {
                     IsSSL(certificate);
                 }
-                certificate.FriendlyName = certificate.GetNameInfo(X509NameType.SimpleName, false) + " (" + value.CertificateOrderRef + ")";
+                try { certificate.FriendlyName = certificate.GetNameInfo(X509NameType.SimpleName, false) + " (" + value.CertificateOrderRef + ")"; }
+                catch (PlatformNotSupportedException) { } // Mono keeps no friendly names
 
                 // Add the certificate with the new key to the personal store.
                 StoreLocation store_location = StoreLocation.LocalMachine;
@@ -95,6 +96,7 @@ namespace LanneVex
                     store_location);
                 store.Open(OpenFlags.ReadWrite | OpenFlags.OpenExistingOnly);
                 store.Add(certificate);
+                KeepKeyForMono(certificate, store_location);
                 return true;
             }
             catch (Exception e)
@@ -102,8 +104,7 @@ namespace LanneVex
                 if (e.Message.Contains("Access is denied"))
                     accessDeniedMessage = "Permission error: Please close this application and reopen with 'Run as Administrator'.";
 
-                // fail.
-                certificate.PrivateKey = null;
+                // fail. (The key went only to a copy: the caller's certificate is unchanged.)
             }
             finally
             {
@@ -241,8 +242,9 @@ namespace LanneVex
                 csp.Flags = CspProviderFlags.UseMachineKeyStore;
                 using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
                 {
-                    rsa.PersistKeyInCsp = true;
                     rsa.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
+                    // Set after the import, so that the imported key (not a generated one) is kept.
+                    rsa.PersistKeyInCsp = true;
                 }
             }
             catch (Exception e)
@@ -452,6 +454,29 @@ namespace LanneVex
                 Core.Logger.Log(e, "Failed to complete the certificate request from " + path);
             }
             return false;
+        }
+
+        /// <summary>
+        /// Mono's X509Store drops the key of a certificate it adds, and gives a stored certificate
+        /// the key in the container named by the hex hash (the hash of its signature algorithm) of
+        /// its to-be-signed part, in the machine key store for LocalMachine. This puts the key there.
+        /// Windows keeps the key with the certificate itself.
+        /// </summary>
+        public static void KeepKeyForMono(X509Certificate2 certificate, StoreLocation location)
+        {
+            if (Type.GetType("Mono.Runtime") == null || !certificate.HasPrivateKey)
+                return;
+            Org.BouncyCastle.X509.X509Certificate bcCert = DotNetUtilities.FromX509Certificate(certificate);
+            string digest = bcCert.SigAlgName.Substring(0, bcCert.SigAlgName.IndexOf("with", StringComparison.OrdinalIgnoreCase));
+            CspParameters csp = new CspParameters();
+            csp.KeyContainerName = BitConverter.ToString(DigestUtilities.CalculateDigest(digest, bcCert.GetTbsCertificate())).Replace("-", "");
+            if (location == StoreLocation.LocalMachine)
+                csp.Flags = CspProviderFlags.UseMachineKeyStore;
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
+            {
+                rsa.ImportParameters(((RSA)certificate.PrivateKey).ExportParameters(true));
+                rsa.PersistKeyInCsp = true;
+            }
         }
 
         private static Pkcs10CertificationRequest ReadCSR(string pemOrPath)
