@@ -37,8 +37,8 @@ namespace LanneVex.Tests
             });
         }
 
-        /// <summary>Fills the generation form (default management key, the purpose) and presses Generate.</summary>
-        private static void Generate(bool document, string mgmtKey = null)
+        /// <summary>Fills the generation form (default management key, the purpose), presses Generate and tells whether the form stays open.</summary>
+        private static bool Generate(bool document, string mgmtKey = null)
         {
             using (var form = new GenEvKeyPairYubiKeyForm())
             {
@@ -47,6 +47,7 @@ namespace LanneVex.Tests
                 Ui.Field<CheckBox>(form, "useDefaultKeyMgr").Checked = true;
                 if (mgmtKey != null) Ui.Field<TextBox>(form, "txtMgmtKey").Text = mgmtKey;
                 Ui.Call(form, "btnGenKeyPair_Click", null, EventArgs.Empty);
+                return form.Visible;
             }
         }
 
@@ -66,7 +67,7 @@ namespace LanneVex.Tests
             {
                 Pin(Pin(ui, "000000", prompts.Add), "123456", prompts.Add)
                     .On<AttestationRouteForm>(f => { route = Ui.Field<Label>(f, "lblKeyPair").Text; f.Close(); });
-                Generate(document: true);
+                Assert.False(Generate(document: true));
                 Assert.Equal(new[] { "Key pair generated successfully inside YubiKey device" }, ui.Messages);
             }
             Assert.StartsWith("3 tries", prompts[0]);

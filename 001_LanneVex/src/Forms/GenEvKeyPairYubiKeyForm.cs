@@ -214,6 +214,7 @@ namespace LanneVex.Forms
                 {
                     LanneVex.Core.Logger.Log(null, $"Key pair generated successfully slot {slot.ToString()} keyType {kType.ToString()}");
                     Utils.Inform("Key pair generated successfully inside YubiKey device");
+                    Wait(false);
                     Close();
                     // The attestation form receives "DS" for document signing and "EVCS" for EV
                     // code signing.
