@@ -235,6 +235,7 @@ namespace LanneVex.Tests
             {
                 MainForm.userLoginRequest = null;
                 MainForm.userLoginResponse = null;
+                Settings.protoBufFileName = Settings.settingsFileName = null;
                 File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "YubikeyIssuedCert.txt"));
             }
         }
