@@ -4,4 +4,4 @@ set -e
 cd "$(dirname "$0")/.."
 sh scripts/install.sh
 dotnet build LanneVex.sln
-xvfb-run -a dotnet test LanneVex.sln --no-build
+LD_LIBRARY_PATH="$PWD/tests/LanneVex.Tests/bin/Debug/net48" xvfb-run -a dotnet test LanneVex.sln --no-build
