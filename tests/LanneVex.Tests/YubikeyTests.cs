@@ -178,7 +178,7 @@ namespace LanneVex.Tests
             Settings.settingsFileName = Path.Combine(work, "team-tools.bin");
             try
             {
-                using (new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")).Start())
+                using (new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ca-seed.json")).Start())
                 using (var ui = new Ui())
                 using (var form = new MainForm())
                 {
