@@ -835,14 +835,14 @@ namespace LanneVex
             // Lines end with a single line feed regardless of platform.
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
             // Base64 text is written in lines of at most 64 characters, for example 100 characters
             // give lines of 64 and 36.
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
             return textWriter.ToString();
         }
 
@@ -856,12 +856,12 @@ namespace LanneVex
             TextWriter textWriter = new StringWriter();
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN CERTIFICATE ----");
+            textWriter.WriteLine("-----BEGIN CERTIFICATE-----");
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END CERTIFICATE ----");
+            textWriter.WriteLine("-----END CERTIFICATE-----");
             return textWriter.ToString();
         }
         /// <summary>
@@ -901,12 +901,12 @@ namespace LanneVex
             TextWriter textWriter = new StringWriter();
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
             return textWriter.ToString();
         }
     }

@@ -534,14 +534,14 @@ namespace LanneVex.Forms
 			RSAParameters RSAParameters = CSP.ExportParameters(true);
 
 			BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure keyStructure = 
-				new BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure(new BouncyCastle.Math.BigInteger(RSAParameters.Modulus), 
-				new BouncyCastle.Math.BigInteger(RSAParameters.Exponent), 
-				new BouncyCastle.Math.BigInteger(RSAParameters.D), 
-				new BouncyCastle.Math.BigInteger(RSAParameters.P),
-				new BouncyCastle.Math.BigInteger(RSAParameters.Q), 
-				new BouncyCastle.Math.BigInteger(RSAParameters.DP), 
-				new BouncyCastle.Math.BigInteger(RSAParameters.DQ), 
-				new BouncyCastle.Math.BigInteger(RSAParameters.InverseQ));
+				new BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure(new BouncyCastle.Math.BigInteger(1, RSAParameters.Modulus), 
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.Exponent), 
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.D), 
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.P),
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.Q), 
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.DP), 
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.DQ), 
+				new BouncyCastle.Math.BigInteger(1, RSAParameters.InverseQ));
 
 			BouncyCastle.Asn1.Pkcs.PrivateKeyInfo privateKeyInfo = 
 					new BouncyCastle.Asn1.Pkcs.PrivateKeyInfo(ai, keyStructure.ToAsn1Object());
