@@ -871,7 +871,7 @@ namespace LanneVex
         {
             // The cast throws when the key is not an RSA provider key, and exporting throws when
             // the key is not exportable.
-            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)(cert.PrivateKey ?? StoredPrivateKey(cert));
+            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)(cert.PrivateKey ?? StoreKey.Load(cert));
 
             // Each RSA parameter is read as an unsigned big-endian number; the sign argument 1
             // keeps a leading high bit from making it negative.
@@ -894,23 +894,6 @@ namespace LanneVex
             // the RSA PRIVATE KEY header.
             Asn1Encodable privateKeyAsn = pkInfo.PrivateKey;
             return PackagePemRsaPrivateKey(privateKeyAsn.GetEncoded());
-        }
-
-        /// <summary>
-        /// Gets the certificate's key from the machine key store where Mono keeps it: Mono's
-        /// X509Store hands out its certificates without their keys and stores each key under the
-        /// hex of the hash of the certificate's to-be-signed part (the hash of its signature
-        /// algorithm). On Windows cert.PrivateKey already holds the key.
-        /// </summary>
-        public static AsymmetricAlgorithm StoredPrivateKey(X509Certificate2 cert)
-        {
-            Org.BouncyCastle.X509.X509Certificate bcCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(cert);
-            string digest = bcCert.SigAlgName.Substring(0, bcCert.SigAlgName.IndexOf("with"));
-
-            CspParameters cspParams = new CspParameters();
-            cspParams.KeyContainerName = Org.BouncyCastle.Utilities.Encoders.Hex.ToHexString(Org.BouncyCastle.Security.DigestUtilities.CalculateDigest(digest, bcCert.GetTbsCertificate())).ToUpper();
-            cspParams.Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey;
-            return new RSACryptoServiceProvider(cspParams);
         }
 
         private static string PackagePemRsaPrivateKey(byte[] bytes)
