@@ -95,7 +95,6 @@ namespace LanneVex
                     store_location);
                 store.Open(OpenFlags.ReadWrite | OpenFlags.OpenExistingOnly);
                 store.Add(certificate);
-                StoreKey.Keep(certificate, rsa);
                 return true;
             }
             catch (Exception e)
