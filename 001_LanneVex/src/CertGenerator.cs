@@ -160,9 +160,9 @@ namespace LanneVex
                 {
                     // Persisting keeps the imported key in the container after the provider is
                     // disposed at the end of the using block.
-                    rsaProvider.PersistKeyInCsp = true;
                     rsaProvider.ImportParameters(DotNetUtilities.ToRSAParameters(subjectKeyPair.Private as Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters));
-                    certificate.PrivateKey = rsaProvider;
+                    rsaProvider.PersistKeyInCsp = true;
+                    certificate = certificate.CopyWithPrivateKey(rsaProvider);
                     return certificate;
                 }
             }
@@ -249,9 +249,10 @@ namespace LanneVex
 
                 using (var rsaProvider = new RSACryptoServiceProvider(cspParams))
                 {
-                    rsaProvider.PersistKeyInCsp = true;
                     rsaProvider.ImportParameters(DotNetUtilities.ToRSAParameters(subjectKeyPair.Private as Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters));
-                    certificate.PrivateKey = rsaProvider;
+                    rsaProvider.PersistKeyInCsp = true;
+                    certificate = certificate.CopyWithPrivateKey(rsaProvider);
+                    if (Type.GetType("Mono.Runtime") != null) return certificate; // Mono keeps no friendly names
                     certificate.FriendlyName = "Self-Signed SSL Root CA";
                     
                     if (forCodeSigning)

@@ -141,13 +141,13 @@ namespace LanneVex
                     store.Certificates.Find(X509FindType.FindByThumbprint, cert.Thumbprint, false);
                 if (certs == null || certs.Count == 0)
                 {
-                    // This changes the caller's certificate object as well, so it has no private
-                    // key after the call.
+                    // A copy without the key is added; the caller's certificate keeps its key.
                     if (installWithoutPrivateKey && cert.HasPrivateKey)
                     {
-                        cert.PrivateKey = null;
+                        cert = new X509Certificate2(cert.RawData);
                     }
                     store.Add(cert);
+                    CSR.KeepKeyForMono(cert, storeLocation);
                 }
                 return true;
             }
