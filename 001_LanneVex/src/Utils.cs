@@ -836,14 +836,14 @@ namespace LanneVex
             // Lines end with a single line feed regardless of platform.
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
             // Base64 text is written in lines of at most 64 characters, for example 100 characters
             // give lines of 64 and 36.
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
             return textWriter.ToString();
         }
 
@@ -857,12 +857,12 @@ namespace LanneVex
             TextWriter textWriter = new StringWriter();
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN CERTIFICATE ----");
+            textWriter.WriteLine("-----BEGIN CERTIFICATE-----");
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END CERTIFICATE ----");
+            textWriter.WriteLine("-----END CERTIFICATE-----");
             return textWriter.ToString();
         }
         /// <summary>
@@ -872,7 +872,7 @@ namespace LanneVex
         {
             // The cast throws when the key is not an RSA provider key, and exporting throws when
             // the key is not exportable.
-            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)cert.PrivateKey;
+            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)(cert.PrivateKey ?? StoredPrivateKey(cert));
 
             // Each RSA parameter is read as an unsigned big-endian number; the sign argument 1
             // keeps a leading high bit from making it negative.
@@ -897,17 +897,34 @@ namespace LanneVex
             return PackagePemRsaPrivateKey(privateKeyAsn.GetEncoded());
         }
 
+        /// <summary>
+        /// Gets a LocalMachine certificate's key where Mono keeps it: Mono's X509Store hands out its
+        /// certificates without their keys; the key is in the machine key store under the hex hash
+        /// (the hash of its signature algorithm) of the certificate's to-be-signed part, where
+        /// CSR.KeepKeyForMono and certmgr -importKey put it. On Windows cert.PrivateKey holds it.
+        /// </summary>
+        public static AsymmetricAlgorithm StoredPrivateKey(X509Certificate2 cert)
+        {
+            Org.BouncyCastle.X509.X509Certificate bcCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(cert);
+            string digest = bcCert.SigAlgName.Substring(0, bcCert.SigAlgName.IndexOf("with", StringComparison.OrdinalIgnoreCase));
+
+            CspParameters cspParams = new CspParameters();
+            cspParams.KeyContainerName = BitConverter.ToString(Org.BouncyCastle.Security.DigestUtilities.CalculateDigest(digest, bcCert.GetTbsCertificate())).Replace("-", "");
+            cspParams.Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey;
+            return new RSACryptoServiceProvider(cspParams);
+        }
+
         private static string PackagePemRsaPrivateKey(byte[] bytes)
         {
             TextWriter textWriter = new StringWriter();
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
             return textWriter.ToString();
         }
     }
