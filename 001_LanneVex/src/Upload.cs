@@ -134,7 +134,7 @@ namespace LanneVex
                 {
                     client.QueryString = PrepareReminderData(urls, email, first, last, alerts);
                     Utils.SetProxyParams(client);
-                    using (Stream resp = client.OpenRead("https://reminder.certtools.example/ajax.php"))
+                    using (Stream resp = client.OpenRead((System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example") + "/ajax.php"))
                     {
                         response = Utils.ToReminderResponse(resp);
                     }
@@ -160,7 +160,7 @@ namespace LanneVex
                 {
                     client.QueryString = PrepareReminderUnsubscribeData(email);
                     Utils.SetProxyParams(client);
-                    using (Stream resp = client.OpenRead("https://reminder.certtools.example/unsubscribe.ajax.php"))
+                    using (Stream resp = client.OpenRead((System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example") + "/unsubscribe.ajax.php"))
                     {
                         response = Utils.ToUnsubscribeResponse(resp);
                     }
@@ -187,7 +187,7 @@ namespace LanneVex
                 {
                     client.QueryString = PrepareUnsubscribeConfirmationData(email, src, selected);
                     Utils.SetProxyParams(client);
-                    using (Stream resp = client.OpenRead("https://reminder.certtools.example/unsubscribe.ajax.php"))
+                    using (Stream resp = client.OpenRead((System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example") + "/unsubscribe.ajax.php"))
                     {
                         response = Utils.ToUnsubscribeConfirmationResponse(resp);
                     }
