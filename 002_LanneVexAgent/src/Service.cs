@@ -308,13 +308,4 @@ namespace LanneVexAgent
 
         }
     }
-
-    // SCAFFOLD (issue 11): the service itself, to be written.
-    public class Service : System.ServiceProcess.ServiceBase
-    {
-        public Service()
-        {
-            ServiceName = "LanneVex";
-        }
-    }
 }
