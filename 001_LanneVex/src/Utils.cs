@@ -836,14 +836,14 @@ namespace LanneVex
             // Lines end with a single line feed regardless of platform.
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
             // Base64 text is written in lines of at most 64 characters, for example 100 characters
             // give lines of 64 and 36.
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
             return textWriter.ToString();
         }
 
@@ -857,12 +857,12 @@ namespace LanneVex
             TextWriter textWriter = new StringWriter();
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN CERTIFICATE ----");
+            textWriter.WriteLine("-----BEGIN CERTIFICATE-----");
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END CERTIFICATE ----");
+            textWriter.WriteLine("-----END CERTIFICATE-----");
             return textWriter.ToString();
         }
         /// <summary>
@@ -872,7 +872,7 @@ namespace LanneVex
         {
             // The cast throws when the key is not an RSA provider key, and exporting throws when
             // the key is not exportable.
-            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)cert.PrivateKey;
+            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)(cert.PrivateKey ?? StoreKey.Load(cert));
 
             // Each RSA parameter is read as an unsigned big-endian number; the sign argument 1
             // keeps a leading high bit from making it negative.
@@ -902,12 +902,12 @@ namespace LanneVex
             TextWriter textWriter = new StringWriter();
             textWriter.NewLine = "\n";
             char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("---- BEGIN RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
             for (int i = 0; i < array.Length; i += 64)
             {
                 textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
             }
-            textWriter.WriteLine("---- END RSA PRIVATE KEY ----");
+            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
             return textWriter.ToString();
         }
     }
