@@ -65,6 +65,9 @@ namespace LanneVex
             config.Interval = (int)nudInterval.Value;
             config.oneTime = dtpOneTime.Checked ? dtpOneTime.Value : DateTime.MinValue;
 
+            // The agent syncs with the team logged in when the sync is saved.
+            if (MainForm.userLoginResponse != null)
+                TeamMonitorSettings.Save(new MonitorTeam { AccountKey = MainForm.userLoginResponse.AccountKey, SecretKey = MainForm.userLoginResponse.SecretKey, LanneVexRef = MainForm.userLoginResponse.AccountNumber }, "TeamMonitorSettings.bin");
             if (IisSslMonitorSettings.Save(config, IisSslMonitorSettingsFilename))
             {
                 Utils.Inform("IIS SSL sync settings saved successfully");

@@ -356,7 +356,7 @@ namespace LanneVexAgent
                         X509Store store = new X509Store(binding.CertificateStoreName ?? "My", StoreLocation.LocalMachine);
                         store.Open(OpenFlags.ReadOnly);
                         foreach (X509Certificate2 cert in store.Certificates.Find(X509FindType.FindByThumbprint, BitConverter.ToString(binding.CertificateHash).Replace("-", ""), false))
-                            certificates.Add(new Dictionary<string, string> { { "site_name", site.Name }, { "binding", binding.BindingInformation }, { "certificate", Convert.ToBase64String(cert.RawData) } });
+                            certificates.Add(new Dictionary<string, string> { { "site_name", site.Name }, { "binding", binding.BindingInformation }, { "certificate", Pem(DotNetUtilities.FromX509Certificate(cert)) } });
                         store.Close();
                     }
                 }

@@ -39,7 +39,7 @@ namespace LanneVexAgent
             // 
             // serviceInstaller1
             // 
-            this.serviceInstaller1.ServiceName = "LanneVex Agent";
+            this.serviceInstaller1.ServiceName = "LanneVex";
             // 
             // ProjectInstaller
             // 

@@ -53,7 +53,7 @@ namespace LanneVex.Core
                     if (certs != null && certs.Count > 0)
                     {
                         var folder = AppDomain.CurrentDomain.BaseDirectory;
-                        File.WriteAllText(folder + YUBIKEY_FILE_NAME, JsonConvert.SerializeObject(certs));
+                        File.WriteAllText(Path.Combine(folder, YUBIKEY_FILE_NAME), JsonConvert.SerializeObject(certs));
                     }
                 return true;
             }
@@ -69,7 +69,7 @@ namespace LanneVex.Core
             try
             {
                         var folder = AppDomain.CurrentDomain.BaseDirectory;
-                        var file = folder + YUBIKEY_FILE_NAME;
+                        var file = Path.Combine(folder, YUBIKEY_FILE_NAME);
                         if (File.Exists(file))
                             return JsonConvert.DeserializeObject<List<YubikeyCert>>(File.ReadAllText(file));
             }

@@ -31,6 +31,18 @@ namespace CaApi
         /// <summary>Seed only: unused orders ({ref, product}); moved into Orders at start.</summary>
         [JsonProperty("vouchers")] public List<Order> Vouchers = new List<Order>();
         [JsonProperty("orders")] public List<Order> Orders = new List<Order>();
+        /// <summary>The certificates bound in the team's IIS, as the agent's IIS SSL sync last sent them.</summary>
+        [JsonProperty("monitored")] public List<Monitored> Monitored = new List<Monitored>();
+    }
+
+    public class Monitored
+    {
+        [JsonProperty("site_name")] public string SiteName;
+        [JsonProperty("binding")] public string Binding;
+        [JsonProperty("thumbprint")] public string Thumbprint;
+        [JsonProperty("common_name")] public string CommonName;
+        [JsonProperty("valid_to")] public DateTime ValidTo;
+        [JsonProperty("certificate")] public string Certificate;
     }
 
     public class Order
@@ -148,6 +160,7 @@ namespace CaApi
                 case "GET certificate": return Retrieve(path[1], json);
                 case "GET certificate/validations/methods": return Methods(path[1], json);
                 case "PUT certificate": return Validate(path[1], json);
+                case "POST certificates/monitored": return MonitorCertificates(json);
             }
             return Fail(404, "Unknown call: " + method + " /" + string.Join("/", path));
         }
@@ -367,6 +380,29 @@ namespace CaApi
                 order.Validated[domain.Name] = domain.Value["dcv"].ToString();
             if (order.Status != "issued" && order.Names.All(order.Validated.ContainsKey)) Issue(order);
             return new Dictionary<string, object> { { "ref", order.Ref }, { "order_status", order.Status } };
+        }
+
+        // The agent's IIS SSL sync: {account_key, secret_key, certificates: [{site_name, binding,
+        // certificate (PEM)}]}; the certificates bound in the team's IIS replace those it monitored.
+        private object MonitorCertificates(JObject json)
+        {
+            Team team = FindTeam(json);
+            if (team == null) return BadKeys;
+            if (!(json["certificates"] is JArray certificates)) return Errors("certificates", "can't be blank");
+            var monitored = new List<Monitored>();
+            foreach (JToken item in certificates)
+            {
+                var certificate = Issuer.ReadCertificate(item["certificate"]?.ToString());
+                if (certificate == null) return Errors("certificates", "holds something that is not a PEM certificate");
+                monitored.Add(new Monitored
+                {
+                    SiteName = item["site_name"]?.ToString(), Binding = item["binding"]?.ToString(), Certificate = item["certificate"].ToString(),
+                    Thumbprint = BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(certificate.GetEncoded())).Replace("-", ""),
+                    CommonName = certificate.SubjectDN.GetValueList(X509Name.CN).Cast<string>().FirstOrDefault(), ValidTo = certificate.NotAfter
+                });
+            }
+            team.Monitored = monitored;
+            return new Dictionary<string, object> { { "monitored", monitored.Select(m => m.Thumbprint).ToList() } };
         }
     }
 }
