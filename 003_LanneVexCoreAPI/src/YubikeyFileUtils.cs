@@ -52,8 +52,8 @@ namespace LanneVex.Core
             {
                     if (certs != null && certs.Count > 0)
                     {
-                        var folder = AppDomain.CurrentDomain.BaseDirectory;
-                        File.WriteAllText(Path.Combine(folder, YUBIKEY_FILE_NAME), JsonConvert.SerializeObject(certs));
+                        var folder = Path.GetDirectoryName(typeof(YubikeyFileUtils).Assembly.Location) + Path.DirectorySeparatorChar;
+                        File.WriteAllText(folder + YUBIKEY_FILE_NAME, JsonConvert.SerializeObject(certs));
                     }
                 return true;
             }
@@ -68,8 +68,8 @@ namespace LanneVex.Core
         {
             try
             {
-                        var folder = AppDomain.CurrentDomain.BaseDirectory;
-                        var file = Path.Combine(folder, YUBIKEY_FILE_NAME);
+                        var folder = Path.GetDirectoryName(typeof(YubikeyFileUtils).Assembly.Location) + Path.DirectorySeparatorChar;
+                        var file = folder + YUBIKEY_FILE_NAME;
                         if (File.Exists(file))
                             return JsonConvert.DeserializeObject<List<YubikeyCert>>(File.ReadAllText(file));
             }
