@@ -183,7 +183,8 @@ namespace LanneVexAgent
 
                                 foreach (X509Certificate2 certificate in store.Certificates)
                                 {
-                                    if (certificate.Equals(getCertificate(setting.Pkcs7)) && deploy(dsInfo, certificate))
+                                    // Mono hands out store certificates without their keys: the request's own key is the one merged with it.
+                                    if (certificate.Equals(getCertificate(setting.Pkcs7)) && deploy(dsInfo, certificate, (RSA)certificate.PrivateKey ?? new RSACryptoServiceProvider(new CspParameters { KeyContainerName = setting.RequestId, Flags = CspProviderFlags.UseMachineKeyStore })))
                                     {
                                         setting.CertificateStatus = "Certificate Deployed";
                                         Settings.UpdateSetting(setting);
@@ -273,7 +274,7 @@ namespace LanneVexAgent
         /// MainForm.deploy's steps: the pre-deploy commands, the private key and the certificate
         /// uploaded as PEM files, the post-deploy commands (commands split on '&').
         /// </summary>
-        private static bool deploy(DeploySsh ds, X509Certificate2 cert)
+        private static bool deploy(DeploySsh ds, X509Certificate2 cert, RSA key)
         {
             StringBuilder deployResult = new StringBuilder();
             try
@@ -296,7 +297,7 @@ namespace LanneVexAgent
                     }
 
                     sftpClient.Connect();
-                    sftpClient.UploadFile(new MemoryStream(Encoding.ASCII.GetBytes(Pem(DotNetUtilities.GetRsaKeyPair((RSA)(cert.PrivateKey ?? StoreKey.Load(cert))).Private))), ds.CopyKeyLocation);
+                    sftpClient.UploadFile(new MemoryStream(Encoding.ASCII.GetBytes(Pem(DotNetUtilities.GetRsaKeyPair(key).Private))), ds.CopyKeyLocation);
                     deployResult.Append("Uploaded private key file to : " + ds.CopyKeyLocation + "\r\n");
                     sftpClient.UploadFile(new MemoryStream(Encoding.ASCII.GetBytes(Pem(DotNetUtilities.FromX509Certificate(cert)))), ds.CopyCertLocation);
                     deployResult.Append("Uploaded certificate file to : " + ds.CopyCertLocation + "\r\n");

@@ -43,7 +43,7 @@ namespace LanneVex.Tests
             free.Stop();
             host = "http://127.0.0.1:" + port;
             File.WriteAllText("hostname.bin", host);
-            ca = new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json"), Path.Combine(dir, "ca.json")).Start();
+            ca = new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ca-seed.json"), Path.Combine(dir, "ca.json")).Start();
             Directory.CreateDirectory(dir + "/" + host + "/users");
             Directory.CreateDirectory(dir + "/" + host + "/teams");
             SaveTeam(Secret);
@@ -63,7 +63,7 @@ namespace LanneVex.Tests
                 if (setting.CertificateStatus != "Certificate Installed" && setting.CertificateStatus != "Certificate Deployed") continue;
                 var cert = Issued(setting);
                 store.Remove(cert);
-                var kept = StoreKey.Load(cert);
+                var kept = (RSACryptoServiceProvider)Utils.StoredPrivateKey(cert);
                 kept.PersistKeyInCsp = false;
                 kept.Clear();
             }
@@ -131,7 +131,7 @@ namespace LanneVex.Tests
             store.Open(OpenFlags.ReadOnly);
             var installed = store.Certificates.Find(X509FindType.FindByThumbprint, Issued(setting).Thumbprint, false).Cast<X509Certificate2>().Single();
             store.Close();
-            Assert.Equal(Modulus((RSA)installed.PublicKey.Key), Modulus((RSA)(installed.PrivateKey ?? StoreKey.Load(installed))));
+            Assert.Equal(Modulus((RSA)installed.PublicKey.Key), Modulus((RSA)(installed.PrivateKey ?? Utils.StoredPrivateKey(installed))));
         }
 
         [Fact]
