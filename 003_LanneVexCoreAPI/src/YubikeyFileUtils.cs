@@ -52,7 +52,7 @@ namespace LanneVex.Core
             {
                     if (certs != null && certs.Count > 0)
                     {
-                        var folder = AppDomain.CurrentDomain.BaseDirectory;
+                        var folder = Path.GetDirectoryName(typeof(YubikeyFileUtils).Assembly.Location) + Path.DirectorySeparatorChar;
                         File.WriteAllText(folder + YUBIKEY_FILE_NAME, JsonConvert.SerializeObject(certs));
                     }
                 return true;
@@ -68,7 +68,7 @@ namespace LanneVex.Core
         {
             try
             {
-                        var folder = AppDomain.CurrentDomain.BaseDirectory;
+                        var folder = Path.GetDirectoryName(typeof(YubikeyFileUtils).Assembly.Location) + Path.DirectorySeparatorChar;
                         var file = folder + YUBIKEY_FILE_NAME;
                         if (File.Exists(file))
                             return JsonConvert.DeserializeObject<List<YubikeyCert>>(File.ReadAllText(file));
