@@ -95,7 +95,7 @@ namespace LanneVex
             }
 
             // build ssltools url: www.ssltools.com/certificate_lookup/<input url without prefix (http/https) >
-            string ssltoolsUrl = "http://" + "www.ssltools.com/certificate_lookup/" + url;
+            string ssltoolsUrl = (System.Configuration.ConfigurationManager.AppSettings["SslLookupUrl"] ?? "http://" + "www.ssltools.com/certificate_lookup/") + url;
 
             using (WebClient client = new WebClient() { CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore) })
             {
