@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
+using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.X509;
 
 namespace LanneVex
@@ -116,6 +118,7 @@ namespace LanneVex
             try
             {
                 X509Certificate2Collection certs = new X509Certificate2Collection();
+                List<byte[]> found = new List<byte[]>();
                 if (isPfx)
                 {
                     X509KeyStorageFlags flags = X509KeyStorageFlags.PersistKeySet | X509KeyStorageFlags.Exportable;
@@ -124,13 +127,30 @@ namespace LanneVex
                         flags |= X509KeyStorageFlags.MachineKeySet;
                     }
                     certs.Import(file, CertConverter.PfxPassword, flags);
+                    // Under Mono Import takes only the certificate with the key: the others too.
+                    Pkcs12Store pfx = new Pkcs12Store(new MemoryStream(File.ReadAllBytes(file)), CertConverter.PfxPassword.ToCharArray());
+                    foreach (string alias in pfx.Aliases)
+                    {
+                        foreach (X509CertificateEntry entry in pfx.IsKeyEntry(alias) ? pfx.GetCertificateChain(alias) : new[] { pfx.GetCertificate(alias) })
+                        {
+                            found.Add(entry.Certificate.GetEncoded());
+                        }
+                    }
                 }
                 else
                 {
                     // DER, PEM (one or more certificates) and PKCS#7.
                     foreach (Org.BouncyCastle.X509.X509Certificate cert in new X509CertificateParser().ReadCertificates(File.ReadAllBytes(file)))
                     {
-                        certs.Add(new X509Certificate2(cert.GetEncoded()));
+                        found.Add(cert.GetEncoded());
+                    }
+                }
+                foreach (byte[] data in found)
+                {
+                    X509Certificate2 cert = new X509Certificate2(data);
+                    if (certs.Find(X509FindType.FindByThumbprint, cert.Thumbprint, false).Count == 0)
+                    {
+                        certs.Add(cert);
                     }
                 }
 

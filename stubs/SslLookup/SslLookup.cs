@@ -173,8 +173,8 @@ namespace SslLookup
                 X509Certificate2 cert2 = new X509Certificate2(cert.GetEncoded());
                 html.Append("<img src=\"/images/generic-server-cert.gif\" alt=\"certificate\"><br>\n");
                 html.AppendFormat("Subject : {0}<br>\n", cert2.GetNameInfo(X509NameType.SimpleName, false));
-                html.AppendFormat("Issuer Name : {0}<br>\n", cert2.GetNameInfo(X509NameType.SimpleName, true));
-                html.AppendFormat("Valid from {0:MMMM d, yyyy} to {1:MMMM d, yyyy}<br>\n", cert2.NotBefore, cert2.NotAfter);
+                html.AppendFormat("Issuer Name : {0}", cert2.GetNameInfo(X509NameType.SimpleName, true));
+                html.AppendFormat("<br>Valid from {0:MMMM d, yyyy} to {1:MMMM d, yyyy}<br>\n", cert2.NotBefore, cert2.NotAfter);
             }
             html.AppendFormat("<br>SSL Certificate {0}.<br>\n", nameListed && trusted && days >= 0 ? "is installed correctly" : "is not installed correctly");
         }
