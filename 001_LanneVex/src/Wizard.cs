@@ -161,6 +161,7 @@ namespace LanneVex
                     if (store.Certificates.Find(X509FindType.FindByThumbprint, cert.Thumbprint, false).Count == 0)
                     {
                         store.Add(cert);
+                        CSR.KeepKeyForMono(cert, storeLocation);
                         added++;
                     }
                 }
