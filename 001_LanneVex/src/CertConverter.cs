@@ -154,9 +154,9 @@ namespace LanneVex
 
         public static string ToPEM(X509Certificate2 cert)
         {
-            return "-----BEGIN CERTIFICATE-----" + Environment.NewLine +
-                   Convert.ToBase64String(cert.RawData, Base64FormattingOptions.InsertLineBreaks) + Environment.NewLine +
-                   "-----END CERTIFICATE-----";
+            StringWriter text = new StringWriter();
+            new PemWriter(text).WriteObject(DotNetUtilities.FromX509Certificate(cert));
+            return text.ToString();
         }
 
         private static bool IsPfx(string file)

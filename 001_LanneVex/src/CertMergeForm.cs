@@ -287,7 +287,7 @@ namespace LanneVex
                     Utils.Inform(String.Format("Certificate and Private Key were successfully merged!{0}File saved as {1}.", Environment.NewLine, Path.GetFileName(file)));
 
                     // Opens the folder holding the PFX in the Windows shell.
-                    Process.Start(Path.GetDirectoryName(file));
+                    try { Process.Start(Path.GetDirectoryName(file)); } catch (System.ComponentModel.Win32Exception) { } // no shell to open it (Mono)
                 }
             }
         }        
