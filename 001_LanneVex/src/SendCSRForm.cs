@@ -154,6 +154,7 @@ namespace LanneVex
                         // text is part of the logic.
                         _setting.CertificateStatus = "DormeNix Order Submitted";
                         Settings.UpdateSetting(_setting);
+                        Wait(false);
                         Utils.Inform("Successfully placed the order to DormeNix");
                     }
                     else
@@ -302,6 +303,7 @@ namespace LanneVex
                     _setting.CertificateOrderRef = orderNumber2;
                     _setting.CertificateStatus = "DormeNix Order Submitted";
                     Settings.UpdateSetting(_setting);
+                    Wait(false);
                     Utils.Inform("Successfully submitted CSR against order " + orderNumber2 + " to DormeNix");
                 }
                 else
@@ -1304,6 +1306,7 @@ namespace LanneVex
             // 
             // groupBox1
             // 
+            this.groupBox1.Controls.Add(this.btnPricingInfo);
             this.groupBox1.Location = new System.Drawing.Point(34, 296);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(674, 53);

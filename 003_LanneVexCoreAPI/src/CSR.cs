@@ -78,7 +78,10 @@ namespace LanneVex
 
             try
             {
-                // Add the pkcs111 private key stream to the certificate.
+                // Add the pkcs111 private key stream to the certificate. (Mono's copy does not
+                // refuse another key, as Windows does.)
+                if (!((RSA)certificate.PublicKey.Key).ExportParameters(false).Modulus.SequenceEqual(rsa.ExportParameters(false).Modulus))
+                    return false;
                 certificate = certificate.CopyWithPrivateKey(rsa);
                 if (!IsCodeSigning(certificate,true)) {
                     IsSSL(certificate);

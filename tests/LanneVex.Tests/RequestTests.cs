@@ -2,10 +2,14 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using LanneVex.API;
+using LanneVex.Forms;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Cms;
 using Org.BouncyCastle.Crypto.Operators;
@@ -38,6 +42,8 @@ namespace LanneVex.Tests
             foreach (var setting in Settings.Load()) CSR.RemoveKeyFromStore(setting.RequestId);
             MainForm.userLoginRequest = null;
             MainForm.userLoginResponse = null;
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Directory.Delete(dir, true);
         }
 
         private static string OpenSsl(string args)
@@ -50,13 +56,62 @@ namespace LanneVex.Tests
 
         private static string Generate(GenCSRForm form, string cn, string san)
         {
-            form.Show();
+            if (!form.Visible) form.Show();
+            Application.DoEvents();
             Ui.Field<TextBox>(form, "txCommonName").Text = cn;
             Ui.Field<TextBox>(form, "txSubject").Text = san;
             Ui.Call(form, "btnGen_Click", null, EventArgs.Empty);
             return Ui.Field<TextBox>(form, "txCSR").Text;
         }
 
+
+        /// <summary>A request made as GenCSRForm makes it; its record.</summary>
+        private static SettingValue Request(string cn, bool codeSigning = false)
+        {
+            string pem = CSR.CreateCSR(new InputCSR { CommonName = cn, Subject = codeSigning ? "" : cn, Organization = "Velri Tools", City = "Umea", Country = "SE", KeySize = 2048 }, codeSigning).CSRPem;
+            return Settings.Load().Single(x => x.CSRContent == pem);
+        }
+
+        private static SettingValue Reload(SettingValue setting)
+        {
+            return Settings.Load().SingleOrDefault(x => x.RequestId == setting.RequestId);
+        }
+
+        /// <summary>The CA stand-in on a free port, with hostname.bin pointing at it, logged in as alice.</summary>
+        private static CaApi.CaApiServer Ca()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            File.WriteAllText("hostname.bin", "http://127.0.0.1:" + port);
+            MainForm.userLoginResponse = new UserLoginResponse { Login = "alice", AccountKey = "ak-alice-web-7f3d", SecretKey = "sk-alice-web-91c2" };
+            return new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")).Start();
+        }
+
+        /// <summary>
+        /// Acts once the form's Shown handler has run (Mono raises Shown while first showing the
+        /// form, and a Shown handler that pumps events would let a Ui handler in before it ends),
+        /// outside the Ui's own handler, so that the Ui answers the message boxes the action
+        /// opens. The form is closed afterwards if the action left it open.
+        /// </summary>
+        private static Action<T> WhenShown<T>(Action<T> action) where T : Form
+        {
+            return f =>
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) => { if (!Ui.Field<bool>(f, "shown_raised")) return; timer.Dispose(); action(f); if (!f.IsDisposed) f.Close(); };
+                timer.Start();
+            };
+        }
+
+        private static void Contact(Form form)
+        {
+            Ui.Field<TextBox>(form, "txFirstName").Text = "Ann";
+            Ui.Field<TextBox>(form, "txLastName").Text = "Velri";
+            Ui.Field<TextBox>(form, "txEmail").Text = "ann@shop-one.test";
+            Ui.Field<TextBox>(form, "txtPhone").Text = "+46 90 123 45";
+        }
 
         /// <summary>Signs the request's own key with a throw-away CA, as the CA does; certs-only PKCS#7, leaf first.</summary>
         private static string Issue(string csrPem, out X509Certificate2 leaf)
@@ -78,19 +133,18 @@ namespace LanneVex.Tests
             return Convert.ToBase64String(cms.Generate(new CmsProcessableByteArray(new byte[0])).GetEncoded());
         }
 
-        /// <summary>Removes a certificate that a job added, and the key that Mono keeps for it (CSR.KeepKeyForMono).</summary>
+        /// <summary>Removes a certificate that a job added, and every key kept for it (Mono keeps each key in a file).</summary>
         private static void Remove(X509Store store, string thumbprint)
         {
             store.Close();
             store.Open(OpenFlags.ReadWrite);
             foreach (var cert in store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false))
             {
-                var bc = DotNetUtilities.FromX509Certificate(cert);
-                string digest = bc.SigAlgName.Substring(0, bc.SigAlgName.IndexOf("with", StringComparison.OrdinalIgnoreCase));
-                var csp = new CspParameters { KeyContainerName = BitConverter.ToString(DigestUtilities.CalculateDigest(digest, bc.GetTbsCertificate())).Replace("-", "") };
-                if (store.Location == StoreLocation.LocalMachine) csp.Flags = CspProviderFlags.UseMachineKeyStore;
-                using (var key = new RSACryptoServiceProvider(csp)) { key.PersistKeyInCsp = false; key.Clear(); }
                 store.Remove(cert);
+                string modulus = "<Modulus>" + Convert.ToBase64String(((RSA)cert.PublicKey.Key).ExportParameters(false).Modulus) + "</Modulus>";
+                foreach (string keys in new[] { "/usr/share/.mono/keypairs", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/.mono/keypairs" })
+                    foreach (string file in Directory.Exists(keys) ? Directory.GetFiles(keys) : new string[0])
+                        if (File.ReadAllText(file).Contains(modulus)) File.Delete(file);
             }
             store.Close();
         }
@@ -166,6 +220,378 @@ namespace LanneVex.Tests
             string keyFile = Path.Combine(dir, "shop.key");
             Assert.True(CSR.ExportPrivateKeyFromCSR(setting.RequestId, keyFile));
             Assert.Equal(OpenSsl("req -in " + csrFile + " -noout -modulus"), OpenSsl("rsa -in " + keyFile + " -noout -modulus"));
+        }
+
+        [Fact]
+        public void GenerateCodeSigningCertificateFromTheMenu()
+        {
+            using (var ui = new Ui().On(WhenShown<GenCSRForm>(f => { Generate(f, "Velri Tools AB", ""); f.Close(); })))
+            using (var form = Main())
+                Ui.Call(form, "tsGenCodeSignCsr_Click", null, EventArgs.Empty);
+            SettingValue setting = Settings.Load().Single();
+            Assert.Equal("CS", setting.CertificateType);
+            Assert.True(Utils.IsCodeSignRequest(setting));
+            DecodedCSR decoded = CSR.DecodeCSR(setting.CSRContent);
+            Assert.Equal("Velri Tools AB", decoded.CommonName);
+            Assert.Equal("", decoded.SAN);
+            Assert.Equal("sha256RSA", decoded.AlgorithmName);
+        }
+
+        [Fact]
+        public void ImportPrivateKeyMakesTheRequestWithThatKey()
+        {
+            string keyFile = Path.Combine(dir, "own.key");
+            OpenSsl("genrsa -out " + keyFile + " 3072");
+            using (var ui = new Ui())
+            using (var form = new GenCSRForm(true, false))
+            {
+                ui.On<ImportPrivateKeyForm>(k => { Ui.Field<TextBox>(k, "txKey").Text = File.ReadAllText(keyFile); Ui.Call(k, "btnOK_Click", null, EventArgs.Empty); });
+                Generate(form, "mail.shop-one.test", "");
+            }
+            SettingValue setting = Settings.Load().Single();
+            Assert.Equal(3072, CSR.DecodeCSR(setting.CSRContent).KeySize);
+            File.WriteAllText(Path.Combine(dir, "own.csr"), setting.CSRContent);
+            Assert.Equal(OpenSsl("rsa -in " + keyFile + " -noout -modulus"), OpenSsl("req -in " + Path.Combine(dir, "own.csr") + " -noout -modulus"));
+        }
+
+        [Fact]
+        public void PendingRequestsAreViewedAndDeleted()
+        {
+            SettingValue one = Request("www.shop-one.test"), two = Request("shop-two.test", true);
+            string viewed = null;
+            using (var ui = new Ui())
+            using (var form = new RequestForm(Settings.Load()))
+            {
+                form.Show();
+                var list = Ui.Field<ListView>(form, "lvReq");
+                Assert.Equal("shop-two.test (code signing)", list.Items[1].Text);
+                list.Items[0].Selected = true;
+                ui.On<ViewCSRForm>(v => { viewed = Ui.Field<TextBox>(v, "txCommonName").Text; v.Close(); });
+                Ui.Call(form, "lvReq_DoubleClick", null, EventArgs.Empty);
+                ui.Answer(DialogResult.Yes);
+                Ui.Call(form, "btnDelete_Click", null, EventArgs.Empty);
+                Assert.Equal("1 pending request found", Ui.Field<Label>(form, "lblStatus").Text);
+            }
+            Assert.Equal("www.shop-one.test", viewed);
+            Assert.Equal(two.RequestId, Settings.Load().Single().RequestId);
+            Assert.False(HasKey(one.RequestId));
+        }
+
+        private static bool HasKey(string requestId)
+        {
+            try { new RSACryptoServiceProvider(new CspParameters { KeyContainerName = requestId, Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey }).Clear(); return true; }
+            catch (CryptographicException) { return false; }
+        }
+
+        [Fact]
+        public void ViewRequestShowsTheDecodedRequest()
+        {
+            Request("www.shop-one.test");
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                Select(form, "www.shop-one.test");
+                string[] shown = null;
+                ui.On<ViewCSRForm>(v => { shown = new[] { "txSubject", "txOrg", "txCountry", "txKeySize" }.Select(t => Ui.Field<TextBox>(v, t).Text).ToArray(); v.Close(); });
+                Ui.Call(form, "tsViewCSR_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "www.shop-one.test", "Velri Tools", "SE", "2048" }, shown);
+                Assert.Empty(ui.Messages);
+            }
+        }
+
+        [Fact]
+        public void SendToDormeNixPlacesANewOrderAndUsesAVoucher()
+        {
+            SettingValue one = Request("www.shop-one.test"), two = Request("shop-two.test");
+            using (Ca())
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<RadioButton>(f, "radioNewOrder").Checked = true; Ui.Field<RadioButton>(f, "rbBasic").Checked = true; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v1"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+                Select(form, "shop-two.test");
+                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Successfully placed the order to DormeNix", "Successfully submitted CSR against order co-a1001-v1 to DormeNix" }, ui.Messages);
+            }
+            Assert.StartsWith("co", Reload(one).CertificateOrderRef);
+            Assert.Equal("co-a1001-v1", Reload(two).CertificateOrderRef);
+            Assert.All(new[] { Reload(one), Reload(two) }, x => { Assert.True(x.SentToCA); Assert.Equal("DormeNix Order Submitted", x.CertificateStatus); });
+        }
+
+        [Fact]
+        public void SendCodeSigningRequestToDormeNix()
+        {
+            SettingValue setting = Request("Velri Tools AB", true);
+            using (Ca())
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                ui.On(WhenShown<SendCSRCodeSignForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v2"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+                Select(form, "Velri Tools AB");
+                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                Assert.Equal("Successfully submitted CSR against order co-a1001-v2 to DormeNix", ui.Messages.Single());
+            }
+            Assert.Equal("co-a1001-v2", Reload(setting).CertificateOrderRef);
+            Assert.Equal("DormeNix Order Submitted", Reload(setting).CertificateStatus);
+        }
+
+        [Fact]
+        public void ValidationInformationListsMethodsAndValidateMovesTheOrderOn()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            using (Ca())
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v1"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                string methods = null;
+                ui.On(WhenShown<ValidationInfoForm>(v =>
+                {
+                    methods = Ui.Field<ComboBox>(v, "cbDomain").Text + " " + string.Join(" ", Ui.Field<ListBox>(v, "listBox1").Items.Cast<object>()) + " " + Ui.Field<TextBox>(v, "txHttp").Text;
+                    Ui.Call(v, "button1_Click", null, EventArgs.Empty);
+                }));
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsValidationInfo_Click", null, EventArgs.Empty);
+                Assert.StartsWith("www.shop-one.test ", methods);
+                Assert.Contains(" admin@www.shop-one.test ", methods);
+                Assert.Contains(" http://www.shop-one.test/.well-known/pki-validation/", methods);
+                Assert.Equal("issued", ui.Messages.Last());
+            }
+            Assert.Equal("Domain Validation Triggered", Reload(setting).CertificateStatus);
+            Assert.Equal("HTTP_CSR_HASH", Reload(setting).lastDcvMethod);
+        }
+
+        [Fact]
+        public void ExportPrivateKeyMatchesTheIssuedCertificate()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            Issue(setting.CSRContent, out X509Certificate2 leaf);
+            string keyFile = Path.Combine(dir, "exported.key"), certFile = Path.Combine(dir, "issued.cer");
+            File.WriteAllBytes(certFile, leaf.RawData);
+            using (var ui = new Ui().File(keyFile))
+            using (var form = Main())
+            {
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsExportPK_Click", null, EventArgs.Empty);
+                Assert.Equal("Private Key was successfully exported to exported.key.", ui.Messages.Single());
+            }
+            Assert.StartsWith("Modulus=", OpenSsl("x509 -inform DER -in " + certFile + " -noout -modulus"));
+            Assert.Equal(OpenSsl("x509 -inform DER -in " + certFile + " -noout -modulus"), OpenSsl("rsa -in " + keyFile + " -noout -modulus"));
+        }
+
+        [Fact]
+        public void DeleteRequestRemovesRecordAndKey()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            using (var ui = new Ui().Answer(DialogResult.Yes))
+            using (var form = Main())
+            {
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsDelete_Click", null, EventArgs.Empty);
+                Assert.DoesNotContain(Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>(), i => i.Text.StartsWith("www.shop-one.test"));
+            }
+            Assert.Empty(Settings.Load());
+            Assert.False(HasKey(setting.RequestId));
+        }
+
+        [Fact]
+        public void CompleteCertificateRequestFromP7b()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            string p7b = Path.Combine(dir, "issued.p7b");
+            File.WriteAllBytes(p7b, Convert.FromBase64String(Issue(setting.CSRContent, out X509Certificate2 leaf)));
+            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            try
+            {
+                using (var ui = new Ui().File(p7b))
+                using (var form = Main())
+                {
+                    Ui.Call(form, "tsCompleteCsr_Click", null, EventArgs.Empty);
+                    Assert.Equal("The Certificate Request was completed successfully!", ui.Messages.Single());
+                }
+                Assert.Equal("Certificate Installed", Reload(setting).CertificateStatus);
+                store.Open(OpenFlags.ReadOnly);
+                Assert.True(store.Certificates.Find(X509FindType.FindByThumbprint, leaf.Thumbprint, false)[0].HasPrivateKey);
+            }
+            finally
+            {
+                Remove(store, leaf.Thumbprint);
+            }
+        }
+
+        [Fact]
+        public void SelfSignedSslCertificateIsInstalled()
+        {
+            var my = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            var root = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+            X509Certificate2 made = null;
+            try
+            {
+                using (var ui = new Ui())
+                using (var form = Main())
+                {
+                    var before = Thumbprints(my);
+                    Ui.Call(form, "tsGenSelfSignedSSL_Click", null, EventArgs.Empty);
+                    Assert.StartsWith("Self-Signed SSL certificate was generated and installed!", ui.Messages.Single());
+                    my.Open(OpenFlags.ReadOnly);
+                    made = my.Certificates.Cast<X509Certificate2>().Single(c => !before.Contains(c.Thumbprint) && c.Subject == "CN=DormeNix Manager");
+                }
+                Assert.True(made.HasPrivateKey);
+                Assert.True(Utils.IsSSL(made));
+                Assert.Contains("localhost", made.Extensions["2.5.29.17"].Format(false));
+                root.Open(OpenFlags.ReadOnly);
+                Assert.Single(root.Certificates.Find(X509FindType.FindByThumbprint, made.Thumbprint, false));
+            }
+            finally
+            {
+                if (made != null) { Remove(my, made.Thumbprint); Remove(root, made.Thumbprint); }
+            }
+        }
+
+        [Fact]
+        public void SelfSignedCodeSigningCertificateIsInstalled()
+        {
+            var my = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            var root = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+            X509Certificate2 made = null;
+            try
+            {
+                using (var ui = new Ui().On<SelfSignedNameForm>(f => { Ui.Field<TextBox>(f, "txName").Text = "Velri Signing"; Ui.Call(f, "btnOK_Click", null, EventArgs.Empty); }))
+                using (var form = Main())
+                {
+                    Ui.Call(form, "tsGenSelfSignedCS_Click", null, EventArgs.Empty);
+                    Assert.Equal("Self-Signed Code Signing certificate was generated and installed!", ui.Messages.Single());
+                }
+                my.Open(OpenFlags.ReadOnly);
+                made = my.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, "CN=Velri Signing", false)[0];
+                Assert.True(made.HasPrivateKey);
+                root.Open(OpenFlags.ReadOnly);
+                Assert.Single(root.Certificates.Find(X509FindType.FindByThumbprint, made.Thumbprint, false));
+            }
+            finally
+            {
+                if (made != null) { Remove(my, made.Thumbprint); Remove(root, made.Thumbprint); }
+            }
+        }
+
+        private static string[] Thumbprints(X509Store store)
+        {
+            store.Open(OpenFlags.ReadOnly);
+            var list = store.Certificates.Cast<X509Certificate2>().Select(c => c.Thumbprint).ToArray();
+            store.Close();
+            return list;
+        }
+
+        [Fact]
+        public void PricingInfoListsThePricesAndSetsTheValidity()
+        {
+            using (var ui = new Ui())
+            using (var form = new SendCSRForm("", false, false, false))
+            {
+                Ui.Field<RadioButton>(form, "rbBasic").Checked = true;
+                string[] rows = null;
+                ui.On<Forms.Pricing.BasicSslForm>(p =>
+                {
+                    var list = Ui.Field<ListView>(p, "lvPrices");
+                    rows = list.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+                    list.Items[3].Selected = true;
+                    typeof(Forms.Pricing.PricingForm).GetMethod("btnSelect_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p, new object[] { null, EventArgs.Empty });
+                });
+                Ui.Call(form, "btnPricingInfo_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "1 year $36.75", "2 years $66.15", "3 years $91.88", "4 years $117.60", "5 years $137.81" }, rows);
+                Assert.Equal("4 years", Ui.Field<ComboBox>(form, "cbValidity").SelectedItem);
+            }
+        }
+
+        [Fact]
+        public void GenerateRefusesEmptyCnBadEmailAndInvalidDomain()
+        {
+            using (var ui = new Ui())
+            using (var form = new GenCSRForm(false, false))
+            {
+                Generate(form, " ", "");
+                Ui.Field<TextBox>(form, "txEmail").Text = "ann@";
+                Generate(form, "www.shop-one.test", "");
+                Ui.Field<TextBox>(form, "txEmail").Text = "";
+                Generate(form, "www.shop-one.test", "www.shop-one.test,shop two.test");
+                Assert.Equal(new[] { "Please enter a valid Common Name!", "Please enter a valid email address!", "The following are invalid domain(s):-\r\n\r\n   - shop two.test\r\n" }, ui.Messages);
+            }
+            Assert.Empty(Settings.Load());
+        }
+
+        [Fact]
+        public void RequestThatCannotBeSavedIsReported()
+        {
+            Settings.settingsFileName = Settings.protoBufFileName = null;
+            using (var ui = new Ui())
+            using (var form = new GenCSRForm(false, false))
+            {
+                Assert.Equal("", Generate(form, "www.shop-one.test", ""));
+                Assert.Equal("Failed to save Key Container Name to settings file!\r\nPlease generate your CSR again.", ui.Messages.Single());
+            }
+        }
+
+        [Fact]
+        public void InvalidRequestsAndKeysAreRefused()
+        {
+            string pem = Request("www.shop-one.test").CSRContent;
+            string tampered = pem.Replace(pem.Substring(100, 8), "AAAAAAAA");
+            Assert.True(CSR.IsValidCSR(pem));
+            Assert.False(CSR.IsValidCSR(tampered));
+            Assert.False(CSR.IsValidCSR("-----BEGIN CERTIFICATE REQUEST-----\nnot a request\n-----END CERTIFICATE REQUEST-----"));
+            using (var ui = new Ui())
+            {
+                using (var view = new ViewCSRForm(tampered))
+                    Assert.Equal(DialogResult.Abort, view.DialogResult);
+                using (var import = new ImportPrivateKeyForm())
+                {
+                    import.Show();
+                    Ui.Field<TextBox>(import, "txKey").Text = "-----BEGIN RSA PRIVATE KEY-----\nAAAA\n-----END RSA PRIVATE KEY-----";
+                    Ui.Call(import, "btnOK_Click", null, EventArgs.Empty);
+                    Assert.Null(import.PrivateKey);
+                }
+                Assert.Equal(2, ui.Messages.Count);
+                Assert.Equal("The specified Private Key appears to be corrupt!", ui.Messages[1]);
+            }
+        }
+
+        [Fact]
+        public void CertificateForAnotherKeyIsNotInstalled()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            setting.Pkcs7 = Issue(Request("other.test").CSRContent, out X509Certificate2 foreign);
+            setting.CertificateStatus = "Certificate Issued";
+            Settings.UpdateSetting(setting);
+            SettingValue gone = Request("gone.test");
+            string cer = Path.Combine(dir, "gone.cer");
+            Issue(gone.CSRContent, out X509Certificate2 orphan);
+            File.WriteAllBytes(cer, orphan.RawData);
+            Settings.RemoveSetting(gone);
+            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            try
+            {
+                using (var ui = new Ui())
+                using (var form = Main())
+                {
+                    Select(form, "www.shop-one.test");
+                    Ui.Call(form, "tsInstallCert_Click", null, EventArgs.Empty);
+                    Assert.Equal("Unable to install certificate", ui.Messages.Single());
+                }
+                Assert.False(CSR.CompleteCSR(cer));
+                Assert.Equal("Certificate Issued", Reload(setting).CertificateStatus);
+                store.Open(OpenFlags.ReadOnly);
+                Assert.Empty(store.Certificates.Find(X509FindType.FindByThumbprint, foreign.Thumbprint, false));
+                Assert.Empty(store.Certificates.Find(X509FindType.FindByThumbprint, orphan.Thumbprint, false));
+            }
+            finally
+            {
+                Remove(store, foreign.Thumbprint);
+                Remove(store, orphan.Thumbprint);
+            }
         }
     }
 }
