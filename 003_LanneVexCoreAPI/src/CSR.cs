@@ -16,7 +16,6 @@ using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509.Store;
 using IO = System.IO;
 using Runtime = System.Runtime;
 using X509Extension = System.Security.Cryptography.X509Certificates.X509Extension;
@@ -422,7 +421,7 @@ namespace LanneVex
 
         /// <summary>
         /// Installs the certificate in a .cer/.p7b file with the key of the request it was issued for
-        /// (found by public key) and marks the request "Certificate Installed".
+        /// (found by public key); the completed request leaves the list.
         /// </summary>
         public static bool CompleteCSR(string path)
         {
@@ -443,12 +442,11 @@ namespace LanneVex
                         return false;
                     }
 
-                    // Kept as a certs-only PKCS#7, like the orders the CA issues.
-                    var generator = new Org.BouncyCastle.Cms.CmsSignedDataGenerator();
-                    generator.AddCertificates(X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(new System.Collections.ArrayList(certificates))));
-                    setting.Pkcs7 = Convert.ToBase64String(generator.Generate(new Org.BouncyCastle.Cms.CmsProcessableByteArray(new byte[0])).GetEncoded());
-                    setting.CertificateStatus = "Certificate Installed";
-                    return Settings.UpdateSetting(setting);
+                    // The request is complete: its record goes (as the request list's "delete checked"
+                    // does it), its key stays with the installed certificate.
+                    var settings = Settings.Load();
+                    settings.RemoveAll(x => x.RequestId == setting.RequestId);
+                    return Settings.Save(settings);
                 }
                 Core.Logger.Log(null, "No pending certificate request matches " + path);
             }

@@ -413,7 +413,7 @@ namespace LanneVex.Tests
                     Ui.Call(form, "tsCompleteCsr_Click", null, EventArgs.Empty);
                     Assert.Equal("The Certificate Request was completed successfully!", ui.Messages.Single());
                 }
-                Assert.Equal("Certificate Installed", Reload(setting).CertificateStatus);
+                Assert.Empty(Settings.Load());
                 store.Open(OpenFlags.ReadOnly);
                 Assert.True(store.Certificates.Find(X509FindType.FindByThumbprint, leaf.Thumbprint, false)[0].HasPrivateKey);
             }

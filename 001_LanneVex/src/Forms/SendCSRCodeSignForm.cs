@@ -723,7 +723,7 @@ namespace LanneVex.Forms
         /// </summary>
         private void ShowProductCode()
         {
-            var ev = _setting.CertificateType.Equals("EVCS");
+            var ev = _setting != null && _setting.CertificateType.Equals("EVCS");
 
             rbOVCodeSign.Enabled = ev;
             rbESignerEVCodeSign.Enabled = ev;
@@ -809,7 +809,7 @@ namespace LanneVex.Forms
         {
             cbOrders.Enabled = false;
             cbValidity.Enabled = true;
-            var ev = _setting.CertificateType.Equals("EVCS");
+            var ev = _setting != null && _setting.CertificateType.Equals("EVCS");
             rbOVCodeSign.Enabled = ev;
             rbESignerEVCodeSign.Enabled = ev;
             rbIVCodeSign.Enabled = ev;
