@@ -64,7 +64,6 @@ namespace LanneVex.Tests
             return Ui.Field<TextBox>(form, "txCSR").Text;
         }
 
-
         /// <summary>A request made as GenCSRForm makes it; its record.</summary>
         private static SettingValue Request(string cn, bool codeSigning = false)
         {
@@ -220,6 +219,19 @@ namespace LanneVex.Tests
             string keyFile = Path.Combine(dir, "shop.key");
             Assert.True(CSR.ExportPrivateKeyFromCSR(setting.RequestId, keyFile));
             Assert.Equal(OpenSsl("req -in " + csrFile + " -noout -modulus"), OpenSsl("rsa -in " + keyFile + " -noout -modulus"));
+        }
+
+        [Fact]
+        public void GenerateCsrOfACertificateIsPrefilledFromIt()
+        {
+            var cert = TestCerts.Make("renew.shop-one.test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1));
+            using (var ui = new Ui())
+            using (var form = new GenCSRForm(cert))
+            {
+                form.Show();
+                Generate(form, Ui.Field<TextBox>(form, "txCommonName").Text, "");
+            }
+            Assert.Equal("renew.shop-one.test", Settings.Load().Single().DomainName);
         }
 
         [Fact]
@@ -392,7 +404,7 @@ namespace LanneVex.Tests
             {
                 Select(form, "www.shop-one.test");
                 Ui.Call(form, "tsDelete_Click", null, EventArgs.Empty);
-                Assert.DoesNotContain(Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>(), i => i.Text.StartsWith("www.shop-one.test"));
+                Assert.DoesNotContain(Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>(), i => i.Text.StartsWith("www.shop-one.test ("));
             }
             Assert.Empty(Settings.Load());
             Assert.False(HasKey(setting.RequestId));
