@@ -85,7 +85,7 @@ namespace LanneVex.Tests
             free.Stop();
             File.WriteAllText("hostname.bin", "http://127.0.0.1:" + port);
             MainForm.userLoginResponse = new UserLoginResponse { Login = "alice", AccountKey = "ak-alice-web-7f3d", SecretKey = "sk-alice-web-91c2" };
-            return new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")).Start();
+            return new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ca-seed.json")).Start();
         }
 
         /// <summary>
