@@ -670,6 +670,7 @@ namespace LanneVex
                     else
                     {
                         tsViewAttCerts.Visible = false;
+                        tsViewCSR.Visible = true;
                     }
 
                     if (setting.SshAction == null)
@@ -681,6 +682,7 @@ namespace LanneVex
                         this.tsUnbindSsh.Visible = true;
                     }
 
+                    tsExportPK.Visible = true;
                     if (setting.CertificateType.Equals("EVCS") || setting.CertificateType.Equals("DS"))
                     {
                         tsExportPK.Visible = false;

@@ -396,6 +396,27 @@ namespace LanneVex.Tests
         }
 
         [Fact]
+        public void RequestMenuOffersViewAndExportAgainAfterAnAttestedRequest()
+        {
+            Request("www.shop-one.test");
+            Settings.AddSetting(new SettingValue { RequestId = "VelriDorReq-CodeSign-att", DomainName = "Yubi Org", RecordStamp = DateTime.Now, CertificateType = "EVCS", CertificateStatus = "Key Pair Attested", AttestationCert = "a", AttestationIssuerCert = "b" });
+            using (var form = Main())
+            {
+                var list = Ui.Field<ListView>(form, "lvCert");
+                var view = Ui.Field<ToolStripMenuItem>(form, "tsViewCSR");
+                var export = Ui.Field<ToolStripMenuItem>(form, "tsExportPK");
+                foreach (string domain in new[] { "Yubi Org", "www.shop-one.test" })
+                {
+                    list.SelectedItems.Clear();
+                    Select(form, domain);
+                    Ui.Call(form, "cmCSR_Opening", null, new System.ComponentModel.CancelEventArgs());
+                    Assert.Equal(domain != "Yubi Org", view.Available);
+                    Assert.Equal(domain != "Yubi Org", export.Available);
+                }
+            }
+        }
+
+        [Fact]
         public void DeleteRequestRemovesRecordAndKey()
         {
             SettingValue setting = Request("www.shop-one.test");
