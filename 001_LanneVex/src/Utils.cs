@@ -872,7 +872,7 @@ namespace LanneVex
         {
             // The cast throws when the key is not an RSA provider key, and exporting throws when
             // the key is not exportable.
-            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)(cert.PrivateKey ?? StoredPrivateKey(cert));
+            RSACryptoServiceProvider rsaCsp = (RSACryptoServiceProvider)(cert.PrivateKey ?? CSR.StoredPrivateKey(cert));
 
             // Each RSA parameter is read as an unsigned big-endian number; the sign argument 1
             // keeps a leading high bit from making it negative.
@@ -895,23 +895,6 @@ namespace LanneVex
             // the RSA PRIVATE KEY header.
             Asn1Encodable privateKeyAsn = pkInfo.PrivateKey;
             return PackagePemRsaPrivateKey(privateKeyAsn.GetEncoded());
-        }
-
-        /// <summary>
-        /// Gets a LocalMachine certificate's key where Mono keeps it: Mono's X509Store hands out its
-        /// certificates without their keys; the key is in the machine key store under the hex hash
-        /// (the hash of its signature algorithm) of the certificate's to-be-signed part, where
-        /// CSR.KeepKeyForMono and certmgr -importKey put it. On Windows cert.PrivateKey holds it.
-        /// </summary>
-        public static AsymmetricAlgorithm StoredPrivateKey(X509Certificate2 cert)
-        {
-            Org.BouncyCastle.X509.X509Certificate bcCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(cert);
-            string digest = bcCert.SigAlgName.Substring(0, bcCert.SigAlgName.IndexOf("with", StringComparison.OrdinalIgnoreCase));
-
-            CspParameters cspParams = new CspParameters();
-            cspParams.KeyContainerName = BitConverter.ToString(Org.BouncyCastle.Security.DigestUtilities.CalculateDigest(digest, bcCert.GetTbsCertificate())).Replace("-", "");
-            cspParams.Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey;
-            return new RSACryptoServiceProvider(cspParams);
         }
 
         private static string PackagePemRsaPrivateKey(byte[] bytes)

@@ -467,17 +467,38 @@ namespace LanneVex
         {
             if (Type.GetType("Mono.Runtime") == null || !certificate.HasPrivateKey)
                 return;
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(MonoKeyContainer(certificate, location)))
+            {
+                rsa.ImportParameters(((RSA)certificate.PrivateKey).ExportParameters(true));
+                rsa.PersistKeyInCsp = true;
+            }
+        }
+
+        /// <summary>
+        /// Gets a LocalMachine certificate's key where Mono keeps it: Mono's X509Store hands out its
+        /// certificates without their keys (KeepKeyForMono and certmgr -importKey put them there).
+        /// On Windows cert.PrivateKey holds it.
+        /// </summary>
+        public static AsymmetricAlgorithm StoredPrivateKey(X509Certificate2 certificate)
+        {
+            CspParameters csp = MonoKeyContainer(certificate, StoreLocation.LocalMachine);
+            csp.Flags |= CspProviderFlags.UseExistingKey;
+            return new RSACryptoServiceProvider(csp);
+        }
+
+        /// <summary>
+        /// The key container where Mono's store looks for a certificate's key: named by the hex
+        /// hash (with its signature's digest) of the certificate's to-be-signed part.
+        /// </summary>
+        private static CspParameters MonoKeyContainer(X509Certificate2 certificate, StoreLocation location)
+        {
             Org.BouncyCastle.X509.X509Certificate bcCert = DotNetUtilities.FromX509Certificate(certificate);
             string digest = bcCert.SigAlgName.Substring(0, bcCert.SigAlgName.IndexOf("with", StringComparison.OrdinalIgnoreCase));
             CspParameters csp = new CspParameters();
             csp.KeyContainerName = BitConverter.ToString(DigestUtilities.CalculateDigest(digest, bcCert.GetTbsCertificate())).Replace("-", "");
             if (location == StoreLocation.LocalMachine)
                 csp.Flags = CspProviderFlags.UseMachineKeyStore;
-            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
-            {
-                rsa.ImportParameters(((RSA)certificate.PrivateKey).ExportParameters(true));
-                rsa.PersistKeyInCsp = true;
-            }
+            return csp;
         }
 
         private static Pkcs10CertificationRequest ReadCSR(string pemOrPath)

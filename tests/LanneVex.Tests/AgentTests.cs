@@ -63,7 +63,7 @@ namespace LanneVex.Tests
                 if (setting.CertificateStatus != "Certificate Installed" && setting.CertificateStatus != "Certificate Deployed") continue;
                 var cert = Issued(setting);
                 store.Remove(cert);
-                var kept = (RSACryptoServiceProvider)Utils.StoredPrivateKey(cert);
+                var kept = (RSACryptoServiceProvider)CSR.StoredPrivateKey(cert);
                 kept.PersistKeyInCsp = false;
                 kept.Clear();
             }
@@ -131,7 +131,7 @@ namespace LanneVex.Tests
             store.Open(OpenFlags.ReadOnly);
             var installed = store.Certificates.Find(X509FindType.FindByThumbprint, Issued(setting).Thumbprint, false).Cast<X509Certificate2>().Single();
             store.Close();
-            Assert.Equal(Modulus((RSA)installed.PublicKey.Key), Modulus((RSA)(installed.PrivateKey ?? Utils.StoredPrivateKey(installed))));
+            Assert.Equal(Modulus((RSA)installed.PublicKey.Key), Modulus((RSA)(installed.PrivateKey ?? CSR.StoredPrivateKey(installed))));
         }
 
         [Fact]

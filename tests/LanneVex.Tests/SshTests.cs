@@ -132,7 +132,7 @@ namespace LanneVex.Tests
             store.Open(OpenFlags.ReadWrite);
             store.Remove(cert);
             store.Close();
-            var kept = (RSACryptoServiceProvider)Utils.StoredPrivateKey(cert);
+            var kept = (RSACryptoServiceProvider)CSR.StoredPrivateKey(cert);
             kept.PersistKeyInCsp = false;
             kept.Clear();
         }

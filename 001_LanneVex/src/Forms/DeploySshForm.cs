@@ -525,7 +525,7 @@ namespace LanneVex.Forms
 		/// <returns>string</returns>
 		private string getPrivateKey(System.Security.Cryptography.X509Certificates.X509Certificate2 cert)
 		{
-			RSACryptoServiceProvider CSP = (RSACryptoServiceProvider)(cert.PrivateKey ?? Utils.StoredPrivateKey(cert));
+			RSACryptoServiceProvider CSP = (RSACryptoServiceProvider)(cert.PrivateKey ?? CSR.StoredPrivateKey(cert));
 
 			BouncyCastle.Asn1.X509.AlgorithmIdentifier ai = new BouncyCastle.Asn1.X509.AlgorithmIdentifier(
 															BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, 
