@@ -160,7 +160,7 @@ namespace LanneVex
                 {
                     // Persisting keeps the imported key in the container after the provider is
                     // disposed at the end of the using block.
-                    rsaProvider.ImportParameters(DotNetUtilities.ToRSAParameters(subjectKeyPair.Private as Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters));
+                    rsaProvider.ImportParameters(CSR.KeyForMono(DotNetUtilities.ToRSAParameters(subjectKeyPair.Private as Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters)));
                     rsaProvider.PersistKeyInCsp = true;
                     certificate = certificate.CopyWithPrivateKey(rsaProvider);
                     return certificate;
@@ -249,7 +249,7 @@ namespace LanneVex
 
                 using (var rsaProvider = new RSACryptoServiceProvider(cspParams))
                 {
-                    rsaProvider.ImportParameters(DotNetUtilities.ToRSAParameters(subjectKeyPair.Private as Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters));
+                    rsaProvider.ImportParameters(CSR.KeyForMono(DotNetUtilities.ToRSAParameters(subjectKeyPair.Private as Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters)));
                     rsaProvider.PersistKeyInCsp = true;
                     certificate = certificate.CopyWithPrivateKey(rsaProvider);
                     if (Type.GetType("Mono.Runtime") != null) return certificate; // Mono keeps no friendly names

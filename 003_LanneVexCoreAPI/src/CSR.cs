@@ -244,7 +244,7 @@ namespace LanneVex
                 csp.Flags = CspProviderFlags.UseMachineKeyStore;
                 using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
                 {
-                    rsa.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
+                    rsa.ImportParameters(KeyForMono(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private)));
                     // Set after the import, so that the imported key (not a generated one) is kept.
                     rsa.PersistKeyInCsp = true;
                 }
@@ -469,9 +469,26 @@ namespace LanneVex
                 return;
             using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(MonoKeyContainer(certificate, location)))
             {
-                rsa.ImportParameters(((RSA)certificate.PrivateKey).ExportParameters(true));
+                rsa.ImportParameters(KeyForMono(((RSA)certificate.PrivateKey).ExportParameters(true)));
                 rsa.PersistKeyInCsp = true;
             }
+        }
+
+        /// <summary>
+        /// Mono hands a key to BoringSSL with D padded to the modulus' length, and BoringSSL refuses
+        /// the leading zero byte that a short D then has, so the certificate gets no key: D plus a
+        /// multiple of lcm(p-1, q-1), kept below the modulus, is the same key at full length.
+        /// Elsewhere the key is left as it is.
+        /// </summary>
+        public static RSAParameters KeyForMono(RSAParameters key)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return key;
+            BigInteger modulus = new BigInteger(1, key.Modulus), d = new BigInteger(1, key.D);
+            BigInteger p1 = new BigInteger(1, key.P).Subtract(BigInteger.One), q1 = new BigInteger(1, key.Q).Subtract(BigInteger.One);
+            BigInteger lambda = p1.Multiply(q1).Divide(p1.Gcd(q1));
+            key.D = d.Add(modulus.Subtract(d).Subtract(BigInteger.One).Divide(lambda).Multiply(lambda)).ToByteArrayUnsigned();
+            return key;
         }
 
         /// <summary>

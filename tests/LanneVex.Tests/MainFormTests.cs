@@ -32,8 +32,8 @@ namespace LanneVex.Tests
                     storeName.SelectedIndex = storeName.Items.IndexOf("Trusted People");
 
                     var list = Ui.Field<ListView>(form, "lvCert");
-                    ListViewItem sslItem = list.Items.Cast<ListViewItem>().Single(i => i.Text == "listing-ssl.test");
-                    ListViewItem expiredItem = list.Items.Cast<ListViewItem>().Single(i => i.Text == "listing-expired.test");
+                    ListViewItem sslItem = list.Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == ssl.SerialNumber);
+                    ListViewItem expiredItem = list.Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == expired.SerialNumber);
                     Assert.StartsWith("SSL Certificates installed in Current User Trusted People store", sslItem.Group.Header);
                     Assert.StartsWith("Other Certificates installed in Current User Trusted People store", expiredItem.Group.Header);
                     Assert.Equal(System.Drawing.Color.DarkRed, expiredItem.SubItems[2].ForeColor);

@@ -58,7 +58,7 @@ namespace LanneVex.Tests
                     Ui.Field<ComboBox>(form, "cbStoreLoc").SelectedIndex = 0;
                     var storeName = Ui.Field<ComboBox>(form, "cbStoreName");
                     storeName.SelectedIndex = storeName.Items.IndexOf("Trusted People");
-                    Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>().Single(i => i.Text == "reminder-i6.test").Selected = true;
+                    Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == cert.SerialNumber).Selected = true;
                     string prefilled = null;
                     ui.On<ReminderForm>(f =>
                     {

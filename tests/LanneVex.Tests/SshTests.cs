@@ -207,7 +207,7 @@ namespace LanneVex.Tests
                     using (var form = new MainForm())
                     {
                         form.Show();
-                        Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>().Single(i => i.Text == "ssh-menu.test").Selected = true;
+                        Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == cert.SerialNumber).Selected = true;
                         Ui.Call(form, "cmOptions_Opening", null, new CancelEventArgs());
                         ui.On<DeploySshForm>(f => Ok(f, f.Close));
                         Ui.Field<ToolStripMenuItem>(form, "tsDeploySsh").DropDownItems["web"].PerformClick();
