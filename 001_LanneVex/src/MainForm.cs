@@ -204,9 +204,9 @@ namespace LanneVex
                     else
                     {
                         itemPending = new ListViewItem(setting.DomainName + " (" + setting.CertificateStatus + ")", lvGroupPending);
-                        Utils.AddSubItem(itemPending, string.Empty, 1);
-                        Utils.AddSubItem(itemPending, string.Empty, 1);
-                        Utils.AddSubItem(itemPending, string.Empty, 1);
+                        Utils.AddSubItem(itemPending);
+                        Utils.AddSubItem(itemPending);
+                        Utils.AddSubItem(itemPending);
                         itemPending.SubItems.Add(orderNo);
                         lvCert.Items.Add(itemPending);
                     }

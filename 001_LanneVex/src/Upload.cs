@@ -13,6 +13,12 @@ namespace LanneVex
     {
         #region Reminders
 
+        /// <summary>The reminder service: the ReminderServer app setting, else its public address.</summary>
+        private static string ReminderServer
+        {
+            get { return System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example"; }
+        }
+
         /// <summary>
         /// Values are URL-encoded here. A null alerts string throws, and the caller reports that as
         /// a connection failure.
@@ -134,7 +140,7 @@ namespace LanneVex
                 {
                     client.QueryString = PrepareReminderData(urls, email, first, last, alerts);
                     Utils.SetProxyParams(client);
-                    using (Stream resp = client.OpenRead((System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example") + "/ajax.php"))
+                    using (Stream resp = client.OpenRead(ReminderServer + "/ajax.php"))
                     {
                         response = Utils.ToReminderResponse(resp);
                     }
@@ -160,7 +166,7 @@ namespace LanneVex
                 {
                     client.QueryString = PrepareReminderUnsubscribeData(email);
                     Utils.SetProxyParams(client);
-                    using (Stream resp = client.OpenRead((System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example") + "/unsubscribe.ajax.php"))
+                    using (Stream resp = client.OpenRead(ReminderServer + "/unsubscribe.ajax.php"))
                     {
                         response = Utils.ToUnsubscribeResponse(resp);
                     }
@@ -187,7 +193,7 @@ namespace LanneVex
                 {
                     client.QueryString = PrepareUnsubscribeConfirmationData(email, src, selected);
                     Utils.SetProxyParams(client);
-                    using (Stream resp = client.OpenRead((System.Configuration.ConfigurationManager.AppSettings["ReminderServer"] ?? "https://reminder.certtools.example") + "/unsubscribe.ajax.php"))
+                    using (Stream resp = client.OpenRead(ReminderServer + "/unsubscribe.ajax.php"))
                     {
                         response = Utils.ToUnsubscribeConfirmationResponse(resp);
                     }

@@ -700,7 +700,7 @@ namespace LanneVex
             }
         }
 
-        public static void AddSubItem(this ListViewItem lvi, string content, byte iterations)
+        public static void AddSubItem(this ListViewItem lvi, string content = "", byte iterations = 1)
         {
             if(lvi == null || lvi.SubItems == null) { return; }
 
@@ -894,21 +894,7 @@ namespace LanneVex
             // Only the inner RSA key structure is encoded, not the whole key info, which matches
             // the RSA PRIVATE KEY header.
             Asn1Encodable privateKeyAsn = pkInfo.PrivateKey;
-            return PackagePemRsaPrivateKey(privateKeyAsn.GetEncoded());
-        }
-
-        private static string PackagePemRsaPrivateKey(byte[] bytes)
-        {
-            TextWriter textWriter = new StringWriter();
-            textWriter.NewLine = "\n";
-            char[] array = Convert.ToBase64String(bytes, 0, bytes.Length).ToCharArray();
-            textWriter.WriteLine("-----BEGIN RSA PRIVATE KEY-----");
-            for (int i = 0; i < array.Length; i += 64)
-            {
-                textWriter.WriteLine(array, i, Math.Min(64, array.Length - i));
-            }
-            textWriter.WriteLine("-----END RSA PRIVATE KEY-----");
-            return textWriter.ToString();
+            return packagePemRsaPrivateKey(privateKeyAsn.GetEncoded());
         }
     }
 }

@@ -427,7 +427,7 @@ namespace LanneVex.Forms
 
 				// Begin actual deployment
 
-				string pkPem = getPrivateKey(sslCert);
+				string pkPem = Utils.getPrivateKey(sslCert);
 				string pkCert = Utils.packagePemCertificate(sslCert.GetRawCertData());
 
 				var pkInputStream = new MemoryStream(Encoding.ASCII.GetBytes(pkPem));
@@ -516,39 +516,6 @@ namespace LanneVex.Forms
 
 				Utils.Inform(messageBuilder.ToString());
 			}
-		}
-
-		/// <summary>
-		/// Gets the private key from the selected SSL Certificate
-		/// </summary>
-		/// <param name="cert">X509Certificate2 instance</param>
-		/// <returns>string</returns>
-		private string getPrivateKey(System.Security.Cryptography.X509Certificates.X509Certificate2 cert)
-		{
-			RSACryptoServiceProvider CSP = (RSACryptoServiceProvider)(cert.PrivateKey ?? CSR.StoredPrivateKey(cert));
-
-			BouncyCastle.Asn1.X509.AlgorithmIdentifier ai = new BouncyCastle.Asn1.X509.AlgorithmIdentifier(
-															BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, 
-															BouncyCastle.Asn1.DerNull.Instance);
-
-			RSAParameters RSAParameters = CSP.ExportParameters(true);
-
-			BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure keyStructure = 
-				new BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure(new BouncyCastle.Math.BigInteger(1, RSAParameters.Modulus), 
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.Exponent), 
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.D), 
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.P),
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.Q), 
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.DP), 
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.DQ), 
-				new BouncyCastle.Math.BigInteger(1, RSAParameters.InverseQ));
-
-			BouncyCastle.Asn1.Pkcs.PrivateKeyInfo privateKeyInfo = 
-					new BouncyCastle.Asn1.Pkcs.PrivateKeyInfo(ai, keyStructure.ToAsn1Object());
-		
-			byte[] pk = privateKeyInfo.PrivateKey.GetEncoded();
-
-			return Utils.packagePemRsaPrivateKey(pk);		
 		}
 
 		private void Wait(bool wait)

@@ -14,7 +14,7 @@ namespace LanneVex.Forms
         /// Exactly one token must be present, since both zero and several are refused with a
         /// message.
         /// </summary>
-        private bool CheckDevice()
+        internal static bool CheckDevice()
         {
             int devices = YubikeyTool.YubikeyToolImpl.CheckDevice();
             if (devices == 0)

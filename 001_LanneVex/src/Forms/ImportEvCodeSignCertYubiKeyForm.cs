@@ -46,10 +46,8 @@ namespace LanneVex.Forms
                     return false;
                 }
 
-                int devices = YubikeyTool.YubikeyToolImpl.CheckDevice();
-                if (devices != 1)
+                if (!GenEvKeyPairYubiKeyForm.CheckDevice())
                 {
-                    Utils.Inform(devices == 0 ? "Yubikey device not found" : "More than one device is plugged in");
                     return false;
                 }
 

@@ -1,12 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using System.IO;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Windows.Forms;
-using Org.BouncyCastle.OpenSsl;
-using Org.BouncyCastle.Security;
 
 namespace LanneVex.Forms
 {
@@ -40,15 +36,8 @@ namespace LanneVex.Forms
         {
             attestationCert = null;
             attestationIssuerCert = null;
-            int devices = YubikeyTool.YubikeyToolImpl.CheckDevice();
-            if (devices == 0)
+            if (!GenEvKeyPairYubiKeyForm.CheckDevice())
             {
-                Utils.Inform("Yubikey device not found");
-                return false;
-            }
-            if (devices > 1)
-            {
-                Utils.Inform("More than one device is plugged in");
                 return false;
             }
 
@@ -61,8 +50,8 @@ namespace LanneVex.Forms
                     return false;
                 }
 
-                attestationCert = ToPem(yubiTool.CreateAttestationStatement(slot));
-                attestationIssuerCert = ToPem(yubiTool.GetAttestationCertificate());
+                attestationCert = CertConverter.ToPEM(yubiTool.CreateAttestationStatement(slot));
+                attestationIssuerCert = CertConverter.ToPEM(yubiTool.GetAttestationCertificate());
                 LanneVex.Core.Logger.Log(null, $"Key pair attested slot {slotName}");
                 return true;
             }
@@ -71,17 +60,6 @@ namespace LanneVex.Forms
                 LanneVex.Core.Logger.Log(ex, $"Key pair attestation error slot {slotName}");
                 Utils.Warn("Unable to attest key pair inside Yubikey device - " + ex.Message);
                 return false;
-            }
-        }
-
-        internal static string ToPem(X509Certificate2 cert)
-        {
-            using (StringWriter sw = new StringWriter())
-            {
-                PemWriter pemWriter = new PemWriter(sw);
-                pemWriter.WriteObject(DotNetUtilities.FromX509Certificate(cert));
-                pemWriter.Writer.Flush();
-                return sw.ToString();
             }
         }
 
