@@ -107,6 +107,13 @@ namespace LanneVexAgent
             Settings.protoBufFileName = Path.Combine(folder, apiUrlBase + "/teams/" + team.AccountNumber + ".bin");
             Settings.settingsFileName = Path.Combine(folder, apiUrlBase + "/teams/" + team.AccountNumber + "-tools.bin");
 
+            bool autoInstall = true;
+
+            if (File.Exists(Path.Combine(folder, "autoInstallSettings.bin")))
+            {
+                autoInstall = Convert.ToBoolean(File.ReadAllText(Path.Combine(folder, "autoInstallSettings.bin")));
+            }
+
             foreach (SettingValue setting in Settings.Load())
             {
                 if (setting.CertificateStatus != null && (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals("Domain Validation Triggered") || setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed") || setting.CertificateStatus.Equals("Certificate Deployed")))
@@ -122,7 +129,8 @@ namespace LanneVexAgent
                         continue;
                     }
 
-                    if (setting.Pkcs7 == null || !getCertificate(setting.Pkcs7).Equals(getCertificate(pkcs7)))
+                    X509Certificate2 issued = getCertificate(pkcs7);
+                    if (setting.Pkcs7 == null || !getCertificate(setting.Pkcs7).Equals(issued))
                     {
                         setting.Pkcs7 = pkcs7;
                         setting.CertificateStatus = "Certificate Issued";
@@ -132,17 +140,16 @@ namespace LanneVexAgent
                         if (setting.AttestationCert != null && setting.AttestationIssuerCert != null)
                         {
                             // A key made on the YubiKey: the app offers to import the certificate into the device.
-                            X509Certificate2 cert = getCertificate(pkcs7);
                             YubikeyCert yubikeyCert = new YubikeyCert();
                             yubikeyCert.CertType = setting.CertificateType;
                             yubikeyCert.IsInstalled = false;
                             yubikeyCert.OderId = setting.CertificateOrderRef;
                             yubikeyCert.Pkcs7 = setting.Pkcs7;
-                            yubikeyCert.Thumbprint = cert.Thumbprint;
-                            yubikeyCert.ValidTo = cert.NotAfter.ToShortDateString().Replace("//", "////");
-                            yubikeyCert.ValidFrom = cert.NotBefore.ToShortDateString().Replace("//", "////");
-                            yubikeyCert.IssuedTo = cert.GetNameInfo(X509NameType.SimpleName, false);
-                            yubikeyCert.IssuedBy = cert.GetNameInfo(X509NameType.SimpleName, true);
+                            yubikeyCert.Thumbprint = issued.Thumbprint;
+                            yubikeyCert.ValidTo = issued.NotAfter.ToShortDateString().Replace("//", "////");
+                            yubikeyCert.ValidFrom = issued.NotBefore.ToShortDateString().Replace("//", "////");
+                            yubikeyCert.IssuedTo = issued.GetNameInfo(X509NameType.SimpleName, false);
+                            yubikeyCert.IssuedBy = issued.GetNameInfo(X509NameType.SimpleName, true);
 
                             List<YubikeyCert> certs = YubikeyFileUtils.LoadCerts() ?? new List<YubikeyCert>();
                             certs.RemoveAll(x => x.OderId == yubikeyCert.OderId);
@@ -151,16 +158,9 @@ namespace LanneVexAgent
                         }
                     }
 
-                    bool autoInstall = true;
-
-                    if (File.Exists(Path.Combine(folder, "autoInstallSettings.bin")))
-                    {
-                        autoInstall = Convert.ToBoolean(File.ReadAllText(Path.Combine(folder, "autoInstallSettings.bin")));
-                    }
-
                     if (autoInstall && setting.CertificateStatus.Equals("Certificate Issued") && setting.CertificateType.Equals("SSL"))
                     {
-                        if (!CSR.MergeCertificateWithPrivateKey(getCertificate(pkcs7), setting))
+                        if (!CSR.MergeCertificateWithPrivateKey(issued, setting))
                         {
                             Logger.Log(null, "Unable to install certificate for certificate order : " + setting.CertificateOrderRef);
                         }
@@ -184,7 +184,7 @@ namespace LanneVexAgent
                                 foreach (X509Certificate2 certificate in store.Certificates)
                                 {
                                     // Mono hands out store certificates without their keys: the request's own key is the one merged with it.
-                                    if (certificate.Equals(getCertificate(setting.Pkcs7)) && deploy(dsInfo, certificate, (RSA)certificate.PrivateKey ?? new RSACryptoServiceProvider(new CspParameters { KeyContainerName = setting.RequestId, Flags = CspProviderFlags.UseMachineKeyStore })))
+                                    if (certificate.Equals(issued) && deploy(dsInfo, certificate, (RSA)certificate.PrivateKey ?? new RSACryptoServiceProvider(new CspParameters { KeyContainerName = setting.RequestId, Flags = CspProviderFlags.UseMachineKeyStore })))
                                     {
                                         setting.CertificateStatus = "Certificate Deployed";
                                         Settings.UpdateSetting(setting);

@@ -13,24 +13,6 @@ using LanneVex.Core;
 
 namespace LanneVexAgent
 {
-    internal sealed class UpdateSettingsBinder : SerializationBinder
-    {
-        public override Type BindToType(string assemblyName, string typeName)
-        {
-            var asmName = assemblyName;
-            var tpName = typeName;
-            if (assemblyName.Equals(asmName) && typeName.Equals(tpName))
-            {
-                assemblyName = typeof(SettingValue).Assembly.FullName;
-                typeName = typeof(SettingValue).FullName;
-                if (tpName.Contains("Generic.List"))
-                    return Type.GetType(typeof(List<SettingValue>).FullName);
-            }
-            return Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
-        }
-    }
-
-
     internal class Settings
     {
 

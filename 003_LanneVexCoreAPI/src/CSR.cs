@@ -428,10 +428,11 @@ namespace LanneVex
             try
             {
                 System.Collections.ICollection certificates = new X509CertificateParser().ReadCertificates(IO.File.ReadAllBytes(path));
+                var settings = Settings.Load();
                 foreach (Org.BouncyCastle.X509.X509Certificate certificate in certificates)
                 {
                     byte[] publicKey = certificate.CertificateStructure.SubjectPublicKeyInfo.GetDerEncoded();
-                    SettingValue setting = Settings.Load().Find(x => x.CSRContent != null && IsValidCSR(x.CSRContent)
+                    SettingValue setting = settings.Find(x => x.CSRContent != null && IsValidCSR(x.CSRContent)
                         && ReadCSR(x.CSRContent).GetCertificationRequestInfo().SubjectPublicKeyInfo.GetDerEncoded().SequenceEqual(publicKey));
                     if (setting == null)
                         continue;
@@ -444,7 +445,6 @@ namespace LanneVex
 
                     // The request is complete: its record goes (as the request list's "delete checked"
                     // does it), its key stays with the installed certificate.
-                    var settings = Settings.Load();
                     settings.RemoveAll(x => x.RequestId == setting.RequestId);
                     return Settings.Save(settings);
                 }

@@ -11,7 +11,7 @@ namespace LanneVex
     /// Binds any serialized type to SettingValue in this assembly, and list types to
     /// List&lt;SettingValue&gt;. This lets data written under other type names load here.
     /// </summary>
-    sealed class UpdateSettingsBinder : SerializationBinder
+    public sealed class UpdateSettingsBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)
         {
