@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using CaApi;
@@ -24,10 +21,7 @@ namespace LanneVex.Tests
 
         public AccountTests()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = TestCerts.FreePort();
             url = "http://127.0.0.1:" + port;
             server = new CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ca-seed.json")).Start();
             Directory.CreateDirectory(dir);
@@ -225,7 +219,7 @@ namespace LanneVex.Tests
                 var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
                 store.Open(OpenFlags.ReadOnly);
                 string thumbprint = store.Certificates.Cast<X509Certificate2>().Single(c => c.GetNameInfo(X509NameType.SimpleName, false) == "refresh.alice.test").Thumbprint;
-                typeof(RequestTests).GetMethod("Remove", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { store, thumbprint });
+                RequestTests.Remove(store, thumbprint);
                 CSR.RemoveKeyFromStore(setting.RequestId);
                 Assert.Equal("Certificate Installed", setting.CertificateStatus);
                 Assert.Equal(new[] { "Refresh process completed successfully", "issued", "Refresh process completed successfully" }, ui.Messages);

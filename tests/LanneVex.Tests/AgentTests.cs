@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -37,10 +35,7 @@ namespace LanneVex.Tests
         {
             Directory.CreateDirectory(dir);
             Directory.SetCurrentDirectory(dir);
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = TestCerts.FreePort();
             host = "http://127.0.0.1:" + port;
             File.WriteAllText("hostname.bin", host);
             ca = new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ca-seed.json"), Path.Combine(dir, "ca.json")).Start();
@@ -160,14 +155,11 @@ namespace LanneVex.Tests
         [Fact]
         public void RunDeploysAnInstalledCertificateToTheBoundSshAction()
         {
-            string repo = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(repo, "tests/ssh/start-sshd.sh"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
-            Shell("sh '" + repo + "/tests/ssh/start-sshd.sh' '" + dir + "/ssh' 127.0.0.151");
-            try
+            using (var sshd = new SshServer())
             {
                 var action = new DeploySsh
                 {
-                    ActionName = "agent-web", Hostname = "127.0.0.151", Username = Environment.UserName, SshKey = File.ReadAllText(dir + "/ssh/user_key"),
+                    ActionName = "agent-web", Hostname = SshServer.Host, Username = Environment.UserName, SshKey = sshd.Key,
                     PreDeployCommands = "mkdir -p " + dir + "/web", CopyCertLocation = dir + "/web/cert.pem", CopyKeyLocation = dir + "/web/key.pem",
                     PostDeployCommands = "cp " + dir + "/web/cert.pem " + dir + "/web/reloaded.pem"
                 };
@@ -184,10 +176,6 @@ namespace LanneVex.Tests
                 Assert.Equal(cert, new PemReader(new StringReader(File.ReadAllText(dir + "/web/reloaded.pem"))).ReadObject());
                 var key = (AsymmetricCipherKeyPair)new PemReader(new StringReader(File.ReadAllText(dir + "/web/key.pem"))).ReadObject();
                 Assert.Equal(((RsaKeyParameters)cert.GetPublicKey()).Modulus, ((RsaKeyParameters)key.Public).Modulus);
-            }
-            finally
-            {
-                Shell("kill $(cat '" + dir + "/ssh/sshd.pid')");
             }
         }
 
@@ -228,11 +216,6 @@ namespace LanneVex.Tests
             if (!File.Exists(Path.Combine(dir, "ca.json"))) return new string[0];
             var team = JObject.Parse(File.ReadAllText(Path.Combine(dir, "ca.json")))["users"][0]["teams"][0];
             return team["monitored"].Select(m => (string)m["thumbprint"]);
-        }
-
-        private static void Shell(string command)
-        {
-            Process.Start(new ProcessStartInfo("sh", "-c \"" + command + "\"") { UseShellExecute = false }).WaitForExit();
         }
 
         private static void Unbind(X509Certificate2 cert)

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -36,7 +34,7 @@ namespace LanneVex.Tests
             string dir = Fresh();
             var key = TestCerts.NewKey();
             string pfx = Pfx(dir, key, "secret");
-            int port = FreePort();
+            int port = TestCerts.FreePort();
             using (var tsa = new TimestampAuthority(dir))
             using (var ui = new Ui())
             using (var form = Open())
@@ -145,7 +143,7 @@ namespace LanneVex.Tests
                 Assert.StartsWith("The specified certificate", ui.Messages.Single());
 
                 Ui.Field<ComboBox>(form, "cbTimeStampingServer").DataSource = new List<TimeStampingServer> {
-                    new TimeStampingServer { Name = "Down", Address = "http://127.0.0.1:" + FreePort() + "/" } };
+                    new TimeStampingServer { Name = "Down", Address = "http://127.0.0.1:" + TestCerts.FreePort() + "/" } };
                 ui.File(Path.Combine(dir, "signed.exe"));
                 Sign(form, Path.Combine(dir, "app.exe"), pfx, "secret");
                 Assert.StartsWith("An error occured while signing the file!", ui.Messages[1]);
@@ -259,19 +257,7 @@ namespace LanneVex.Tests
 
         private static string Fresh()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "codesign-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Directory.SetCurrentDirectory(dir);
-            return dir;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            return TestCerts.Fresh("codesign-");
         }
     }
 }

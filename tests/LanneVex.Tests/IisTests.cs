@@ -15,9 +15,7 @@ namespace LanneVex.Tests
     {
         private static string FreshDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "iis-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Directory.SetCurrentDirectory(dir);
+            string dir = TestCerts.Fresh("iis-");
             Environment.SetEnvironmentVariable("IIS_APPLICATIONHOST_CONFIG", Path.Combine(dir, "applicationHost.config"));
             return dir;
         }

@@ -2,9 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -79,10 +76,7 @@ namespace LanneVex.Tests
         /// <summary>The CA stand-in on a free port, with hostname.bin pointing at it, logged in as alice.</summary>
         private static CaApi.CaApiServer Ca()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = TestCerts.FreePort();
             File.WriteAllText("hostname.bin", "http://127.0.0.1:" + port);
             MainForm.userLoginResponse = new UserLoginResponse { Login = "alice", AccountKey = "ak-alice-web-7f3d", SecretKey = "sk-alice-web-91c2" };
             return new CaApi.CaApiServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ca-seed.json")).Start();
@@ -133,7 +127,7 @@ namespace LanneVex.Tests
         }
 
         /// <summary>Removes a certificate that a job added, and every key kept for it (Mono keeps each key in a file).</summary>
-        private static void Remove(X509Store store, string thumbprint)
+        internal static void Remove(X509Store store, string thumbprint)
         {
             store.Close();
             store.Open(OpenFlags.ReadWrite);
@@ -536,7 +530,7 @@ namespace LanneVex.Tests
                     var list = Ui.Field<ListView>(p, "lvPrices");
                     rows = list.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
                     list.Items[3].Selected = true;
-                    typeof(Forms.Pricing.PricingForm).GetMethod("btnSelect_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p, new object[] { null, EventArgs.Empty });
+                    Ui.Call(p, "btnSelect_Click", null, EventArgs.Empty);
                 });
                 Ui.Call(form, "btnPricingInfo_Click", null, EventArgs.Empty);
                 Assert.Equal(new[] { "1 year $36.75", "2 years $66.15", "3 years $91.88", "4 years $117.60", "5 years $137.81" }, rows);

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -10,9 +13,27 @@ using Org.BouncyCastle.X509;
 
 namespace LanneVex.Tests
 {
-    /// <summary>Self-signed certificates for the tests' own input.</summary>
+    /// <summary>Self-signed certificates, a fresh working folder and a free port for the tests' own input.</summary>
     public static class TestCerts
     {
+        /// <summary>A new temporary folder, made the current one.</summary>
+        public static string Fresh(string prefix)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
+            return dir;
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
         public static AsymmetricCipherKeyPair NewKey(int bits = 2048)
         {
             var generator = new RsaKeyPairGenerator();

@@ -72,10 +72,7 @@ namespace LanneVex.Tests
 
         static string Fresh()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "i5-tools-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Directory.SetCurrentDirectory(dir);
-            return dir;
+            return TestCerts.Fresh("i5-tools-");
         }
 
         /// <summary>Types the password and presses OK once the handler has returned, so that a
@@ -89,13 +86,6 @@ namespace LanneVex.Tests
         static void Click(Form form, string handler)
         {
             Ui.Call(form, handler, null, EventArgs.Empty);
-        }
-
-        /// <summary>A form's file dialog is one window shown again on every use: Ui is made to
-        /// forget the hidden windows so that it answers the dialog again.</summary>
-        static void Forget(Ui ui)
-        {
-            Ui.Field<System.Collections.Generic.HashSet<Form>>(ui, "seen").RemoveWhere(f => !f.Visible);
         }
 
         static X509Certificate2 Find(StoreName name, StoreLocation location, string thumbprint, bool remove)
@@ -163,14 +153,14 @@ namespace LanneVex.Tests
         /// format and the target (a PFX: with its new password) in the form.</summary>
         static void ConvertFile(Ui ui, ConvertForm form, string source, string format, string target, string sourcePassword = null, string targetPassword = null)
         {
-            Forget(ui);
+            ui.Forget();
             ui.File(source);
             if (sourcePassword != null)
                 ui.On<PfxPasswordForm>(f => Password(f, "wrong")).On<PfxPasswordForm>(f => Password(f, sourcePassword));
             Click(form, "btnBrowse_Click");
             var formats = Ui.Field<ComboBox>(form, "cbFormat");
             formats.SelectedItem = formats.Items.Cast<CertType>().Single(t => t.Name.StartsWith(format));
-            Forget(ui);
+            ui.Forget();
             ui.File(target);
             if (targetPassword != null)
                 ui.On<PfxPasswordForm>(f => Password(f, targetPassword));
@@ -216,7 +206,7 @@ namespace LanneVex.Tests
                 form.Show();
                 ui.File(Path.Combine(dir, "notes.txt"));
                 Click(form, "btnBrowse_Click");
-                Forget(ui);
+                ui.Forget();
                 ui.File(Path.Combine(dir, "site.pfx")).On<PfxPasswordForm>(f => Ui.Field<Button>(f, "btnCancel").PerformClick());
                 Click(form, "btnBrowse_Click");
                 Assert.Equal(new[] { "Please select a valid certificate for conversion!", "Selected certificate cannot be opened without a correct password!" }, ui.Messages);
@@ -238,11 +228,11 @@ namespace LanneVex.Tests
                 Application.DoEvents();
                 ui.File(Path.Combine(dir, "site.crt"));
                 Click(form, "btnLoad_Click");
-                Forget(ui);
+                ui.Forget();
                 ui.File(Path.Combine(dir, "other.key"));
                 Click(form, "btnLoadPayload_Click");
                 Click(form, "btnMerge_Click");
-                Forget(ui);
+                ui.Forget();
                 ui.File(Path.Combine(dir, "site.key")).On<PfxPasswordForm>(f => Password(f, "merged"));
                 Click(form, "btnLoadPayload_Click");
                 Click(form, "btnMerge_Click");
@@ -367,10 +357,7 @@ namespace LanneVex.Tests
         [Fact]
         public void DiagnosticsShowsTheLookedUpCertificateChainAndServerAndRefusesADeadAddress()
         {
-            var unused = new TcpListener(IPAddress.Loopback, 0);
-            unused.Start();
-            int dead = ((IPEndPoint)unused.LocalEndpoint).Port;
-            unused.Stop();
+            int dead = TestCerts.FreePort();
             using (var site = new Site())
             using (new LookupServer(18550, site.HttpsPort))
             using (var ui = new Ui())

@@ -88,7 +88,18 @@ namespace LanneVex.Tests
         /// <summary>Calls a private method, such as a click handler, as the form would.</summary>
         public static object Call(object target, string name, params object[] args)
         {
-            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+            for (Type t = target.GetType(); ; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                if (m != null) return m.Invoke(target, args);
+            }
+        }
+
+        /// <summary>A form's file dialog is one window shown again on every use: the hidden windows
+        /// are forgotten so that the dialog is answered again.</summary>
+        public void Forget()
+        {
+            seen.RemoveWhere(f => !f.Visible);
         }
 
         public void Dispose()

@@ -164,13 +164,8 @@ namespace LanneVex.Tests
                 Pin(ui, "123456").On<AttestationRouteForm>(f => f.Close());
                 Generate(document: false);
             }
-            string work = Path.Combine(Path.GetTempPath(), "yk-order-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(work);
-            Directory.SetCurrentDirectory(work);
-            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            string work = TestCerts.Fresh("yk-order-");
+            int port = TestCerts.FreePort();
             File.WriteAllText("hostname.bin", "http://127.0.0.1:" + port);
             MainForm.userLoginRequest = new API.UserLoginRequest { Login = "alice", Password = "alice-pass-1" };
             MainForm.userLoginResponse = new API.UserLoginResponse { AccountKey = "ak-alice-web-7f3d", SecretKey = "sk-alice-web-91c2" };
