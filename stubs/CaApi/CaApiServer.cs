@@ -276,7 +276,7 @@ namespace CaApi
         /// </summary>
         private object Apply(Order order, JObject json)
         {
-            bool ssl = order.Product != "code-signing" && order.Product != "document-signing";
+            bool ssl = IsSsl(order);
             string csrPem = Text(json, "csr"), attestation = Text(json, "attestation_cert");
             Org.BouncyCastle.Pkcs.Pkcs10CertificationRequest csr = null;
             if (!string.IsNullOrEmpty(csrPem) || ssl)
@@ -312,9 +312,13 @@ namespace CaApi
         private void Issue(Order order)
         {
             var key = order.Csr != null ? Issuer.ReadCsr(order.Csr).GetPublicKey() : Issuer.ReadCertificate(order.AttestationCert).GetPublicKey();
-            bool ssl = order.Product != "code-signing" && order.Product != "document-signing";
-            order.Certificates = issuer.Issue(key, new X509Name(order.Subject), order.Names, ssl ? "ssl" : order.Product, order.Period);
+            order.Certificates = issuer.Issue(key, new X509Name(order.Subject), order.Names, IsSsl(order) ? "ssl" : order.Product, order.Period);
             order.Status = "issued";
+        }
+
+        private static bool IsSsl(Order order)
+        {
+            return order.Product != "code-signing" && order.Product != "document-signing";
         }
 
         private static string CommonName(Order order)
