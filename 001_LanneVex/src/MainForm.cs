@@ -174,6 +174,7 @@ namespace LanneVex
             try
             {
                 certificates = new List<X509Certificate2>();
+                lvCert.BeginUpdate();
                 lvCert.Items.Clear();
                 lvCert.Groups.Clear();
 
@@ -233,7 +234,7 @@ namespace LanneVex
                             certificates.Add(temp);
                             itemTemp = new ListViewItem(tempItem, lvGroupIssued);
                             itemTemp.SubItems.Add(temp.GetNameInfo(X509NameType.SimpleName, true));
-                            itemTemp.SubItems.Add(temp.NotBefore.ToShortDateString().Replace("//", "////"));
+                            itemTemp.SubItems.Add(temp.NotAfter.ToShortDateString().Replace("//", "////"));
                             itemTemp.SubItems.Add(temp.GetSerialNumberString());
                             itemTemp.Font = new System.Drawing.Font(itemTemp.Font, System.Drawing.FontStyle.Bold);
                         }
@@ -417,6 +418,7 @@ namespace LanneVex
             }
             finally
             {
+                lvCert.EndUpdate();
                 Utils.CloseStore(store);
                 lvCert.SelectedItems.Clear();
             }
@@ -915,7 +917,7 @@ namespace LanneVex
             if (lvCert.SelectedItems != null && lvCert.SelectedItems.Count == 1)
             {
                 int i = lvCert.SelectedItems[0].Index;
-                if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
+                if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
                     SshBindingForm form = new SshBindingForm(Settings.Load()[i].RequestId, "BIND");
                     form.ShowDialog();
@@ -928,7 +930,7 @@ namespace LanneVex
             if (lvCert.SelectedItems != null && lvCert.SelectedItems.Count == 1)
             {
                 int i = lvCert.SelectedItems[0].Index;
-                if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
+                if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
                     SshBindingForm form = new SshBindingForm(Settings.Load()[i].RequestId, "UNBIND");
                     form.ShowDialog();
@@ -1090,7 +1092,7 @@ namespace LanneVex
             if (lvCert.SelectedItems != null && lvCert.SelectedItems.Count == 1)
             {
                 int i = lvCert.SelectedItems[0].Index;
-                if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
+                if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
                     SettingValue setting = Settings.Load()[i];
 
@@ -1540,7 +1542,7 @@ namespace LanneVex
             if (lvCert.SelectedItems != null && lvCert.SelectedItems.Count == 1)
             {
                 int i = lvCert.SelectedItems[0].Index;
-                if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
+                if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
                     try
                     {

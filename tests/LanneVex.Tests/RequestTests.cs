@@ -177,6 +177,7 @@ namespace LanneVex.Tests
                 using (var form = Main())
                 {
                     Select(form, "install.test");
+                    Assert.Equal(leaf.NotAfter.ToShortDateString(), Ui.Field<ListView>(form, "lvCert").SelectedItems[0].SubItems[2].Text);
                     Ui.Call(form, "tsInstallCert_Click", null, EventArgs.Empty);
                     Assert.Equal("Successfully installed issued certificate to Windows key store", ui.Messages.Single());
                 }

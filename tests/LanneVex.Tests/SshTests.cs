@@ -238,19 +238,25 @@ namespace LanneVex.Tests
                 pkcs7.AddCertificates(X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(new[] { DotNetUtilities.FromX509Certificate(cert) })));
                 setting.Pkcs7 = Convert.ToBase64String(pkcs7.Generate(new CmsProcessableByteArray(new byte[0])).GetEncoded());
                 setting.CertificateStatus = "Certificate Issued";
-                setting.SshAction = "web";
                 Settings.UpdateSetting(setting);
+                string keyFile = Path.Combine(tmp, "exported.key");
                 try
                 {
                     using (var form = new MainForm())
                     {
                         form.Show();
                         Ui.Field<ListView>(form, "lvCert").Items[0].Selected = true;
+                        ui.On<SshBindingForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web"; Ok(f); });
+                        Ui.Call(form, "tsBindSsh_Click", null, EventArgs.Empty);
+                        ui.File(keyFile);
+                        Ui.Call(form, "tsExportPK_Click", null, EventArgs.Empty);
                         Ui.Call(form, "tsInstallCert_Click", null, EventArgs.Empty);
                     }
-                    Assert.Equal("Successfully installed issued certificate and also deployed to SSH server", ui.Messages.Last());
+                    Assert.Equal(new[] { "SSH action web bound successfully", "Private Key was successfully exported to exported.key.",
+                        "Successfully installed issued certificate and also deployed to SSH server" }, ui.Messages.Skip(1));
                     Assert.Equal("Certificate Deployed", Settings.Load().Single().CertificateStatus);
                     AssertDeployed(dir, cert);
+                    Assert.Equal(Openssl($"x509 -noout -modulus -in {dir}/site.crt"), Openssl($"rsa -noout -modulus -in {keyFile}"));
                 }
                 finally
                 {

@@ -15,6 +15,7 @@ namespace LanneVex.Tests
     public sealed class Ui : IDisposable
     {
         public readonly List<string> Messages = new List<string>();
+        private readonly List<string> unexpected = new List<string>();
         private readonly Queue<Func<Form, bool>> handlers = new Queue<Func<Form, bool>>();
         private readonly HashSet<Form> seen = new HashSet<Form>();
         private readonly Timer timer = new Timer { Interval = 50 };
@@ -41,8 +42,16 @@ namespace LanneVex.Tests
             handlers.Enqueue(f =>
             {
                 if (f.GetType() != DialogForm || !(Field<object>(f, "owner") is FileDialog dialog)) return false;
-                Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
-                Field<Button>(dialog, "openSaveButton").PerformClick();
+                // Mono's dialog opens in the folder it remembers, else in ~/Desktop, and refuses a path
+                // while that folder is missing: the path's own folder is shown first. Open/Save is
+                // pressed after this tick, as Mono's timer does not tick again while a tick runs and
+                // the message boxes that the press opens have to be answered.
+                Call(dialog, "SetFileAndDirectory", path);
+                f.BeginInvoke((Action)(() =>
+                {
+                    Field<Button>(dialog, "openSaveButton").PerformClick();
+                    if (f.DialogResult == DialogResult.None) Unexpected(f);
+                }));
                 return true;
             });
             return this;
@@ -67,7 +76,16 @@ namespace LanneVex.Tests
                     Record(form);
                     Field<Button[]>(form, "buttons").First(b => b != null).PerformClick();
                 }
+                else if (form.Modal) Unexpected(form);
             }
+        }
+
+        /// <summary>A window that no handler took, or a file dialog that stayed open, is closed and
+        /// fails the test when the Ui is disposed, rather than waiting for an answer that never comes.</summary>
+        private void Unexpected(Form form)
+        {
+            unexpected.Add(form.Text);
+            form.DialogResult = DialogResult.Cancel;
         }
 
         private void Record(Form messageBox)
@@ -106,6 +124,7 @@ namespace LanneVex.Tests
         {
             timer.Stop();
             timer.Dispose();
+            if (unexpected.Count > 0) throw new InvalidOperationException("Unexpected window(s): " + string.Join(", ", unexpected));
         }
     }
 }
