@@ -25,9 +25,10 @@ namespace LanneVex.Tests
             var expired = TestCerts.Make("listing-expired.test", DateTime.UtcNow.AddYears(-2), DateTime.UtcNow.AddYears(-1));
             var key = TestCerts.NewKey();
             var more = Enumerable.Range(0, 6).Select(n => TestCerts.Make("listing-" + n + ".test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key)).ToArray();
+            var all = new X509Certificate2Collection(more.Concat(new[] { ssl, expired }).ToArray());
             var store = new X509Store(StoreName.TrustedPeople, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
-            store.AddRange(new X509Certificate2Collection(more.Concat(new[] { ssl, expired }).ToArray()));
+            store.AddRange(all);
             try
             {
                 using (var ui = new Ui())
@@ -54,7 +55,7 @@ namespace LanneVex.Tests
             }
             finally
             {
-                store.RemoveRange(new X509Certificate2Collection(more.Concat(new[] { ssl, expired }).ToArray()));
+                store.RemoveRange(all);
                 store.Close();
                 Application.VisualStyleState = System.Windows.Forms.VisualStyles.VisualStyleState.NoneEnabled;
                 Settings.settingsFileName = Settings.protoBufFileName = null;
