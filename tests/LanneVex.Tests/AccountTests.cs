@@ -56,15 +56,9 @@ namespace LanneVex.Tests
             {
                 Ui.Field<TextBox>(f, "txLogin").Text = login;
                 Ui.Field<TextBox>(f, "txPassword").Text = password;
-                Later(f, () => { Ui.Call(f, "btnLogin_Click", null, EventArgs.Empty); if (f.DialogResult != DialogResult.OK) f.Close(); });
+                ui.Later(f, () => { Ui.Call(f, "btnLogin_Click", null, EventArgs.Empty); if (f.DialogResult != DialogResult.OK) f.Close(); });
             });
             Ui.Call(form, "tsAccountLogin_Click", null, EventArgs.Empty);
-        }
-
-        /// <summary>Runs a click whose message boxes must be answered after the form handler returns.</summary>
-        private static void Later(Form form, Action click)
-        {
-            form.BeginInvoke(click);
         }
 
         private static string[] Pending(MainForm form)
@@ -80,7 +74,7 @@ namespace LanneVex.Tests
             {
                 var mode = Ui.Field<Label>(form, "lblLanneVexMode");
                 Assert.StartsWith("Currently in Production Mode", mode.Text);
-                ui.On<ApiUrlForm>(f => { Ui.Field<TextBox>(f, "txUrl").Text = url; Later(f, () => Ui.Call(f, "btnOK_Click", null, EventArgs.Empty)); });
+                ui.On<ApiUrlForm>(f => { Ui.Field<TextBox>(f, "txUrl").Text = url; ui.Later(f, () => Ui.Call(f, "btnOK_Click", null, EventArgs.Empty)); });
                 Ui.Call(form, "apiUrlToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal(url, File.ReadAllText("hostname.bin"));
                 Assert.True(Directory.Exists(Path.Combine(url, "users")) && Directory.Exists(Path.Combine(url, "teams")));

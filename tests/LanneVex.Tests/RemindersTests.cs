@@ -64,7 +64,7 @@ namespace LanneVex.Tests
                     {
                         prefilled = Ui.Field<TextBox>(f, "txDomainName").Text;
                         // Later, so that the Ui answers the message box it opens.
-                        f.BeginInvoke((Action)(() => { Subscribe(f, null, "cert@example.net", "cbBefore60"); f.Close(); }));
+                        ui.Later(f, () => { Subscribe(f, null, "cert@example.net", "cbBefore60"); f.Close(); });
                     });
                     Ui.Call(form, "tsSetReminder_Click", null, EventArgs.Empty);
                     Assert.Equal("reminder-i6.test", prefilled);

@@ -86,9 +86,9 @@ namespace LanneVex.Tests
         }
 
         /// <summary>Presses Ok once the form's handler has returned, so the message box it opens is answered too.</summary>
-        private static void Ok(Form form, Action after = null)
+        private static void Ok(Ui ui, Form form, Action after = null)
         {
-            form.BeginInvoke((Action)(() => { Ui.Field<Button>(form, "btnOk").PerformClick(); after?.Invoke(); }));
+            ui.Later(form, () => { Ui.Field<Button>(form, "btnOk").PerformClick(); after?.Invoke(); });
         }
 
         private static List<DeploySsh> Actions()
@@ -96,12 +96,24 @@ namespace LanneVex.Tests
             return (List<DeploySsh>)typeof(MainForm).Assembly.GetType("LanneVex.Helpers.DeploySshSettings").GetMethod("LoadSshSettings").Invoke(null, null);
         }
 
-        /// <summary>An SSL certificate with its key.</summary>
+        /// <summary>
+        /// An SSL certificate with its key, which goes through CSR.KeyForMono as the app's keys do. Mono
+        /// still drops a key whose DP or DQ is a byte short of half the modulus (about one key in two
+        /// hundred): another key is made then.
+        /// </summary>
         private static X509Certificate2 SslCert(string cn)
         {
-            var key = TestCerts.NewKey();
-            return TestCerts.Make(cn, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key, KeyPurposeID.IdKPServerAuth, KeyPurposeID.IdKPClientAuth)
-                .CopyWithPrivateKey(DotNetUtilities.ToRSA((RsaPrivateCrtKeyParameters)key.Private));
+            X509Certificate2 cert;
+            do
+            {
+                var key = TestCerts.NewKey();
+                var rsa = new RSACryptoServiceProvider();
+                rsa.ImportParameters(CSR.KeyForMono(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)key.Private)));
+                cert = TestCerts.Make(cn, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key, KeyPurposeID.IdKPServerAuth, KeyPurposeID.IdKPClientAuth)
+                    .CopyWithPrivateKey(rsa);
+            }
+            while (!cert.HasPrivateKey);
+            return cert;
         }
 
         private static string Openssl(string args)
@@ -125,18 +137,6 @@ namespace LanneVex.Tests
             Assert.Equal(modulus.Trim(), "Modulus=" + ((RsaKeyParameters)key.Private).Modulus.ToString(16).ToUpper());
         }
 
-        /// <summary>Removes a certificate from LocalMachine\My and the key Mono keeps for it.</summary>
-        private static void Uninstall(X509Certificate2 cert)
-        {
-            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
-            store.Open(OpenFlags.ReadWrite);
-            store.Remove(cert);
-            store.Close();
-            var kept = (RSACryptoServiceProvider)CSR.StoredPrivateKey(cert);
-            kept.PersistKeyInCsp = false;
-            kept.Clear();
-        }
-
         [Fact]
         public void ActionsAreCreatedUpdatedAndDeletedFromTheSshDeploymentsMenu()
         {
@@ -153,10 +153,10 @@ namespace LanneVex.Tests
                 Ui.Call(form, "sSHDeploymentsToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.True(update.Enabled && delete.Enabled);
 
-                ui.On<SshActionsForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web2"; Ok(f); })
-                  .On<DeploySshForm>(f => { Ui.Field<TextBox>(f, "txtCopyKeyLoc").Text = "/srv/three/site.key"; Ok(f); });
+                ui.On<SshActionsForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web2"; Ok(ui, f); })
+                  .On<DeploySshForm>(f => { Ui.Field<TextBox>(f, "txtCopyKeyLoc").Text = "/srv/three/site.key"; Ok(ui, f); });
                 Ui.Call(form, "updateActionToolStripMenuItem_Click", null, EventArgs.Empty);
-                ui.On<SshActionsForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web1"; Ok(f); });
+                ui.On<SshActionsForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web1"; Ok(ui, f); });
                 Ui.Call(form, "deleteActionToolStripMenuItem_Click", null, EventArgs.Empty);
 
                 DeploySsh left = Actions().Single();
@@ -178,11 +178,11 @@ namespace LanneVex.Tests
                 {
                     form.Show();
                     Ui.Field<ListView>(form, "lvCert").Items[0].Selected = true;
-                    ui.On<SshBindingForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "api"; Ok(f); });
+                    ui.On<SshBindingForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "api"; Ok(ui, f); });
                     Ui.Call(form, "tsBindSsh_Click", null, EventArgs.Empty);
                     Assert.Equal("api", Settings.Load().Single().SshAction);
 
-                    ui.On<SshBindingForm>(f => Ok(f));
+                    ui.On<SshBindingForm>(f => Ok(ui, f));
                     Ui.Call(form, "tsUnbindSsh_Click", null, EventArgs.Empty);
                 }
                 Assert.Null(Settings.Load().Single().SshAction);
@@ -209,7 +209,7 @@ namespace LanneVex.Tests
                         form.Show();
                         Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == cert.SerialNumber).Selected = true;
                         Ui.Call(form, "cmOptions_Opening", null, new CancelEventArgs());
-                        ui.On<DeploySshForm>(f => Ok(f, f.Close));
+                        ui.On<DeploySshForm>(f => Ok(ui, f, f.Close));
                         Ui.Field<ToolStripMenuItem>(form, "tsDeploySsh").DropDownItems["web"].PerformClick();
                     }
                     Assert.Equal("Pre Command : mkdir -p " + dir + "\r\nResult : \r\n\nUploaded private key file to : " + dir + "/site.key\r\nUploaded certificate file to : "
@@ -219,7 +219,7 @@ namespace LanneVex.Tests
             }
             finally
             {
-                Uninstall(cert);
+                RequestTests.Remove(store, cert.Thumbprint);
             }
         }
 
@@ -246,7 +246,7 @@ namespace LanneVex.Tests
                     {
                         form.Show();
                         Ui.Field<ListView>(form, "lvCert").Items[0].Selected = true;
-                        ui.On<SshBindingForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web"; Ok(f); });
+                        ui.On<SshBindingForm>(f => { Ui.Field<ComboBox>(f, "cbActions").SelectedItem = "web"; Ok(ui, f); });
                         Ui.Call(form, "tsBindSsh_Click", null, EventArgs.Empty);
                         ui.File(keyFile);
                         Ui.Call(form, "tsExportPK_Click", null, EventArgs.Empty);
@@ -260,7 +260,7 @@ namespace LanneVex.Tests
                 }
                 finally
                 {
-                    Uninstall(cert);
+                    RequestTests.Remove(new X509Store(StoreName.My, StoreLocation.LocalMachine), cert.Thumbprint);
                     CSR.RemoveKeyFromStore(setting.RequestId);
                 }
             }

@@ -77,10 +77,10 @@ namespace LanneVex.Tests
 
         /// <summary>Types the password and presses OK once the handler has returned, so that a
         /// message box OK opens is answered too.</summary>
-        static void Password(PfxPasswordForm form, string password)
+        static void Password(Ui ui, PfxPasswordForm form, string password)
         {
             Ui.Field<TextBox>(form, "txPassword").Text = password;
-            form.BeginInvoke((Action)(() => Ui.Call(form, "btnOK_Click", null, EventArgs.Empty)));
+            ui.Later(form, () => Ui.Call(form, "btnOK_Click", null, EventArgs.Empty));
         }
 
         static void Click(Form form, string handler)
@@ -109,8 +109,8 @@ namespace LanneVex.Tests
                 using (var form = new MainForm())
                 {
                     ui.File(Path.Combine(dir, "site.pfx"))
-                      .On<PfxPasswordForm>(f => Password(f, "wrong"))
-                      .On<PfxPasswordForm>(f => Password(f, "secret"))
+                      .On<PfxPasswordForm>(f => Password(ui, f, "wrong"))
+                      .On<PfxPasswordForm>(f => Password(ui, f, "secret"))
                       .On<Wizard.StoreForm>(f => { Ui.Field<ComboBox>(f, "cbStoreName").SelectedIndex = 0; Ui.Field<ComboBox>(f, "cbStoreLoc").SelectedIndex = 0; f.DialogResult = DialogResult.OK; });
                     Click(form, "tsClassic_Click");
                     Assert.Equal(new[] { "The specified password is not correct!", "The import was successful: 2 of 2 certificates added." }, ui.Messages);
@@ -137,7 +137,7 @@ namespace LanneVex.Tests
             var cert = new X509Certificate2(Pfx("x"), "x", X509KeyStorageFlags.Exportable);
             using (var ui = new Ui())
             {
-                ui.Answer(DialogResult.Yes).File(Path.Combine(dir, "out.pfx")).On<PfxPasswordForm>(f => Password(f, "exported"));
+                ui.Answer(DialogResult.Yes).File(Path.Combine(dir, "out.pfx")).On<PfxPasswordForm>(f => Password(ui, f, "exported"));
                 Wizard.InvokeExportWizard(cert);
                 ui.Answer(DialogResult.No).File(Path.Combine(dir, "out.cer"));
                 Wizard.InvokeExportWizard(cert);
@@ -156,14 +156,14 @@ namespace LanneVex.Tests
             ui.Forget();
             ui.File(source);
             if (sourcePassword != null)
-                ui.On<PfxPasswordForm>(f => Password(f, "wrong")).On<PfxPasswordForm>(f => Password(f, sourcePassword));
+                ui.On<PfxPasswordForm>(f => Password(ui, f, "wrong")).On<PfxPasswordForm>(f => Password(ui, f, sourcePassword));
             Click(form, "btnBrowse_Click");
             var formats = Ui.Field<ComboBox>(form, "cbFormat");
             formats.SelectedItem = formats.Items.Cast<CertType>().Single(t => t.Name.StartsWith(format));
             ui.Forget();
             ui.File(target);
             if (targetPassword != null)
-                ui.On<PfxPasswordForm>(f => Password(f, targetPassword));
+                ui.On<PfxPasswordForm>(f => Password(ui, f, targetPassword));
             Click(form, "btnConvert_Click");
         }
 
@@ -233,7 +233,7 @@ namespace LanneVex.Tests
                 Click(form, "btnLoadPayload_Click");
                 Click(form, "btnMerge_Click");
                 ui.Forget();
-                ui.File(Path.Combine(dir, "site.key")).On<PfxPasswordForm>(f => Password(f, "merged"));
+                ui.File(Path.Combine(dir, "site.key")).On<PfxPasswordForm>(f => Password(ui, f, "merged"));
                 Click(form, "btnLoadPayload_Click");
                 Click(form, "btnMerge_Click");
                 Assert.Equal(new[] { "Private key does not correspond to public key in certificate", "Certificate and Private Key were successfully merged!\nFile saved as site.pfx." }, ui.Messages);

@@ -15,7 +15,7 @@ namespace LanneVex.Tests
     public sealed class Ui : IDisposable
     {
         public readonly List<string> Messages = new List<string>();
-        private readonly List<string> unexpected = new List<string>();
+        private readonly List<string> failures = new List<string>();
         private readonly Queue<Func<Form, bool>> handlers = new Queue<Func<Form, bool>>();
         private readonly HashSet<Form> seen = new HashSet<Form>();
         private readonly Timer timer = new Timer { Interval = 50 };
@@ -47,11 +47,11 @@ namespace LanneVex.Tests
                 // pressed after this tick, as Mono's timer does not tick again while a tick runs and
                 // the message boxes that the press opens have to be answered.
                 Call(dialog, "SetFileAndDirectory", path);
-                f.BeginInvoke((Action)(() =>
+                Later(f, () =>
                 {
                     Field<Button>(dialog, "openSaveButton").PerformClick();
-                    if (f.DialogResult == DialogResult.None) Unexpected(f);
-                }));
+                    if (f.DialogResult == DialogResult.None) Fail(f, "unexpected window " + f.Text);
+                });
                 return true;
             });
             return this;
@@ -62,6 +62,21 @@ namespace LanneVex.Tests
         {
             handlers.Enqueue(f => { if (!(f is T t)) return false; action(t); return true; });
             return this;
+        }
+
+        /// <summary>Runs a press once the handler that the Ui called has returned, so that the message boxes
+        /// it opens are answered too. Mono keeps an exception thrown there to itself: a press that throws
+        /// fails, naming the error.</summary>
+        public void Later(Form form, Action press)
+        {
+            form.BeginInvoke((Action)(() =>
+            {
+                try { press(); }
+                catch (Exception e)
+                {
+                    Fail(form, form.Text + " threw " + e.GetBaseException());
+                }
+            }));
         }
 
         private void Pump()
@@ -76,15 +91,16 @@ namespace LanneVex.Tests
                     Record(form);
                     Field<Button[]>(form, "buttons").First(b => b != null).PerformClick();
                 }
-                else if (form.Modal) Unexpected(form);
+                else if (form.Modal) Fail(form, "unexpected window " + form.Text);
             }
         }
 
-        /// <summary>A window that no handler took, or a file dialog that stayed open, is closed and
-        /// fails the test when the Ui is disposed, rather than waiting for an answer that never comes.</summary>
-        private void Unexpected(Form form)
+        /// <summary>A window that no handler took, a file dialog that stayed open or a form whose press
+        /// threw is closed and fails the test when the Ui is disposed, rather than waiting for an answer
+        /// that never comes. A modal form closes so even while it is disabled.</summary>
+        private void Fail(Form form, string failure)
         {
-            unexpected.Add(form.Text);
+            failures.Add(failure);
             form.DialogResult = DialogResult.Cancel;
         }
 
@@ -124,7 +140,7 @@ namespace LanneVex.Tests
         {
             timer.Stop();
             timer.Dispose();
-            if (unexpected.Count > 0) throw new InvalidOperationException("Unexpected window(s): " + string.Join(", ", unexpected));
+            if (failures.Count > 0) throw new InvalidOperationException(string.Join("; ", failures));
         }
     }
 }

@@ -52,9 +52,9 @@ namespace LanneVex.Tests
         }
 
         /// <summary>Clicks after the Ui handler returns, so that the dialogs the click opens are answered too.</summary>
-        private static void Later(Form form, string handler)
+        private static void Later(Ui ui, Form form, string handler)
         {
-            form.BeginInvoke((Action)(() => Ui.Call(form, handler, null, EventArgs.Empty)));
+            ui.Later(form, () => Ui.Call(form, handler, null, EventArgs.Empty));
         }
 
         [Fact]
@@ -186,7 +186,7 @@ namespace LanneVex.Tests
                         foreach (var field in new[] { "txFirstName", "txLastName", "txPhone", "txOrganization", "txStreetAddress1", "txLocality", "txStateorProvince", "txPostalCode" })
                             f.Controls.Find(field, true)[0].Text = field == "txOrganization" ? "Yubi Org Ltd" : "x1";
                         f.Controls.Find("txEmailAddress", true)[0].Text = "yubi@example.com";
-                        Later(f, "btnAttest_Click");
+                        Later(ui, f, "btnAttest_Click");
                     })
                     .On<ViewAttestationRequestForm>(f => { org = Ui.Field<TextBox>(f, "txtOrg").Text; f.Close(); })
                     .On<ViewAttCertsForm>(f => { attestation = Ui.Field<TextBox>(f, "attCertText").Text; f.Close(); })
@@ -195,7 +195,7 @@ namespace LanneVex.Tests
                         Ui.Field<RadioButton>(f, "radioNewOrder").Checked = true;
                         Ui.Field<TextBox>(f, "txFirstName").Text = Ui.Field<TextBox>(f, "txLastName").Text = Ui.Field<TextBox>(f, "txtPhone").Text = "x1";
                         Ui.Field<TextBox>(f, "txEmail").Text = "yubi@example.com";
-                        Later(f, "btnPlaceOrder_Click");
+                        Later(ui, f, "btnPlaceOrder_Click");
                     });
                     Ui.Call(form, "orderCertificateToolStripMenuItem_Click", null, EventArgs.Empty);
                     Assert.StartsWith("Pending Certificate Requests", select("Yubi Org Ltd (Key Pair Attested)").Group.Header);
@@ -209,7 +209,7 @@ namespace LanneVex.Tests
                     Pin(ui.On<ImportCodeSignCertYubiKeyForm>(f =>
                     {
                         Ui.Field<CheckBox>(f, "useDefaultKeyMgr").Checked = true;
-                        Later(f, "btnImport_Click");
+                        Later(ui, f, "btnImport_Click");
                     }), "123456");
                     Ui.Call(form, "tsInstallCert_Click", null, EventArgs.Empty);
                     Assert.Equal("Certificates on Yubikey Device (1)", list.Items.Cast<ListViewItem>().Single(x => x.Text == "Yubi Org Ltd").Group.Header);
