@@ -61,17 +61,12 @@ namespace LanneVex.Tests
         public void SignsWithAStoreCertificateByThumbprintWithoutTimestamp()
         {
             string dir = Fresh();
-            var key = TestCerts.NewKey();
-            var cert = TestCerts.Make("codesign-store.test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key, KeyPurposeID.IdKPCodeSigning);
+            var cert = TestCerts.WithKey("codesign-store.test", KeyPurposeID.IdKPCodeSigning);
             File.WriteAllText(Path.Combine(dir, "ca.pem"), Pem(cert));
-            // Mono's store finds a certificate's key in the container named by its TBS hash.
-            var tbsHash = SHA256.Create().ComputeHash(DotNetUtilities.FromX509Certificate(cert).GetTbsCertificate());
-            var csp = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString(tbsHash).Replace("-", "") });
-            csp.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)key.Private));
-            csp.PersistKeyInCsp = true;
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
             store.Add(cert);
+            CSR.KeepKeyForMono(cert, StoreLocation.CurrentUser);
             try
             {
                 using (var ui = new Ui())
@@ -90,10 +85,7 @@ namespace LanneVex.Tests
             }
             finally
             {
-                store.Remove(cert);
-                store.Close();
-                csp.PersistKeyInCsp = false;
-                csp.Clear();
+                RequestTests.Remove(store, cert.Thumbprint);
             }
         }
 

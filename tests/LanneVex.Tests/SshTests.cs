@@ -96,24 +96,10 @@ namespace LanneVex.Tests
             return (List<DeploySsh>)typeof(MainForm).Assembly.GetType("LanneVex.Helpers.DeploySshSettings").GetMethod("LoadSshSettings").Invoke(null, null);
         }
 
-        /// <summary>
-        /// An SSL certificate with its key, which goes through CSR.KeyForMono as the app's keys do. Mono
-        /// still drops a key whose DP or DQ is a byte short of half the modulus (about one key in two
-        /// hundred): another key is made then.
-        /// </summary>
+        /// <summary>An SSL certificate with its key.</summary>
         private static X509Certificate2 SslCert(string cn)
         {
-            X509Certificate2 cert;
-            do
-            {
-                var key = TestCerts.NewKey();
-                var rsa = new RSACryptoServiceProvider();
-                rsa.ImportParameters(CSR.KeyForMono(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)key.Private)));
-                cert = TestCerts.Make(cn, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key, KeyPurposeID.IdKPServerAuth, KeyPurposeID.IdKPClientAuth)
-                    .CopyWithPrivateKey(rsa);
-            }
-            while (!cert.HasPrivateKey);
-            return cert;
+            return TestCerts.WithKey(cn, KeyPurposeID.IdKPServerAuth, KeyPurposeID.IdKPClientAuth);
         }
 
         private static string Openssl(string args)
