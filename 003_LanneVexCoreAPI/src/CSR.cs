@@ -385,11 +385,24 @@ namespace LanneVex
             }
         }
 
+        /// <summary>
+        /// A new RSA key pair. Mono pads DP, DQ and InverseQ to half the modulus' length when it hands a
+        /// key to BoringSSL, which refuses the leading zero byte that a shorter one then has, and no other
+        /// value stands for them (KeyForMono mends D): under Mono such a key is left for another.
+        /// </summary>
         public static AsymmetricCipherKeyPair GenerateKeyPair(int keySize)
         {
             RsaKeyPairGenerator generator = new RsaKeyPairGenerator();
             generator.Init(new KeyGenerationParameters(new SecureRandom(), keySize));
-            return generator.GenerateKeyPair();
+            AsymmetricCipherKeyPair keyPair;
+            RsaPrivateCrtKeyParameters key;
+            do
+            {
+                keyPair = generator.GenerateKeyPair();
+                key = (RsaPrivateCrtKeyParameters)keyPair.Private;
+            }
+            while (Type.GetType("Mono.Runtime") != null && new[] { key.DP, key.DQ, key.QInv }.Any(value => value.BitLength < keySize / 2 - 8));
+            return keyPair;
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
-using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
@@ -36,35 +35,24 @@ namespace LanneVex.Tests
             return port;
         }
 
+        /// <summary>A key as the app makes one (CSR.GenerateKeyPair), so that Mono can carry it.</summary>
         public static AsymmetricCipherKeyPair NewKey(int bits = 2048)
         {
-            var generator = new RsaKeyPairGenerator();
-            generator.Init(new KeyGenerationParameters(new SecureRandom(), bits));
-            return generator.GenerateKeyPair();
+            return CSR.GenerateKeyPair(bits);
+        }
+
+        /// <summary>A certificate valid for a year with its key, which goes through CSR.KeyForMono as the app's keys do.</summary>
+        public static X509Certificate2 WithKey(string cn, params KeyPurposeID[] usages)
+        {
+            var key = NewKey();
+            var rsa = new RSACryptoServiceProvider();
+            rsa.ImportParameters(CSR.KeyForMono(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)key.Private)));
+            return Make(cn, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key, usages).CopyWithPrivateKey(rsa);
         }
 
         public static X509Certificate2 Make(string cn, DateTime notBefore, DateTime notAfter, params KeyPurposeID[] usages)
         {
             return Make(cn, notBefore, notAfter, NewKey(), usages);
-        }
-
-        /// <summary>
-        /// A certificate valid for a year with its key, which goes through CSR.KeyForMono as the app's
-        /// keys do. Mono still drops a key whose DP or DQ is a byte short of half the modulus (about
-        /// one key in two hundred): another key is made then.
-        /// </summary>
-        public static X509Certificate2 WithKey(string cn, params KeyPurposeID[] usages)
-        {
-            X509Certificate2 cert;
-            do
-            {
-                var key = NewKey();
-                var rsa = new RSACryptoServiceProvider();
-                rsa.ImportParameters(CSR.KeyForMono(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)key.Private)));
-                cert = Make(cn, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key, usages).CopyWithPrivateKey(rsa);
-            }
-            while (!cert.HasPrivateKey);
-            return cert;
         }
 
         public static X509Certificate2 Make(string cn, DateTime notBefore, DateTime notAfter, AsymmetricCipherKeyPair key, params KeyPurposeID[] usages)
