@@ -51,18 +51,12 @@ namespace LanneVex.Tests
         {
             ca.Dispose();
             var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
-            store.Open(OpenFlags.ReadWrite);
             foreach (var setting in Settings.Load())
             {
                 CSR.RemoveKeyFromStore(setting.RequestId);
-                if (setting.CertificateStatus != "Certificate Installed" && setting.CertificateStatus != "Certificate Deployed") continue;
-                var cert = Issued(setting);
-                store.Remove(cert);
-                var kept = (RSACryptoServiceProvider)CSR.StoredPrivateKey(cert);
-                kept.PersistKeyInCsp = false;
-                kept.Clear();
+                if (setting.CertificateStatus == "Certificate Installed" || setting.CertificateStatus == "Certificate Deployed")
+                    RequestTests.Remove(store, Issued(setting).Thumbprint);
             }
-            store.Close();
             Settings.protoBufFileName = Settings.settingsFileName = null;
         }
 

@@ -120,13 +120,9 @@ namespace LanneVex.Tests
             }
             finally
             {
-                Find(StoreName.AddressBook, StoreLocation.CurrentUser, Leaf.Thumbprint, true);
-                Find(StoreName.AddressBook, StoreLocation.CurrentUser, Root.Thumbprint, true);
-                // The key Mono keeps for the imported certificate (CSR.KeepKeyForMono).
-                var tbs = DotNetUtilities.FromX509Certificate(Leaf).GetTbsCertificate();
-                var csp = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString(SHA256.Create().ComputeHash(tbs)).Replace("-", "") });
-                csp.PersistKeyInCsp = false;
-                csp.Clear();
+                // With the key Mono keeps for the imported certificate (CSR.KeepKeyForMono).
+                RequestTests.Remove(new X509Store(StoreName.AddressBook, StoreLocation.CurrentUser), Leaf.Thumbprint);
+                RequestTests.Remove(new X509Store(StoreName.AddressBook, StoreLocation.CurrentUser), Root.Thumbprint);
             }
         }
 
