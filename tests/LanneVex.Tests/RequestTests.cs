@@ -161,8 +161,8 @@ namespace LanneVex.Tests
         {
             // An imported key whose D is shorter than its modulus (as about one in fifty is): under
             // Mono such a key has to reach the certificate at full length.
-            var key = TestCerts.NewKey(1024);
-            while (((Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters)key.Private).Exponent.BitLength > 1016) key = TestCerts.NewKey(1024);
+            var key = CSR.GenerateKeyPair(1024);
+            while (((Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters)key.Private).Exponent.BitLength > 1016) key = CSR.GenerateKeyPair(1024);
             var csr = CSR.CreateCSR(new InputCSR { CommonName = "install.test", Subject = "install.test", KeySize = 1024, ImportedPrivateKey = key }, false);
             var setting = Settings.Load().Single();
             setting.Pkcs7 = Issue(csr.CSRPem, out X509Certificate2 leaf);

@@ -35,10 +35,18 @@ namespace LanneVex.Tests
             return port;
         }
 
-        /// <summary>A key as the app makes one (CSR.GenerateKeyPair), so that Mono can carry it.</summary>
+        /// <summary>
+        /// A key as the app makes one (CSR.GenerateKeyPair), so that Mono can carry it, and with D as long
+        /// as the modulus: the tests write their keys raw into the PFX and PEM files they make, past the
+        /// CSR.KeyForMono that mends D on the app's own keys, and Mono's PFX export loses a key with a short D.
+        /// </summary>
         public static AsymmetricCipherKeyPair NewKey(int bits = 2048)
         {
-            return CSR.GenerateKeyPair(bits);
+            AsymmetricCipherKeyPair key;
+            do
+                key = CSR.GenerateKeyPair(bits);
+            while (((RsaPrivateCrtKeyParameters)key.Private).Exponent.BitLength <= bits - 8);
+            return key;
         }
 
         /// <summary>A certificate valid for a year with its key, which goes through CSR.KeyForMono as the app's keys do.</summary>
