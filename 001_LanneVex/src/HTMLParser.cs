@@ -49,11 +49,12 @@ namespace LanneVex
             int offset = 0;
             int index;
 
-            while ((index = haystack.IndexOf(needle)) > 0)
+            while ((index = haystack.IndexOf(needle)) >= 0)
             {
                 haystack = haystack.Substring(index + needle.Length);
                 offset += index;
                 yield return offset;
+                offset += needle.Length;
             }
         }
 

@@ -472,5 +472,13 @@ namespace LanneVex.Tests
             }
             Assert.Null(Find(StoreName.My, StoreLocation.CurrentUser, fiddler.Thumbprint, true));
         }
+
+        [Fact]
+        public void DiagnosticsFindsEveryChainSubjectAtItsPlace()
+        {
+            var indexOfAll = typeof(MainForm).Assembly.GetType("LanneVex.HTMLParser").GetMethod("IndexOfAll");
+            Assert.Equal(new[] { 0, 16 }, ((System.Collections.IEnumerable)indexOfAll.Invoke(null, new object[] { "Subject : a<br>\nSubject : b<br>", "Subject :" })).Cast<int>());
+            Assert.Equal(new[] { 5, 21 }, ((System.Collections.IEnumerable)indexOfAll.Invoke(null, new object[] { "<br>\nSubject : a<br>\nSubject : b<br>", "Subject :" })).Cast<int>());
+        }
     }
 }
