@@ -210,8 +210,10 @@ namespace LanneVex
                 // Only reading Status contacts the service, so the read is kept even though the
                 // value is unused; any failure, such as the service being absent, means not
                 // installed.
-                var service = new ServiceController("World Wide Web Publishing Service");
-                var status = service.Status;
+                using (var service = new ServiceController("World Wide Web Publishing Service"))
+                {
+                    var status = service.Status;
+                }
             }
             catch (Exception ex)
             {
@@ -252,7 +254,8 @@ namespace LanneVex
                 {
                     endIndex = subject.IndexOf("\", ", startIndex) + 1;
                 }
-                if (endIndex == -1)
+                // A value that ends the subject has no separator after it (a quoted one gives 0).
+                if (endIndex <= 0)
                 {
                     endIndex = subject.Length;
                 }
@@ -620,9 +623,9 @@ namespace LanneVex
 
         public static void SetFilter(this System.Windows.Forms.FileDialog dlg, string fileName)
         {
-            var fileExt = Path.GetExtension(dlg.FileName);
+            var fileExt = Path.GetExtension(fileName);
 
-            // The filter is built from the current file name's extension, for example "a.pem"
+            // The filter is built from the given file name's extension, for example "a.pem"
             // gives "PEM File (*.pem)|*.pem"; a name with no extension makes Remove throw.
             dlg.Filter = string.Format("{0} File (*{1})|*{1}", fileExt.Remove(0, 1).ToUpper(), fileExt);
         }
@@ -781,10 +784,13 @@ namespace LanneVex
 
         public static IPAddress GetIPAddress(string hostName)
         {
-            Ping ping = new Ping();
-            // Resolves the host by pinging it, so a host that does not answer gives null even when
-            // its name resolves.
-            PingReply pingReply = ping.Send(hostName);
+            PingReply pingReply;
+            using (Ping ping = new Ping())
+            {
+                // Resolves the host by pinging it, so a host that does not answer gives null even when
+                // its name resolves.
+                pingReply = ping.Send(hostName);
+            }
 
             if (pingReply.Status.Equals(IPStatus.Success))
             {
@@ -812,6 +818,7 @@ namespace LanneVex
                 var cert = enumerator.Current;
                 list.Add(Convert.ToBase64String(cert.GetRawCertData()));
             }
+            store.Close();
 
             var storeU = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             storeU.Open(OpenFlags.ReadOnly);
@@ -821,6 +828,7 @@ namespace LanneVex
                 var cert = enumerator.Current;
                 list.Add(Convert.ToBase64String(cert.GetRawCertData()));
             }
+            storeU.Close();
 
             return list.ToArray();
         }
