@@ -56,7 +56,7 @@ namespace LanneVex
                                new float[][]
                                {
                                     new float[]{0.3f,0.3f,0.3f,0,0},
-                                    new float[]{0.15f,0.15f,0.15f,0,0},
+                                    new float[]{0.59f,0.59f,0.59f,0,0},
                                     new float[]{0.11f,0.11f,0.11f,0,0},
                                     new float[]{0,0,0,1,0},
                                     new float[]{0,0,0,0,1}
