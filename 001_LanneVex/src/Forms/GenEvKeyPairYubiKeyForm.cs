@@ -95,6 +95,7 @@ namespace LanneVex.Forms
             catch (Exception ex)
             {
                 LanneVex.Core.Logger.Log(ex, "Failed to detect token algorithm capabilities");
+                supportedKeyTypes.Clear();
                 lblSelectedAlgorithm.Text = "Unable to detect token capabilities";
                 chkManualAlgorithm.Enabled = false;
                 chkManualAlgorithm.Checked = false;
@@ -156,8 +157,8 @@ namespace LanneVex.Forms
                     slot = YubikeyTool.SlotType.EVCodeSigning;
                 }
 
-                // The list is empty when detection found no single token, so no key type can be
-                // trusted for generation.
+                // The list is empty when detection found no single token or failed, so no key type
+                // can be trusted for generation.
                 if (supportedKeyTypes.Count == 0)
                 {
                     Utils.Warn("No supported algorithm detected on this token");
