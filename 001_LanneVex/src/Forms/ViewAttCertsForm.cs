@@ -30,8 +30,8 @@ namespace LanneVex.Forms
 
         private void button2_Click(object sender, EventArgs e)
         {
-            // Any failure, even after the first file is written, is swallowed with no message, and
-            // the form stays open.
+            // Any failure, even after the first file is written, is shown as a warning, and the
+            // form stays open.
             try
             {
                 using (var folderBrowserDialog = new FolderBrowserDialog())
@@ -50,9 +50,9 @@ namespace LanneVex.Forms
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignore
+                Utils.Warn(string.Format("Failed to save the files!{0}{1}", Environment.NewLine, ex.Message));
             }
 
         }
