@@ -55,6 +55,7 @@ namespace LanneVex
                 Utils.Warn(string.Format("Selected CSR cannot be sent to the Certification Authority!\r\nIt was generated with an older version of {0}.", "DormeNix Manager"));
                 DialogResult = DialogResult.Abort;
                 Close();
+                return;
             }
 
             _csr = _setting.CSRContent;
@@ -97,6 +98,12 @@ namespace LanneVex
             if (string.IsNullOrWhiteSpace(phoneNo))
             {
                 stringBuilder.Append("   - Phone No\r\n");
+                isOk = false;
+            }
+
+            if (!radioNewOrder.Checked && cbOrders.SelectedItem == null)
+            {
+                stringBuilder.Append("   - Order No\r\n");
                 isOk = false;
             }
 

@@ -77,7 +77,7 @@ namespace LanneVex
             this.Text = string.Format("{0} - View Certificate Request", "DormeNix Manager");
             // Skipped when the constructor already decoded a request, so its fields survive.
             // Otherwise this removes the designer placeholder.
-            if (string.IsNullOrEmpty(txCommonName.Text))
+            if (decoded == null)
             {
                 ClearAndFocus(this, txCSR);
             }

@@ -258,15 +258,11 @@ namespace CaApi
             return Answer(order);
         }
 
-        // C4 / C6: the CSR (or attestation pair) onto an existing order, usually a voucher. C6 (the
-        // code-signing form) sends no keys: the order is then found by its ref alone.
+        // C4 / C6: the CSR (or attestation pair) onto an existing order, usually a voucher.
         private object Submit(string orderRef, JObject json)
         {
-            Order order = null;
-            object error = json.ContainsKey("account_key") ? FindOrder(orderRef, json, out order) : null;
+            object error = FindOrder(orderRef, json, out Order order);
             if (error != null) return error;
-            order = order ?? state.Users.SelectMany(u => u.Teams).SelectMany(t => t.Orders).FirstOrDefault(o => o.Ref == orderRef);
-            if (order == null) return Fail(404, "Certificate order " + orderRef + " was not found");
             return Apply(order, json) ?? Answer(order);
         }
 

@@ -625,5 +625,84 @@ namespace LanneVex.Tests
                 Remove(store, orphan.Thumbprint);
             }
         }
+
+        [Fact]
+        public void PlaceOrderAsksForTheOrderWhenTheOrderListFailedToLoad()
+        {
+            Request("www.shop-one.test");
+            using (Ca())
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                MainForm.userLoginResponse = new UserLoginResponse { Login = "alice", AccountKey = "ak-revoked", SecretKey = "sk-revoked" };
+                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "login : account_key and secret_key do not match any account\r\n", "Please enter the required information:-\r\n\r\n   - Order No\r\n" }, ui.Messages);
+            }
+        }
+
+        [Fact]
+        public void ValidationInformationIsNotShownWhenTheLoginIsCancelled()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            setting.SentToCA = true;
+            setting.CertificateOrderRef = "co-a1001-v1";
+            setting.CertificateStatus = "DormeNix Order Submitted";
+            Settings.UpdateSetting(setting);
+            MainForm.userLoginRequest = null;
+            MainForm.userLoginResponse = null;
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                ui.On<LoginRegisterForm>(f => f.Close());
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsValidationInfo_Click", null, EventArgs.Empty);
+                Assert.Empty(ui.Messages);
+            }
+        }
+
+        [Fact]
+        public void ValidationByEmailSendsTheAddressPickedWithTheKeyboard()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            using (Ca())
+            using (var ui = new Ui())
+            using (var form = Main())
+            {
+                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v1"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                ui.On(WhenShown<ValidationInfoForm>(v =>
+                {
+                    Ui.Field<RadioButton>(v, "radioEmail").Checked = true;
+                    Ui.Field<ListBox>(v, "listBox1").SelectedIndex = 0;
+                    Ui.Call(v, "button1_Click", null, EventArgs.Empty);
+                }));
+                Select(form, "www.shop-one.test");
+                Ui.Call(form, "tsValidationInfo_Click", null, EventArgs.Empty);
+                Assert.Equal("issued", ui.Messages.Last());
+            }
+            Assert.Equal("Domain Validation Triggered", Reload(setting).CertificateStatus);
+            Assert.Equal("EMAIL", Reload(setting).lastDcvMethod);
+        }
+
+        [Fact]
+        public void ViewRequestShowsARequestWithOnlyAlternativeNames()
+        {
+            string pem = CSR.CreateCSR(new InputCSR { Subject = "shop-one.test", Organization = "Velri Tools", Country = "SE", KeySize = 2048 }, false).CSRPem;
+            using (var ui = new Ui())
+            using (var form = new RequestForm(Settings.Load()))
+            {
+                form.Show();
+                Ui.Field<ListView>(form, "lvReq").Items[0].Selected = true;
+                string[] shown = null;
+                ui.On(WhenShown<ViewCSRForm>(v => shown = new[] { "txSubject", "txOrg", "txCSR" }.Select(t => Ui.Field<TextBox>(v, t).Text).ToArray()));
+                Ui.Call(form, "lvReq_DoubleClick", null, EventArgs.Empty);
+                Assert.Equal(new[] { "shop-one.test", "Velri Tools", pem }, shown);
+                Assert.Empty(ui.Messages);
+            }
+        }
+
     }
 }

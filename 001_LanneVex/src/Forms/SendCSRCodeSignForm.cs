@@ -326,6 +326,8 @@ namespace LanneVex.Forms
             contacts.Add("all", cont_all);
 
             Dictionary<string, object> form = new Dictionary<string, object>();
+            form.Add("account_key", account_key);
+            form.Add("secret_key", secret_key);
 
             form.Add("first_name", first_name);
             form.Add("last_name", last_name);

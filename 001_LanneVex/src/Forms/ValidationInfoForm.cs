@@ -75,6 +75,7 @@ namespace LanneVex.Forms
                     {
                         loginForm.Close();
                         // Without a login the constructor stops here, before any request is made.
+                        Close();
                         return;
                     }
 
@@ -236,13 +237,14 @@ namespace LanneVex.Forms
 
             if (radioEmail.Checked)
             {
-                // This checks only the list box for the domain shown now. The body below is built
-                // from selectedEmails.
+                // This checks only the list box for the domain shown now. Its pick is recorded in
+                // selectedEmails, which the body below is built from, as a click records it.
                 if (listBox1.SelectedItem == null)
                 {
                     Utils.Inform("Please select email address.");
                     return;
                 }
+                selectedEmails[cbDomain.Text] = listBox1.SelectedItem.ToString();
             }
             else if (radioHttp.Checked)
             {
