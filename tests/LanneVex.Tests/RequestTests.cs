@@ -703,6 +703,5 @@ namespace LanneVex.Tests
                 Assert.Empty(ui.Messages);
             }
         }
-
     }
 }
