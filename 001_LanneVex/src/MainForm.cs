@@ -209,6 +209,7 @@ namespace LanneVex
                         Utils.AddSubItem(itemPending);
                         Utils.AddSubItem(itemPending);
                         itemPending.SubItems.Add(orderNo);
+                        itemPending.Tag = setting.RequestId;
                         lvCert.Items.Add(itemPending);
                     }
                 }
@@ -244,8 +245,14 @@ namespace LanneVex
                         itemTemp = new ListViewItem(fSetting.DomainName + " (" + fSetting.CertificateStatus + ")", lvGroupPending);
                     }
 
+                    if (itemTemp == null)
+                    {
+                        continue;
+                    }
+
                     string orderNo = fSetting.CertificateOrderRef;
                     itemTemp.SubItems.Add(orderNo);
+                    itemTemp.Tag = fSetting.RequestId;
                     lvCert.Items.Add(itemTemp);
                 }
 
@@ -662,7 +669,7 @@ namespace LanneVex
 
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load()[i];
+                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
 
                     if (setting.AttestationCert != null && setting.AttestationIssuerCert != null)
                     {
@@ -859,7 +866,7 @@ namespace LanneVex
                 {
                     if ((lvCert.Items[item.Index].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                     {
-                        requestIdsToRemove.Add(settings[item.Index].RequestId);
+                        requestIdsToRemove.Add((string)item.Tag);
                     }
                 }
 
@@ -919,7 +926,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SshBindingForm form = new SshBindingForm(Settings.Load()[i].RequestId, "BIND");
+                    SshBindingForm form = new SshBindingForm((string)lvCert.Items[i].Tag, "BIND");
                     form.ShowDialog();
                 }
             }
@@ -932,7 +939,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SshBindingForm form = new SshBindingForm(Settings.Load()[i].RequestId, "UNBIND");
+                    SshBindingForm form = new SshBindingForm((string)lvCert.Items[i].Tag, "UNBIND");
                     form.ShowDialog();
                 }
             }
@@ -962,7 +969,7 @@ namespace LanneVex
                     msg = string.Format("You have selected {0} request for removal.\r\nDo you want to continue?", 1);
                     if (Utils.Confirm(msg) == System.Windows.Forms.DialogResult.Yes)
                     {
-                        if (Settings.RemoveSetting(i))
+                        if (Settings.RemoveSetting(Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag))))
                         {
                             RefreshCerts(sender, e);
                         }
@@ -1078,7 +1085,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load()[i];
+                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
 
                     ViewAttCertsForm viewAttCertsForm = new ViewAttCertsForm(setting.AttestationCert, setting.AttestationIssuerCert);
 
@@ -1094,7 +1101,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load()[i];
+                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
 
                     if (setting.CertificateType.Equals("EVCS") || setting.CertificateType.Equals("DS"))
                     {
@@ -1121,7 +1128,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
                 {
-                    SettingValue setting = Settings.Load()[i];
+                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
 
                     if (setting.SentToCA)
                     {
@@ -1161,7 +1168,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
                 {
-                    SettingValue setting = Settings.Load()[i];
+                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
 
                     if (setting.SentToCA == true && setting.CertificateType.Equals("SSL"))
                     {
@@ -1200,7 +1207,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load()[i];
+                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
 
                     if (setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed"))
                     {
@@ -1548,7 +1555,7 @@ namespace LanneVex
                     {
                         if (dlgSave.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
-                            SettingValue setting = Settings.Load()[i];
+                            SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
                             if (String.IsNullOrEmpty(setting.RequestId))
                                 throw new Exception();
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
+using LanneVex.Forms;
 using Org.BouncyCastle.Asn1.X509;
 using Xunit;
 
@@ -58,6 +59,78 @@ namespace LanneVex.Tests
                 store.RemoveRange(all);
                 store.Close();
                 Application.VisualStyleState = System.Windows.Forms.VisualStyles.VisualStyleState.NoneEnabled;
+                Settings.settingsFileName = Settings.protoBufFileName = null;
+                Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void AnIssuedOrderWhoseCertificateCannotBeReadLeavesTheRestListed()
+        {
+            string dir = TestCerts.Fresh("broken-");
+            Settings.settingsFileName = Path.Combine(dir, "team-tools.bin");
+            Settings.protoBufFileName = Path.Combine(dir, "team.bin");
+            Settings.AddSetting(new SettingValue { RequestId = "broken-order", DomainName = "broken.test", CertificateType = "SSL", CertificateStatus = "Certificate Issued", Pkcs7 = "bm90IGEgcGtjczc=", RecordStamp = DateTime.Now });
+            Settings.AddSetting(new SettingValue { RequestId = "listed-request", DomainName = "listed.test", CertificateType = "SSL", CertificateStatus = "CSR Generated", RecordStamp = DateTime.Now });
+            try
+            {
+                using (var ui = new Ui())
+                using (var form = new MainForm())
+                {
+                    form.Show();
+                    Ui.Field<ComboBox>(form, "cbStoreLoc").SelectedIndex = 1;
+                    Ui.Field<ComboBox>(form, "cbStoreName").SelectedIndex = 4;
+                    Assert.Empty(ui.Messages);
+                    var list = Ui.Field<ListView>(form, "lvCert");
+                    Assert.Equal("listed.test (CSR Generated)", list.Items[0].Text);
+                    Assert.Equal("Pending Certificate Requests (1)", list.Items[0].Group.Header);
+                }
+            }
+            finally
+            {
+                Settings.settingsFileName = Settings.protoBufFileName = null;
+                Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void TheSelectedRequestIsActedUponAfterBindingReordersTheStoredRequests()
+        {
+            // Binding an SSH action stores the request anew, after the other one, and the list is
+            // not refreshed: the menu and the delete still act on the request that is selected.
+            string dir = TestCerts.Fresh("selected-");
+            Settings.settingsFileName = Path.Combine(dir, "team-tools.bin");
+            Settings.protoBufFileName = Path.Combine(dir, "team.bin");
+            Settings.AddSetting(new SettingValue { RequestId = "selected-request", DomainName = "selected.test", CertificateType = "SSL", CertificateStatus = "CSR Generated", RecordStamp = DateTime.Now });
+            Settings.AddSetting(new SettingValue { RequestId = "other-request", DomainName = "other.test", CertificateType = "SSL", CertificateStatus = "CSR Generated", RecordStamp = DateTime.Now });
+            try
+            {
+                using (var ui = new Ui())
+                using (var form = new MainForm())
+                {
+                    using (var action = new DeploySshForm("CREATE"))
+                    {
+                        foreach (var text in new[] { "txtActionName", "txtHostname", "txtUsername", "txtSshKey", "txtCopyCertLoc", "txtCopyKeyLoc" })
+                            Ui.Field<TextBox>(action, text).Text = text == "txtActionName" ? "web" : "/srv/web/site";
+                        Ui.Call(action, "btnOk_Click", Ui.Field<Button>(action, "btnOk"), EventArgs.Empty);
+                    }
+                    form.Show();
+                    var list = Ui.Field<ListView>(form, "lvCert");
+                    list.Items.Cast<ListViewItem>().Single(i => i.Text.StartsWith("selected.test (")).Selected = true;
+                    ui.On<SshBindingForm>(f => ui.Later(f, () => Ui.Field<Button>(f, "btnOk").PerformClick()));
+                    Ui.Call(form, "tsBindSsh_Click", null, EventArgs.Empty);
+
+                    Ui.Call(form, "cmCSR_Opening", null, new System.ComponentModel.CancelEventArgs());
+                    Assert.True(Ui.Field<ToolStripMenuItem>(form, "tsUnbindSsh").Available);
+                    ui.Answer(DialogResult.Yes);
+                    Ui.Call(form, "tsDelete_Click", null, EventArgs.Empty);
+                }
+                Assert.Equal("other-request", Settings.Load().Single().RequestId);
+            }
+            finally
+            {
                 Settings.settingsFileName = Settings.protoBufFileName = null;
                 Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
                 Directory.Delete(dir, true);
