@@ -1050,6 +1050,7 @@ namespace LanneVex
                 websites.Add(website.Name);
             }
             sm.CommitChanges();
+            sm.Dispose();
 
             IISWebsitesForm iw = new IISWebsitesForm(websites, this.sslCert);
             iw.Show();
@@ -1289,6 +1290,7 @@ namespace LanneVex
                                             }
                                         }
                                     }
+                                    store.Close();
                                 }
                             }
                         }
@@ -2346,6 +2348,7 @@ namespace LanneVex
                                             }
                                         }
                                     }
+                                    store.Close();
                                 }
                             }
                         }
