@@ -23,51 +23,63 @@ namespace LanneVex
             {
                 DerSequence sanAttributes = null;
 
-                var sb = new StringBuilder();
+                // The subject is built from its parts, so a value holding a comma, a plus or an
+                // equals sign stays one value.
+                var ordering = new List<DerObjectIdentifier>();
+                var values = new List<string>();
 
                 if (req.Country != null)
                 {
-                    sb.Append("C=" + req.Country + ", ");
+                    ordering.Add(X509Name.C);
+                    values.Add(req.Country);
                 }
 
                 if (req.City != null)
                 {
-                    sb.Append("L=" + req.City + ", ");
+                    ordering.Add(X509Name.L);
+                    values.Add(req.City);
                 }
 
                 if (req.State != null)
                 {
-                    sb.Append("ST=" + req.State + ", ");
+                    ordering.Add(X509Name.ST);
+                    values.Add(req.State);
                 }
 
                 if (req.Street != null)
                 {
-                    sb.Append("2.5.4.9=" + req.Street + ", ");
+                    ordering.Add(X509Name.Street);
+                    values.Add(req.Street);
                 }
 
                 if (req.PostalCode != null)
                 {
-                    sb.Append("2.5.4.17=" + req.PostalCode + ", ");
+                    ordering.Add(X509Name.PostalCode);
+                    values.Add(req.PostalCode);
                 }
 
                 if (req.Organization != null)
                 {
-                    sb.Append("O=" + req.Organization + ", ");
+                    ordering.Add(X509Name.O);
+                    values.Add(req.Organization);
                 }
 
                 if (req.Department != null)
                 {
-                    sb.Append("OU=" + req.Department + ", ");
+                    ordering.Add(X509Name.OU);
+                    values.Add(req.Department);
                 }
 
                 if (req.Email != null)
                 {
-                    sb.Append("E=" + req.Email + ", ");
+                    ordering.Add(X509Name.E);
+                    values.Add(req.Email);
                 }
 
                 if (req.CommonName != null)
                 {
-                    sb.Append("CN=" + req.CommonName + ", ");
+                    ordering.Add(X509Name.CN);
+                    values.Add(req.CommonName);
                 }
 
                 // The Subject field holds host names separated by commas and/or newlines. For
@@ -103,11 +115,7 @@ namespace LanneVex
                     }
                 }
 
-                string distinguishedName = sb.ToString();
-                // Trims the trailing ", " left by the last appended field. If every subject field
-                // is null, the string is empty and Substring throws. The catch below then returns
-                // null.
-                var subjectDN = new X509Name(distinguishedName.Substring(0, distinguishedName.Length - 2));
+                var subjectDN = new X509Name(ordering, values);
                 AsymmetricCipherKeyPair subjectKeyPair = CSR.GenerateKeyPair(2048);
 
                 DateTime notBefore, notAfter;
@@ -142,7 +150,7 @@ namespace LanneVex
                 }
                 // Marked as an end-entity certificate, so it cannot issue other certificates.
                 certGen.AddExtension(X509Extensions.BasicConstraints, true, new BasicConstraints(cA: false));
-                if (!forCodeSigning)
+                if (!forCodeSigning && sanAttributes != null)
                 {
                     certGen.AddExtension(X509Extensions.SubjectAlternativeName, false, sanAttributes);
                 }
