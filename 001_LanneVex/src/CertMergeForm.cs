@@ -164,7 +164,7 @@ namespace LanneVex
                 }
 
                 //if it's a key pair
-                else if (o?.GetType() == typeof(AsymmetricCipherKeyPair))
+                else if ((o as AsymmetricCipherKeyPair)?.Private is RsaPrivateCrtKeyParameters)
                 {
                     RsaPrivateCrtKeyParameters privateKey = (RsaPrivateCrtKeyParameters)((AsymmetricCipherKeyPair)o).Private;
                 }
@@ -193,7 +193,7 @@ namespace LanneVex
             }
 
             //if it's a key pair
-            else if (oPrivateKey?.GetType() == typeof(AsymmetricCipherKeyPair))
+            else if ((oPrivateKey as AsymmetricCipherKeyPair)?.Private is RsaPrivateCrtKeyParameters)
             {
                 privateKey = (RsaPrivateCrtKeyParameters)((AsymmetricCipherKeyPair)oPrivateKey).Private;
             }
@@ -203,8 +203,8 @@ namespace LanneVex
                 return;
             }
 
-            // Every certificate from a PKCS#7 bundle is kept and stored as the key's chain, in the
-            // order the store returns them.
+            // Every certificate from a PKCS#7 bundle is kept and stored as the key's chain, the
+            // key's own certificate first and the others in the order the store returns them.
             List<X509CertificateEntry> certs = new List<X509CertificateEntry>();
 
             PemReader prCert = new PemReader(new StringReader(txCert.Text));
@@ -222,9 +222,11 @@ namespace LanneVex
                 {
                     certs.Add(new X509CertificateEntry(cert));
 
-                    if (privateKey.Modulus.LongValue == ((RsaKeyParameters)cert.GetPublicKey()).Modulus.LongValue)
+                    if (privateKey.Modulus.LongValue == (cert.GetPublicKey() as RsaKeyParameters)?.Modulus.LongValue)
                     {
                         match = true;
+                        certs.Insert(0, certs[certs.Count - 1]);
+                        certs.RemoveAt(certs.Count - 1);
                     }
                 }
             }
@@ -235,7 +237,7 @@ namespace LanneVex
                 X509Certificate cert = (X509Certificate)oCert;
                 certs.Add(new X509CertificateEntry(cert));
 
-                if (privateKey.Modulus.LongValue == ((RsaKeyParameters)cert.GetPublicKey()).Modulus.LongValue)
+                if (privateKey.Modulus.LongValue == (cert.GetPublicKey() as RsaKeyParameters)?.Modulus.LongValue)
                 {
                     match = true;
                 }
