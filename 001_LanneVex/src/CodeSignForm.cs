@@ -283,6 +283,11 @@ namespace LanneVex
                                     Environment.NewLine, error);
                                 Utils.Warn(message);
                             }
+                            else
+                            {
+                                Wait(false);
+                                Utils.Warn("An error occured while signing the file!");
+                            }
                         }
                     }
                 }
@@ -297,6 +302,10 @@ namespace LanneVex
                 {
                     Utils.Warn("The specified certificate password is incorrect!");
                     txPass.Focus();
+                }
+                else if (ex is IOException || ex is UnauthorizedAccessException)
+                {
+                    Utils.Warn(ex.Message);
                 }
                 else
                 {
