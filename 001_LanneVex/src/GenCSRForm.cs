@@ -214,18 +214,18 @@ namespace LanneVex
                 if (!String.IsNullOrWhiteSpace(subject))
                 {
 
-                    // Only commas separate entries. The trailing comma added by
-                    // LostFocus_commonName yields an empty last entry.
-                    string[] subjectSplit = subject.Split(',');
+                    // Commas and line breaks separate entries, as in the request. The trailing
+                    // comma added by LostFocus_commonName yields an empty last entry.
+                    string[] subjectSplit = subject.Split(',', '\r', '\n');
 
                     for (int i = 0; i < subjectSplit.Length; i++)
                     {
                         // A leading "*." is removed so the rest is checked as a plain domain:
                         // "*.example.com" is validated as "example.com".
-                        string _d = subjectSplit[i].Replace("\r\n", "");
+                        string _d = subjectSplit[i].Trim();
                         if (_d.IndexOf("*.") == 0)
                         {
-                            _d = _d.Replace("*.", "");
+                            _d = _d.Substring(2);
                         }
 
                         Console.WriteLine("SAN : " + _d);
@@ -546,14 +546,14 @@ namespace LanneVex
                 if (!String.IsNullOrWhiteSpace(subject))
                 {
 
-                    string[] subjectSplit = subject.Split(',');
+                    string[] subjectSplit = subject.Split(',', '\r', '\n');
 
                     for (int i = 0; i < subjectSplit.Length; i++)
                     {
-                        string _d = subjectSplit[i].Replace("\r\n", "");
+                        string _d = subjectSplit[i].Trim();
                         if (_d.IndexOf("*.") == 0)
                         {
-                            _d = _d.Replace("*.", "");
+                            _d = _d.Substring(2);
                         }
 
                         Console.WriteLine("SAN : " + _d);
