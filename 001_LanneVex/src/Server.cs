@@ -140,7 +140,7 @@ namespace LanneVex
                 {
                     RevocationMode = X509RevocationMode.Online,
                     RevocationFlag = X509RevocationFlag.EntireChain,
-                    UrlRetrievalTimeout = new TimeSpan(2000),
+                    UrlRetrievalTimeout = TimeSpan.FromMilliseconds(2000),
                     VerificationFlags = X509VerificationFlags.AllFlags,
                     VerificationTime = DateTime.Now
                 }
