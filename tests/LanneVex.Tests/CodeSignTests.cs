@@ -145,6 +145,34 @@ namespace LanneVex.Tests
         }
 
         [Fact]
+        public void SigningThatFailsWithoutAReportIsReportedAndFreesTheForm()
+        {
+            string dir = Fresh();
+            string pfx = Pfx(dir, TestCerts.NewKey(), "secret");
+            // An osslsigncode that fails and says nothing.
+            File.WriteAllText(Path.Combine(dir, "osslsigncode"), "#!/bin/sh\ncat >/dev/null\nexit 1\n");
+            Run("chmod", "+x \"" + Path.Combine(dir, "osslsigncode") + "\"");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            try
+            {
+                using (var ui = new Ui())
+                using (var form = Open())
+                {
+                    ui.File(Path.Combine(dir, "signed.exe"));
+                    Sign(form, Path.Combine(dir, "app.exe"), pfx, "secret");
+                    Assert.Equal(new[] { "An error occured while signing the file!" }, ui.Messages);
+                    Assert.True(form.Enabled);
+                    Assert.False(File.Exists(Path.Combine(dir, "signed.exe")));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
         public void ImportsACertificateIntoTheUsbToken()
         {
             Token(SoftHsm, true);

@@ -625,5 +625,57 @@ namespace LanneVex.Tests
                 Remove(store, orphan.Thumbprint);
             }
         }
+
+        [Fact]
+        public void GenerateTakesSansOnePerLine()
+        {
+            using (var ui = new Ui())
+            using (var form = new GenCSRForm(false, false))
+            {
+                Generate(form, "www.shop-one.test", "www.shop-one.test\r\nab");
+                Assert.NotEqual("", Generate(form, "www.shop-one.test", "www.shop-one.test\r\nshop-two.test"));
+                Assert.Equal(new[] { "The following are invalid domain(s):-\r\n\r\n   - ab\r\n" }, ui.Messages);
+            }
+            Assert.Equal("www.shop-one.test", Settings.Load().Single().DomainName);
+        }
+
+        [Fact]
+        public void SelfSignedCertificateNeedsNoSanAndKeepsACommaInItsOrganization()
+        {
+            var my = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            var before = Thumbprints(my);
+            try
+            {
+                using (var ui = new Ui())
+                {
+                    SelfSigned("self-one.shop-one.test", "", "");
+                    SelfSigned("self-two.shop-one.test", "self-two.shop-one.test", "Velri, Tools AB");
+                    Assert.Equal(new[] { "Successfully installed the self-signed certificate", "Successfully installed the self-signed certificate" }, ui.Messages);
+                }
+                my.Open(OpenFlags.ReadOnly);
+                var made = my.Certificates.Cast<X509Certificate2>().Where(c => !before.Contains(c.Thumbprint)).Select(DotNetUtilities.FromX509Certificate).ToList();
+                Assert.Null(made.Single(c => c.SubjectDN.GetValueList(X509Name.CN).Contains("self-one.shop-one.test")).GetExtensionValue(X509Extensions.SubjectAlternativeName));
+                Assert.Equal(new[] { "Velri, Tools AB" }, made.Single(c => c.SubjectDN.GetValueList(X509Name.CN).Contains("self-two.shop-one.test")).SubjectDN.GetValueList(X509Name.O).Cast<string>());
+            }
+            finally
+            {
+                foreach (string thumbprint in Thumbprints(my).Except(before)) Remove(my, thumbprint);
+            }
+        }
+
+        /// <summary>Generate Self-Signed Cert in the request form, with more fields shown.</summary>
+        private static void SelfSigned(string cn, string san, string organization)
+        {
+            using (var form = new GenCSRForm(false, false))
+            {
+                form.Show();
+                Application.DoEvents();
+                Ui.Field<CheckBox>(form, "chkMoreFields").Checked = true;
+                Ui.Field<TextBox>(form, "txCommonName").Text = cn;
+                Ui.Field<TextBox>(form, "txSubject").Text = san;
+                Ui.Field<TextBox>(form, "txOrg").Text = organization;
+                Ui.Call(form, "GenSelfSignedCert_Click", null, EventArgs.Empty);
+            }
+        }
     }
 }

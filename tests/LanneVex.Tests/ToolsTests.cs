@@ -240,6 +240,58 @@ namespace LanneVex.Tests
         }
 
         [Fact]
+        public void MergeOfABundleWithTheRootFirstPutsTheKeysCertificateFirst()
+        {
+            string dir = Fresh();
+            var cms = new CmsSignedDataGenerator();
+            cms.AddCertificates(Org.BouncyCastle.X509.Store.X509StoreFactory.Create("Certificate/Collection",
+                new Org.BouncyCastle.X509.Store.X509CollectionStoreParameters(new[] { Root, Leaf }.Select(DotNetUtilities.FromX509Certificate).ToList())));
+            File.WriteAllText("site.p7b", "-----BEGIN PKCS7-----\n" + Convert.ToBase64String(cms.Generate(new CmsProcessableByteArray(new byte[0])).GetEncoded(), Base64FormattingOptions.InsertLineBreaks) + "\n-----END PKCS7-----\n");
+            File.WriteAllText("site.key", Pem(LeafKey.Private));
+            using (var ui = new Ui())
+            using (var form = new CertMergeForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                ui.File(Path.Combine(dir, "site.p7b"));
+                Click(form, "btnLoad_Click");
+                ui.Forget();
+                ui.File(Path.Combine(dir, "site.key")).On<PfxPasswordForm>(f => Password(ui, f, "merged"));
+                Click(form, "btnLoadPayload_Click");
+                Click(form, "btnMerge_Click");
+                Assert.Equal(new[] { "Certificate and Private Key were successfully merged!\nFile saved as site.pfx." }, ui.Messages);
+            }
+            using (var file = File.OpenRead(Path.Combine(dir, "site.pfx")))
+            {
+                var pfx = new Pkcs12Store(file, "merged".ToCharArray());
+                string alias = pfx.Aliases.Cast<string>().Single(pfx.IsKeyEntry);
+                Assert.Equal(Leaf.RawData, pfx.GetCertificate(alias).Certificate.GetEncoded());
+                Assert.Equal(2, pfx.GetCertificateChain(alias).Length);
+            }
+        }
+
+        [Fact]
+        public void MergeRefusesAnEcKey()
+        {
+            string dir = Fresh();
+            var ec = new Org.BouncyCastle.Crypto.Generators.ECKeyPairGenerator();
+            ec.Init(new KeyGenerationParameters(new SecureRandom(), 256));
+            File.WriteAllText("ec.key", Pem(ec.GenerateKeyPair().Private));
+            using (var ui = new Ui())
+            using (var form = new CertMergeForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                ui.File(Path.Combine(dir, "ec.key"));
+                Click(form, "btnLoadPayload_Click");
+                Ui.Field<TextBox>(form, "txCert").Text = Pem(Leaf);
+                Ui.Field<TextBox>(form, "txPrivateKey").Text = File.ReadAllText("ec.key");
+                Click(form, "btnMerge_Click");
+                Assert.Equal(new[] { "Invalid private key object", "Invalid private key object" }, ui.Messages);
+            }
+        }
+
+        [Fact]
         public void MatcherTellsAMatchingKeyFromAnotherOffersTheMergeAndMatchesACsr()
         {
             using (var ui = new Ui())
