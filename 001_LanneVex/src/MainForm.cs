@@ -1138,6 +1138,20 @@ namespace LanneVex
                     }
                     else
                     {
+                        // Both forms read the login's keys when shown, so the login comes first, as
+                        // for generating; a dismissed login opens neither.
+                        if (MainForm.userLoginResponse == null)
+                        {
+                            using (LoginRegisterForm loginForm = new LoginRegisterForm(true))
+                            {
+                                loginForm.ShowDialog();
+                                if (loginForm.UserLoginRequestData == null || loginForm.UserLoginResponseData == null)
+                                    return;
+                                MainForm.userLoginRequest = loginForm.UserLoginRequestData;
+                                MainForm.userLoginResponse = loginForm.UserLoginResponseData;
+                            }
+                        }
+
                         if (setting.CertificateType.Equals("SSL"))
                         {
                             using (SendCSRForm scf = new SendCSRForm(setting))
