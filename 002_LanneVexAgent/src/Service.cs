@@ -19,6 +19,9 @@ namespace LanneVexAgent
         public static string settingsFileName;
         public static string protoBufFileName;
 
+        // Set when Load finds a settings file that it cannot read, so that AddSetting leaves it
+        private static bool loadFailed;
+
         /// <summary>
         /// Reads the old settings file format, mapping its stored types to SettingValue and List<SettingValue>.
         /// </summary>
@@ -134,16 +137,18 @@ namespace LanneVexAgent
 
         public static List<SettingValue> Load()
         {
+            loadFailed = false;
+            string fileName = null, pbFileName = null;
             try
             {
                 dynamic settings = null;
-                string fileName = settingsFileName;
+                fileName = settingsFileName;
                 Logger.Log(null, "filename : " + fileName);
                 if (!File.Exists(fileName))
                 {
                     fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), settingsFileName);
                 }
-                string pbFileName = GenerateProtoBufFileName(fileName);
+                pbFileName = GenerateProtoBufFileName(fileName);
 
                 Logger.Log(null, "pbFileName : " + pbFileName);
                 List<SettingValue> pbSettings = TryLoadProtoBufFormat(pbFileName);
@@ -195,7 +200,8 @@ namespace LanneVexAgent
             catch (Exception ex)
 #pragma warning restore CS0168 // The variable 'ex' is declared but never used
             {
-
+                // No file is a first start; a file that is there but unreadable is kept
+                loadFailed = File.Exists(fileName) || File.Exists(pbFileName);
                 return new List<SettingValue>();
             }
         }
@@ -230,6 +236,8 @@ namespace LanneVexAgent
             try
             {
                 var list = Load();
+                if (loadFailed)
+                    return false;
                 list.Add(value);
                 return Save(list);
             }

@@ -15,6 +15,9 @@ namespace LanneVex
         public static string settingsFileName;
         public static string protoBufFileName;
 
+        // Set when Load finds a settings file that it cannot read, so that AddSetting leaves it
+        private static bool loadFailed;
+
         private static BinaryFormatter loadSettingsFormatter
         {
             get
@@ -149,17 +152,19 @@ namespace LanneVex
         // Public methods //
         public static List<SettingValue> Load()
         {
+            loadFailed = false;
+            String filePath = null, newFilePath = null;
             try
             {
                 Object settings = null;
 
-                String filePath = settingsFileName;
+                filePath = settingsFileName;
                 if (!File.Exists(filePath))
                 {
                     filePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), settingsFileName);
                 }
 
-                String newFilePath = GenerateProtoBufFileName(filePath);
+                newFilePath = GenerateProtoBufFileName(filePath);
 
                 List<SettingValue> protoBufSettings = TryLoadProtoBufFormat(newFilePath);
                 if (protoBufSettings != null)
@@ -169,7 +174,7 @@ namespace LanneVex
                    
                     foreach (SettingValue setting in protoBufSettings)
                     {
-                        if (setting.CertificateStatus.Equals("Certificate Issued"))
+                        if ("Certificate Issued".Equals(setting.CertificateStatus))
                         {
                              issuedCerts.Add(setting);
                         }
@@ -226,7 +231,7 @@ namespace LanneVex
                     List<SettingValue> notCertsIssued = new List<SettingValue>();
                     foreach (SettingValue setting in loadedSettings)
                     {
-                        if (setting.CertificateStatus.Equals("Certificate Issued"))
+                        if ("Certificate Issued".Equals(setting.CertificateStatus))
                         {
                             notCertsIssued.Add(setting);
                         }
@@ -244,6 +249,8 @@ namespace LanneVex
             }
             catch
             {
+                // No file is a first start; a file that is there but unreadable is kept
+                loadFailed = File.Exists(filePath) || File.Exists(newFilePath);
                 return new List<SettingValue>();
             }
         }
@@ -297,6 +304,10 @@ namespace LanneVex
             try
             {
                 List<SettingValue> settings = Load();
+                if (loadFailed)
+                {
+                    return false;
+                }
                 settings.Add(value);
                 return Save(settings);
             }
