@@ -41,7 +41,7 @@ namespace LanneVex
             {
                 CspParameters csp = new CspParameters();
                 csp.KeyContainerName = id;
-                csp.Flags = CspProviderFlags.UseMachineKeyStore;
+                csp.Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey;
                 RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp);
                 return rsa;
             }
@@ -112,7 +112,8 @@ namespace LanneVex
             {
                 if (store != null)
                     store.Close();
-                rsa = null;
+                if (rsa != null)
+                    rsa.Dispose();
             }
 
             return false;
@@ -156,10 +157,7 @@ namespace LanneVex
                 bool isServerAuth = (info as X509EnhancedKeyUsageExtension).EnhancedKeyUsages
                         .OfType<Oid>()
                         .Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
-                    bool isClientAuth = (info as X509EnhancedKeyUsageExtension).EnhancedKeyUsages
-                        .OfType<Oid>()
-                        .Any(o => o.Value.Equals(KeyPurposeID.IdKPClientAuth.Id));
-                    return isServerAuth && isClientAuth;
+                    return isServerAuth;
                 }
                 return false;
             }
