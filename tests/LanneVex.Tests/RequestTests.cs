@@ -625,5 +625,76 @@ namespace LanneVex.Tests
                 Remove(store, orphan.Thumbprint);
             }
         }
+
+        [Fact]
+        public void SettingsWithoutAStatusAreLoaded()
+        {
+            // The old file format (BinaryFormatter), with records from before the status was kept.
+            using (var file = File.Create(Settings.settingsFileName))
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new System.Collections.Generic.List<SettingValue> { new SettingValue { RequestId = "old-one", DomainName = "one.test" }, new SettingValue { RequestId = "old-two", DomainName = "two.test" } });
+            Assert.Equal(new[] { "old-one", "old-two" }, Settings.Load().Select(x => x.RequestId));
+            Assert.True(File.Exists(Settings.protoBufFileName));
+            Assert.Equal(new[] { "old-one", "old-two" }, Settings.Load().Select(x => x.RequestId));
+        }
+
+        [Fact]
+        public void UnreadableSettingsAreNotOverwritten()
+        {
+            Request("www.shop-one.test");
+            byte[] saved = File.ReadAllBytes(Settings.protoBufFileName);
+            byte[] cut = saved.Take(saved.Length - 1).ToArray();
+            File.WriteAllBytes(Settings.protoBufFileName, cut);
+            using (var ui = new Ui())
+            using (var form = new GenCSRForm(false, false))
+            {
+                Assert.Equal("", Generate(form, "shop-two.test", ""));
+                Assert.Equal("Failed to save Key Container Name to settings file!\r\nPlease generate your CSR again.", ui.Messages.Single());
+            }
+            Assert.Equal(cut, File.ReadAllBytes(Settings.protoBufFileName));
+            File.WriteAllBytes(Settings.protoBufFileName, saved);
+            Assert.Equal("www.shop-one.test", Settings.Load().Single().DomainName);
+        }
+
+        [Fact]
+        public void CertificateWhoseRequestKeyIsGoneMakesNoKey()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            string cer = Path.Combine(dir, "issued.cer");
+            Issue(setting.CSRContent, out X509Certificate2 leaf);
+            File.WriteAllBytes(cer, leaf.RawData);
+            CSR.RemoveKeyFromStore(setting.RequestId);
+            Assert.False(CSR.CompleteCSR(cer));
+            Assert.False(HasKey(setting.RequestId));
+        }
+
+        [Fact]
+        public void ServerAuthenticationCertificateGoesToTheMachineStore()
+        {
+            SettingValue setting = Request("www.shop-one.test");
+            var info = ((Pkcs10CertificationRequest)new PemReader(new StringReader(setting.CSRContent)).ReadObject()).GetCertificationRequestInfo();
+            var gen = new X509V3CertificateGenerator();
+            gen.SetSerialNumber(BigInteger.ProbablePrime(64, new Random()));
+            gen.SetIssuerDN(new X509Name("CN=Request Tests CA"));
+            gen.SetSubjectDN(info.Subject);
+            gen.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            gen.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            gen.SetPublicKey(PublicKeyFactory.CreateKey(info.SubjectPublicKeyInfo));
+            gen.AddExtension(X509Extensions.ExtendedKeyUsage, false, new ExtendedKeyUsage(KeyPurposeID.IdKPServerAuth));
+            var leaf = new X509Certificate2(gen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", TestCerts.NewKey().Private)).GetEncoded());
+            string cer = Path.Combine(dir, "issued.cer");
+            File.WriteAllBytes(cer, leaf.RawData);
+            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            try
+            {
+                Assert.True(CSR.CompleteCSR(cer));
+                store.Open(OpenFlags.ReadOnly);
+                Assert.True(store.Certificates.Find(X509FindType.FindByThumbprint, leaf.Thumbprint, false)[0].HasPrivateKey);
+            }
+            finally
+            {
+                Remove(store, leaf.Thumbprint);
+                Remove(new X509Store(StoreName.My, StoreLocation.CurrentUser), leaf.Thumbprint);
+            }
+        }
     }
 }
