@@ -9,12 +9,15 @@ namespace LanneVex
 {
     /// <summary>
     /// Binds any serialized type to SettingValue in this assembly, and list types to
-    /// List&lt;SettingValue&gt;. This lets data written under other type names load here.
+    /// List&lt;SettingValue&gt;, but for the oldest files' list of request ids (List&lt;string&gt;),
+    /// which Settings.Load converts. This lets data written under other type names load here.
     /// </summary>
     public sealed class UpdateSettingsBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)
         {
+            if (typeName.StartsWith("System.Collections.Generic.List`1[[System.String,"))
+                return typeof(List<string>);
             string originalAssemblyName;
             string originalTypeName;
             originalAssemblyName = assemblyName;
@@ -23,8 +26,8 @@ namespace LanneVex
             {
                 assemblyName = Assembly.GetExecutingAssembly().FullName;
                 typeName = typeof(SettingValue).FullName;
-                // This is a text match on the type name: any name containing "Generic.List" binds
-                // to the list type.
+                // This is a text match on the type name: any other name containing "Generic.List"
+                // binds to the list type.
                 if (originalTypeName.Contains("Generic.List"))
                 {
                     return Type.GetType(typeof(List<SettingValue>).FullName);

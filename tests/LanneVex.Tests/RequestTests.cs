@@ -638,6 +638,16 @@ namespace LanneVex.Tests
         }
 
         [Fact]
+        public void OldestSettingsOfRequestIdsAreConverted()
+        {
+            // The oldest file format: a list of the request ids alone.
+            using (var file = File.Create(Settings.settingsFileName))
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new System.Collections.Generic.List<string> { "old-one", "old-two" });
+            Assert.Equal(new[] { "old-one", "old-two" }, Settings.Load().Select(x => x.RequestId));
+            Assert.Equal(new[] { "old-one", "old-two" }, Settings.Load().Select(x => x.RequestId));
+        }
+
+        [Fact]
         public void UnreadableSettingsAreNotOverwritten()
         {
             Request("www.shop-one.test");
