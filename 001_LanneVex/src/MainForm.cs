@@ -197,7 +197,7 @@ namespace LanneVex
                     string orderNo = setting.CertificateOrderRef;
 
                     ListViewItem itemPending = null;
-                    if (setting.CertificateStatus.Equals("Certificate Issued"))
+                    if ("Certificate Issued".Equals(setting.CertificateStatus))
                     {
                         //Full implementation is taken care of below
                         filteredSettings.Add(setting);

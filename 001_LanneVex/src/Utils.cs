@@ -551,8 +551,8 @@ namespace LanneVex
         }
 
         /// <summary>
-        /// True only when the certificate allows both server and client authentication; either
-        /// usage alone gives false.
+        /// True when the certificate allows server authentication, with or without client
+        /// authentication.
         /// </summary>
         public static bool IsSSL(this X509Certificate2 cert)
         {
@@ -567,8 +567,7 @@ namespace LanneVex
                     var ekus = (extension as X509EnhancedKeyUsageExtension).EnhancedKeyUsages.OfType<Oid>();
 
                     var isValidSSL = ekus.Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
-                    var isValidClientAuth = ekus.Any(o => o.Value.Equals(KeyPurposeID.IdKPClientAuth.Id));
-                    return isValidSSL && isValidClientAuth;
+                    return isValidSSL;
                 }
                 else
                 {

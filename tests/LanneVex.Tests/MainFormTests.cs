@@ -23,10 +23,11 @@ namespace LanneVex.Tests
             Settings.protoBufFileName = Path.Combine(dir, "team.bin");
             Settings.AddSetting(new SettingValue { RequestId = "listing-request", DomainName = "listing-request.test", CertificateType = "SSL", CertificateStatus = "CSR Generated", RecordStamp = DateTime.Now });
             var ssl = TestCerts.Make("listing-ssl.test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), KeyPurposeID.IdKPServerAuth, KeyPurposeID.IdKPClientAuth);
+            var serverOnly = TestCerts.Make("listing-server.test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), KeyPurposeID.IdKPServerAuth);
             var expired = TestCerts.Make("listing-expired.test", DateTime.UtcNow.AddYears(-2), DateTime.UtcNow.AddYears(-1));
             var key = TestCerts.NewKey();
             var more = Enumerable.Range(0, 6).Select(n => TestCerts.Make("listing-" + n + ".test", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1), key)).ToArray();
-            var all = new X509Certificate2Collection(more.Concat(new[] { ssl, expired }).ToArray());
+            var all = new X509Certificate2Collection(more.Concat(new[] { ssl, serverOnly, expired }).ToArray());
             var store = new X509Store(StoreName.TrustedPeople, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
             store.AddRange(all);
@@ -47,6 +48,7 @@ namespace LanneVex.Tests
                     ListViewItem expiredItem = list.Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == expired.SerialNumber);
                     Assert.StartsWith("SSL Certificates installed in Current User Trusted People store", sslItem.Group.Header);
                     Assert.StartsWith("Other Certificates installed in Current User Trusted People store", expiredItem.Group.Header);
+                    Assert.Equal(sslItem.Group, list.Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == serverOnly.SerialNumber).Group);
                     Assert.Equal(System.Drawing.Color.DarkRed, expiredItem.SubItems[2].ForeColor);
                     Assert.NotEqual(System.Drawing.Color.DarkRed, sslItem.SubItems[2].ForeColor);
                     Assert.Equal("Pending Certificate Requests (1)", list.Items[0].Group.Header);

@@ -784,6 +784,9 @@ namespace LanneVex.Tests
             Assert.Equal(new[] { "old-one", "old-two" }, Settings.Load().Select(x => x.RequestId));
             Assert.True(File.Exists(Settings.protoBufFileName));
             Assert.Equal(new[] { "old-one", "old-two" }, Settings.Load().Select(x => x.RequestId));
+            using (new Ui())
+            using (var form = Main())
+                Assert.Equal(new[] { "one.test ()", "two.test ()" }, Ui.Field<ListView>(form, "lvCert").Items.Cast<ListViewItem>().Take(2).Select(i => i.Text));
         }
 
         [Fact]
