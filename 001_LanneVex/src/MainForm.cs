@@ -1138,19 +1138,12 @@ namespace LanneVex
                     }
                     else
                     {
-                        // Both forms read the login's keys when shown, so the login comes first, as
-                        // for generating; a dismissed login opens neither.
-                        if (MainForm.userLoginResponse == null)
-                        {
-                            using (LoginRegisterForm loginForm = new LoginRegisterForm(true))
-                            {
-                                loginForm.ShowDialog();
-                                if (loginForm.UserLoginRequestData == null || loginForm.UserLoginResponseData == null)
-                                    return;
-                                MainForm.userLoginRequest = loginForm.UserLoginRequestData;
-                                MainForm.userLoginResponse = loginForm.UserLoginResponseData;
-                            }
-                        }
+                        // Both forms read the login's keys when shown, so the login comes first; a
+                        // dismissed login opens neither.
+                        if (userLoginResponse == null)
+                            tsAccountLogin_Click(sender, e);
+                        if (userLoginResponse == null)
+                            return;
 
                         if (setting.CertificateType.Equals("SSL"))
                         {
