@@ -98,6 +98,14 @@ namespace LanneVex.Tests
             };
         }
 
+        /// <summary>Sends www.shop-one.test's request to the CA on voucher co-a1001-v1 from the main list.</summary>
+        private static void SendOnVoucher(Ui ui, MainForm form)
+        {
+            ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v1"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
+            Select(form, "www.shop-one.test");
+            Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+        }
+
         private static void Contact(Form form)
         {
             Ui.Field<TextBox>(form, "txFirstName").Text = "Ann";
@@ -356,9 +364,7 @@ namespace LanneVex.Tests
             using (var ui = new Ui())
             using (var form = Main())
             {
-                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v1"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
-                Select(form, "www.shop-one.test");
-                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                SendOnVoucher(ui, form);
                 string methods = null;
                 ui.On(WhenShown<ValidationInfoForm>(v =>
                 {
@@ -689,9 +695,7 @@ namespace LanneVex.Tests
             using (var ui = new Ui())
             using (var form = Main())
             {
-                ui.On(WhenShown<SendCSRForm>(f => { Contact(f); Ui.Field<ComboBox>(f, "cbOrders").SelectedItem = "co-a1001-v1"; Ui.Call(f, "btnPlaceOrder_Click", null, EventArgs.Empty); }));
-                Select(form, "www.shop-one.test");
-                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
+                SendOnVoucher(ui, form);
                 ui.On(WhenShown<ValidationInfoForm>(v =>
                 {
                     Ui.Field<RadioButton>(v, "radioEmail").Checked = true;
