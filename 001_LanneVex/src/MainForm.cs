@@ -1138,13 +1138,6 @@ namespace LanneVex
                     }
                     else
                     {
-                        // Both forms read the login's keys when shown, so the login comes first; a
-                        // dismissed login opens neither.
-                        if (userLoginResponse == null)
-                            tsAccountLogin_Click(sender, e);
-                        if (userLoginResponse == null)
-                            return;
-
                         if (setting.CertificateType.Equals("SSL"))
                         {
                             using (SendCSRForm scf = new SendCSRForm(setting))

@@ -649,25 +649,6 @@ namespace LanneVex.Tests
         }
 
         [Fact]
-        public void SendToDormeNixAsksForTheLoginFirstAndACancelledLoginSendsNothing()
-        {
-            SettingValue setting = Request("www.shop-one.test");
-            using (Ca())
-            using (var ui = new Ui())
-            using (var form = Main())
-            {
-                MainForm.userLoginResponse = null;
-                bool asked = false;
-                ui.On<LoginRegisterForm>(f => { asked = true; f.Close(); });
-                Select(form, "www.shop-one.test");
-                Ui.Call(form, "tsSendToCA_Click", null, EventArgs.Empty);
-                Assert.True(asked);
-                Assert.Empty(ui.Messages);
-            }
-            Assert.False(Reload(setting).SentToCA);
-        }
-
-        [Fact]
         public void ValidationInformationIsNotShownWhenTheLoginIsCancelled()
         {
             SettingValue setting = Request("www.shop-one.test");
