@@ -118,7 +118,9 @@ namespace LanneVex
 
                 // PemReader returns only the first PEM object, so the file must start with the
                 // certificate or PKCS#7 block. The whole file text is still shown.
-                object o = pr.ReadObject();
+                // A damaged PEM block, such as one cut short, reads as no object.
+                object o;
+                try { o = pr.ReadObject(); } catch (Exception) { o = null; }
 
                 //if it's a PKCS#7
                 if (o?.GetType() == typeof(ContentInfo))
@@ -155,7 +157,9 @@ namespace LanneVex
                 string contents = File.ReadAllText(dlgOpen.FileName);
                 PemReader pr = new PemReader(new StringReader(contents));
 
-                object o = pr.ReadObject();
+                // A damaged PEM block, such as one cut short, reads as no object.
+                object o;
+                try { o = pr.ReadObject(); } catch (Exception) { o = null; }
 
                 //if it's an RSA private key
                 if (o?.GetType() == typeof(RsaPrivateCrtKeyParameters))
@@ -184,7 +188,9 @@ namespace LanneVex
             RsaPrivateCrtKeyParameters privateKey = null;
 
             PemReader prPrivateKey = new PemReader(new StringReader(txPrivateKey.Text));
-            object oPrivateKey = prPrivateKey.ReadObject();
+            // A damaged PEM block, such as one cut short, reads as no object.
+            object oPrivateKey;
+            try { oPrivateKey = prPrivateKey.ReadObject(); } catch (Exception) { oPrivateKey = null; }
 
             //if it's an RSA private key
             if (oPrivateKey?.GetType() == typeof(RsaPrivateCrtKeyParameters))
@@ -208,7 +214,8 @@ namespace LanneVex
             List<X509CertificateEntry> certs = new List<X509CertificateEntry>();
 
             PemReader prCert = new PemReader(new StringReader(txCert.Text));
-            object oCert = prCert.ReadObject();
+            object oCert;
+            try { oCert = prCert.ReadObject(); } catch (Exception) { oCert = null; }
 
             //if it's a PKCS#7
             if (oCert?.GetType() == typeof(ContentInfo))

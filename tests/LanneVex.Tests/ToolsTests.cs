@@ -271,7 +271,7 @@ namespace LanneVex.Tests
         }
 
         [Fact]
-        public void MergeRefusesAnEcKey()
+        public void MergeRefusesAnEcKeyAndOneCutShort()
         {
             string dir = Fresh();
             var ec = new Org.BouncyCastle.Crypto.Generators.ECKeyPairGenerator();
@@ -287,7 +287,10 @@ namespace LanneVex.Tests
                 Ui.Field<TextBox>(form, "txCert").Text = Pem(Leaf);
                 Ui.Field<TextBox>(form, "txPrivateKey").Text = File.ReadAllText("ec.key");
                 Click(form, "btnMerge_Click");
-                Assert.Equal(new[] { "Invalid private key object", "Invalid private key object" }, ui.Messages);
+                string rsa = Pem(TestCerts.NewKey().Private);
+                Ui.Field<TextBox>(form, "txPrivateKey").Text = rsa.Substring(0, rsa.IndexOf("-----END"));
+                Click(form, "btnMerge_Click");
+                Assert.Equal(Enumerable.Repeat("Invalid private key object", 3), ui.Messages);
             }
         }
 
