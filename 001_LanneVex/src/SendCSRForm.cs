@@ -270,6 +270,7 @@ namespace LanneVex
                                                 }
                                             }
                                         }
+                                        store.Close();
                                     }
                                 }
                             }
@@ -394,6 +395,7 @@ namespace LanneVex
                                             }
                                         }
                                     }
+                                    store.Close();
                                 }
                             }
                         }
