@@ -106,6 +106,14 @@ namespace LanneVex
             this.btnMerge.Enabled = !certItem.Equals(0) && !pkItem.Equals(0);
         }
 
+        /// <summary>
+        /// The reader's next object; a damaged PEM block, such as one cut short, reads as none.
+        /// </summary>
+        private static object ReadPem(PemReader reader)
+        {
+            try { return reader.ReadObject(); } catch (Exception) { return null; }
+        }
+
         private void btnLoad_Click(object sender, EventArgs e)
         {
             dlgOpen.Filter = "Certificate Files (*.cer, *.crt, *.txt, *.p7b)|*.cer;*.crt;*.txt;*.p7b";
@@ -118,9 +126,7 @@ namespace LanneVex
 
                 // PemReader returns only the first PEM object, so the file must start with the
                 // certificate or PKCS#7 block. The whole file text is still shown.
-                // A damaged PEM block, such as one cut short, reads as no object.
-                object o;
-                try { o = pr.ReadObject(); } catch (Exception) { o = null; }
+                object o = ReadPem(pr);
 
                 //if it's a PKCS#7
                 if (o?.GetType() == typeof(ContentInfo))
@@ -157,9 +163,7 @@ namespace LanneVex
                 string contents = File.ReadAllText(dlgOpen.FileName);
                 PemReader pr = new PemReader(new StringReader(contents));
 
-                // A damaged PEM block, such as one cut short, reads as no object.
-                object o;
-                try { o = pr.ReadObject(); } catch (Exception) { o = null; }
+                object o = ReadPem(pr);
 
                 //if it's an RSA private key
                 if (o?.GetType() == typeof(RsaPrivateCrtKeyParameters))
@@ -188,9 +192,7 @@ namespace LanneVex
             RsaPrivateCrtKeyParameters privateKey = null;
 
             PemReader prPrivateKey = new PemReader(new StringReader(txPrivateKey.Text));
-            // A damaged PEM block, such as one cut short, reads as no object.
-            object oPrivateKey;
-            try { oPrivateKey = prPrivateKey.ReadObject(); } catch (Exception) { oPrivateKey = null; }
+            object oPrivateKey = ReadPem(prPrivateKey);
 
             //if it's an RSA private key
             if (oPrivateKey?.GetType() == typeof(RsaPrivateCrtKeyParameters))
@@ -214,8 +216,7 @@ namespace LanneVex
             List<X509CertificateEntry> certs = new List<X509CertificateEntry>();
 
             PemReader prCert = new PemReader(new StringReader(txCert.Text));
-            object oCert;
-            try { oCert = prCert.ReadObject(); } catch (Exception) { oCert = null; }
+            object oCert = ReadPem(prCert);
 
             //if it's a PKCS#7
             if (oCert?.GetType() == typeof(ContentInfo))

@@ -669,7 +669,7 @@ namespace LanneVex
 
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                    SettingValue setting = SettingOf(i);
 
                     if (setting.AttestationCert != null && setting.AttestationIssuerCert != null)
                     {
@@ -969,7 +969,7 @@ namespace LanneVex
                     msg = string.Format("You have selected {0} request for removal.\r\nDo you want to continue?", 1);
                     if (Utils.Confirm(msg) == System.Windows.Forms.DialogResult.Yes)
                     {
-                        if (Settings.RemoveSetting(Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag))))
+                        if (Settings.RemoveSetting(SettingOf(i)))
                         {
                             RefreshCerts(sender, e);
                         }
@@ -1086,7 +1086,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                    SettingValue setting = SettingOf(i);
 
                     ViewAttCertsForm viewAttCertsForm = new ViewAttCertsForm(setting.AttestationCert, setting.AttestationIssuerCert);
 
@@ -1102,7 +1102,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                    SettingValue setting = SettingOf(i);
 
                     if (setting.CertificateType.Equals("EVCS") || setting.CertificateType.Equals("DS"))
                     {
@@ -1122,6 +1122,14 @@ namespace LanneVex
             }
         }
 
+        /// <summary>
+        /// The stored request of the list's row i, found by the RequestId that the row carries.
+        /// </summary>
+        private SettingValue SettingOf(int i)
+        {
+            return Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+        }
+
         private void tsSendToCA_Click(object sender, EventArgs e)
         {
             if (lvCert.SelectedItems != null && lvCert.SelectedItems.Count == 1)
@@ -1129,7 +1137,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
                 {
-                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                    SettingValue setting = SettingOf(i);
 
                     if (setting.SentToCA)
                     {
@@ -1169,7 +1177,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0)
                 {
-                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                    SettingValue setting = SettingOf(i);
 
                     if (setting.SentToCA == true && setting.CertificateType.Equals("SSL"))
                     {
@@ -1208,7 +1216,7 @@ namespace LanneVex
                 int i = lvCert.SelectedItems[0].Index;
                 if (lvCert.Items[i].Group.Header.Contains("Issued") || (lvCert.Items[i].Group == lvCert.Groups[0] && Utils.Requests(lvCert) > 0))
                 {
-                    SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                    SettingValue setting = SettingOf(i);
 
                     if (setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed"))
                     {
@@ -1557,7 +1565,7 @@ namespace LanneVex
                     {
                         if (dlgSave.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
-                            SettingValue setting = Settings.Load().Find(s => s.RequestId.Equals(lvCert.Items[i].Tag));
+                            SettingValue setting = SettingOf(i);
                             if (String.IsNullOrEmpty(setting.RequestId))
                                 throw new Exception();
 
