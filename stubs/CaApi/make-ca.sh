@@ -3,11 +3,11 @@
 # The DormeNix* CAs, and stand-ins for the third-party CAs that cannot be had here, are signed by
 # a stand-in root under the AddTrustExternalCARoot name. The stand-in server (stubs/CaApi) signs
 # SSL orders with DormeNixDVCA_2 and code/document signing orders with DormeNixObjectCA_2; their
-# keys are in ca/. The app bundles the certificates (001_LanneVex/src/Resources/Certificates);
+# keys are in ca/. The app bundles the certificates (LanneVex/src/Resources/Certificates);
 # the three real roots come from Debian's ca-certificates.
 set -e
 cd "$(dirname "$0")"
-out=../../001_LanneVex/src/Resources/Certificates
+out=../../LanneVex/src/Resources/Certificates
 mozilla=/usr/share/ca-certificates/mozilla
 ext=$(mktemp)
 printf 'basicConstraints=critical,CA:true\nkeyUsage=critical,keyCertSign,cRLSign\nsubjectKeyIdentifier=hash\nauthorityKeyIdentifier=keyid\n' > "$ext"
