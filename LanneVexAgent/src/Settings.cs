@@ -258,8 +258,7 @@ namespace LanneVexAgent
                 if (!list.Contains(value))
                     return false;
 
-                var blah = list.Remove(value);
-                if (!blah)
+                if (!list.Remove(value))
                     return false;
 
                 list.Add(value);
