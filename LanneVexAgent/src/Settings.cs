@@ -167,7 +167,7 @@ namespace LanneVexAgent
                 {
                     //Older files hold a List<string> of request ids; these are converted to SettingValue entries with an unknown domain
 
-                    List<SettingValue> ListSettingValue = new List<SettingValue>();
+                    List<SettingValue> loadedSettings = new List<SettingValue>();
 
                     if (settings is List<String>)
                     {
@@ -176,15 +176,15 @@ namespace LanneVexAgent
                         {
                             SettingValue value = new SettingValue { DomainName = "unknown", RecordStamp = DateTime.MinValue };
                             value.RequestId = v;
-                            ListSettingValue.Add(value);
+                            loadedSettings.Add(value);
                         }
-                        Save(ListSettingValue);
+                        Save(loadedSettings);
                     }
                     else if (settings is List<SettingValue>)
                     {
-                        ListSettingValue = settings as List<SettingValue>;
+                        loadedSettings = settings as List<SettingValue>;
                     }
-                    if (!File.Exists(pbFileName) && TrySaveProtoBufFormat(pbFileName, ListSettingValue))
+                    if (!File.Exists(pbFileName) && TrySaveProtoBufFormat(pbFileName, loadedSettings))
                     {
                         //we are able to convert, get rid of the old one
                         if (File.Exists(fileName))
@@ -192,7 +192,7 @@ namespace LanneVexAgent
                             try { File.Delete(fileName); } catch { Console.WriteLine("Failed to delete old settings file after conversion to new format!"); }
                         }
                     }
-                    return ListSettingValue;
+                    return loadedSettings;
                 }
                 return new List<SettingValue>();
             }
