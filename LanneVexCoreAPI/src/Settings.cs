@@ -227,22 +227,22 @@ namespace LanneVex
                         }
                     }
 
-                    List<SettingValue> certsIssued = new List<SettingValue>();
-                    List<SettingValue> notCertsIssued = new List<SettingValue>();
+                    List<SettingValue> notIssuedCerts = new List<SettingValue>();
+                    List<SettingValue> issuedCerts = new List<SettingValue>();
                     foreach (SettingValue setting in loadedSettings)
                     {
                         if ("Certificate Issued".Equals(setting.CertificateStatus))
                         {
-                            notCertsIssued.Add(setting);
+                            issuedCerts.Add(setting);
                         }
                         else
                         {
-                            certsIssued.Add(setting);
+                            notIssuedCerts.Add(setting);
                         }
                     }
-                    certsIssued.AddRange(notCertsIssued);
+                    notIssuedCerts.AddRange(issuedCerts);
 
-                    return certsIssued;
+                    return notIssuedCerts;
                 }
 
                 return new List<SettingValue>();
