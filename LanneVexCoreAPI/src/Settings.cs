@@ -31,14 +31,14 @@ namespace LanneVex
             // Generate Settings Key
             get
             {
-                var path = "SSLTools.dat";
+                var key = "SSLTools.dat";
 
-                while (path.Length < 32)
+                while (key.Length < 32)
                 {
-                    path += path;
+                    key += key;
                 }
 
-                return System.Text.Encoding.ASCII.GetBytes(path.Substring(0, 32));
+                return System.Text.Encoding.ASCII.GetBytes(key.Substring(0, 32));
             }
         }
         private static byte[] aesIV
