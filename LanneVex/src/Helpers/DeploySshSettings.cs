@@ -33,9 +33,7 @@ namespace LanneVex.Helpers
             cryptoStream.FlushFinalBlock();
             memoryStream.Position = 0;
 
-            var deserializedSshSettings = Serializer.Deserialize<List<DeploySsh>>(memoryStream);
-
-            return deserializedSshSettings;
+            return Serializer.Deserialize<List<DeploySsh>>(memoryStream);
         }
 
         public static bool Save(List<DeploySsh> sshSettings)

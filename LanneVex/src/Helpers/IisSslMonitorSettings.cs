@@ -31,9 +31,7 @@ namespace LanneVex.Helpers
             cryptoStream.FlushFinalBlock();
             memoryStream.Position = 0;
 
-            var iisSslMonitorSettings = Serializer.Deserialize<IisSslMonitorConfiguration>(memoryStream);
-
-            return iisSslMonitorSettings;
+            return Serializer.Deserialize<IisSslMonitorConfiguration>(memoryStream);
         }
 
         public static bool Save(IisSslMonitorConfiguration iisMonitorConfig, string IisSslMonitorSettingsFilename)

@@ -31,9 +31,7 @@ namespace LanneVex.Helpers
             cryptoStream.FlushFinalBlock();
             memoryStream.Position = 0;
 
-            var monitorTeamConfig = Serializer.Deserialize<MonitorTeam>(memoryStream);
-
-            return monitorTeamConfig;
+            return Serializer.Deserialize<MonitorTeam>(memoryStream);
         }
 
         public static bool Save(MonitorTeam teamMonitor, string TeamMonitorSettingsFilename)

@@ -32,9 +32,7 @@ namespace LanneVex.Helpers
             cryptoStream.FlushFinalBlock();
             memoryStream.Position = 0;
 
-            var deserialized = Serializer.Deserialize<List<TimeStampingServer>>(memoryStream);
-
-            return deserialized;
+            return Serializer.Deserialize<List<TimeStampingServer>>(memoryStream);
         }
 
         public static bool Save(List<TimeStampingServer> timestampAuthorities)

@@ -32,9 +32,7 @@ namespace LanneVex.Helpers
             cryptoStream.FlushFinalBlock();
             memoryStream.Position = 0;
 
-            var accounts = Serializer.Deserialize<List<Account>>(memoryStream);
-
-            return accounts;
+            return Serializer.Deserialize<List<Account>>(memoryStream);
         }
 
         public static bool Save(List<Account> accounts, string UserSettingsFilename)
