@@ -42,8 +42,7 @@ namespace LanneVex
                 CspParameters csp = new CspParameters();
                 csp.KeyContainerName = id;
                 csp.Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey;
-                RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp);
-                return rsa;
+                return new RSACryptoServiceProvider(csp);
             }
             catch
             {
@@ -154,10 +153,9 @@ namespace LanneVex
 
                 //Verify the Enhanced Key Usage
                 if (info is X509EnhancedKeyUsageExtension) {
-                bool isServerAuth = (info as X509EnhancedKeyUsageExtension).EnhancedKeyUsages
+                    return (info as X509EnhancedKeyUsageExtension).EnhancedKeyUsages
                         .OfType<Oid>()
                         .Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
-                    return isServerAuth;
                 }
                 return false;
             }
@@ -179,10 +177,9 @@ namespace LanneVex
 
                 //Verify the Enhanced Key Usage
                 if (info != null) {
-                    bool isCodeSigning = (info as X509EnhancedKeyUsageExtension).EnhancedKeyUsages
+                    return (info as X509EnhancedKeyUsageExtension).EnhancedKeyUsages
                         .OfType<Oid>()
                         .Any(o => o.Value.Equals(KeyPurposeID.IdKPCodeSigning.Id));
-                    return isCodeSigning;
                 }
                 return false;
             }
