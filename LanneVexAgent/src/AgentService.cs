@@ -284,10 +284,10 @@ namespace LanneVexAgent
                 {
                     pkeyFile = ds.SshKeyPassword == null || ds.SshKeyPassword.Trim().Equals("") ? new PrivateKeyFile(sshKeyStream) : new PrivateKeyFile(sshKeyStream, ds.SshKeyPassword);
                 }
-                ConnectionInfo connNfo = new ConnectionInfo(ds.Hostname, ds.Username, new PrivateKeyAuthenticationMethod(ds.Username, pkeyFile));
+                ConnectionInfo connectionInfo = new ConnectionInfo(ds.Hostname, ds.Username, new PrivateKeyAuthenticationMethod(ds.Username, pkeyFile));
 
-                using (SshClient client = new SshClient(connNfo))
-                using (SftpClient sftpClient = new SftpClient(connNfo))
+                using (SshClient client = new SshClient(connectionInfo))
+                using (SftpClient sftpClient = new SftpClient(connectionInfo))
                 {
                     client.Connect();
                     foreach (string pCommand in ds.PreDeployCommands.Split('&'))
