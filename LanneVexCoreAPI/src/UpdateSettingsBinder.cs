@@ -18,10 +18,8 @@ namespace LanneVex
         {
             if (typeName.StartsWith("System.Collections.Generic.List`1[[System.String,"))
                 return typeof(List<string>);
-            string originalAssemblyName;
-            string originalTypeName;
-            originalAssemblyName = assemblyName;
-            originalTypeName = typeName;
+            string originalAssemblyName = assemblyName;
+            string originalTypeName = typeName;
             if (assemblyName.Equals(originalAssemblyName) && typeName.Equals(originalTypeName))
             {
                 assemblyName = Assembly.GetExecutingAssembly().FullName;
