@@ -127,7 +127,7 @@ namespace LanneVex
         private void UpdateApplicationTitle(string additionalData = null)
         {
             string bitsInfo = Environment.Is64BitProcess ? "64-bit" : "32-bit";
-            this.Text = string.Format("{0} {1} ({2}) {3}", "DormeNix Manager", "3.3", bitsInfo, additionalData);
+            this.Text = string.Format("{0} {1} ({2}) {3}", "DormeNix Manager", Utils.AppVersion, bitsInfo, additionalData);
         }
 
         /// <summary>
