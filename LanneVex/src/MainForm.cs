@@ -197,7 +197,7 @@ namespace LanneVex
                     string orderNo = setting.CertificateOrderRef;
 
                     ListViewItem itemPending = null;
-                    if ("Certificate Issued".Equals(setting.CertificateStatus))
+                    if (Utils.CertificateIssued.Equals(setting.CertificateStatus))
                     {
                         //Full implementation is taken care of below
                         filteredSettings.Add(setting);
@@ -703,13 +703,13 @@ namespace LanneVex
                         tsBindSsh.Visible = false;
                     }
 
-                    if (setting.CertificateStatus.Equals("CSR Generated") || setting.CertificateStatus.Equals("Key Pair Attested"))
+                    if (setting.CertificateStatus.Equals(Utils.CsrGenerated) || setting.CertificateStatus.Equals(Utils.KeyPairAttested))
                     {
                         tsSendToCA.Visible = true;
                         tsValidationInfo.Visible = false;
                         tsInstallCert.Visible = false;
                     }
-                    else if (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals("Domain Validation Triggered"))
+                    else if (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals(Utils.DomainValidationTriggered))
                     {
                         tsSendToCA.Visible = false;
                         if (setting.CertificateType.Equals("CS") || setting.CertificateType.Equals("EVCS") || setting.CertificateType.Equals("DS"))
@@ -722,19 +722,19 @@ namespace LanneVex
                         
                         tsInstallCert.Visible = false;
                     }
-                    else if (setting.CertificateStatus.Equals("Certificate Issued"))
+                    else if (setting.CertificateStatus.Equals(Utils.CertificateIssued))
                     {
                         tsSendToCA.Visible = false;
                         tsValidationInfo.Visible = false;
                         tsInstallCert.Visible = true;
                     }
-                    else if (setting.CertificateStatus.Equals("Certificate Installed"))
+                    else if (setting.CertificateStatus.Equals(Utils.CertificateInstalled))
                     {
                         tsSendToCA.Visible = false;
                         tsValidationInfo.Visible = false;
                         tsInstallCert.Visible = true;
                     }
-                    else if (setting.CertificateStatus.Equals("Certificate Deployed"))
+                    else if (setting.CertificateStatus.Equals(Utils.CertificateDeployed))
                     {
                         tsSendToCA.Visible = false;
                         tsValidationInfo.Visible = false;
@@ -1218,7 +1218,7 @@ namespace LanneVex
                 {
                     SettingValue setting = SettingOf(i);
 
-                    if (setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed"))
+                    if (setting.CertificateStatus.Equals(Utils.CertificateIssued) || setting.CertificateStatus.Equals(Utils.CertificateInstalled))
                     {
                         string pkcs7 = setting.Pkcs7;
                         Logger.Log(null, "PEM : " + pkcs7);
@@ -1270,7 +1270,7 @@ namespace LanneVex
                             return;
                         }
 
-                        setting.CertificateStatus = "Certificate Installed";
+                        setting.CertificateStatus = Utils.CertificateInstalled;
                         Settings.UpdateSetting(setting);
 
                         if (setting.SshAction != null && setting.CertificateType.Equals("SSL"))
@@ -1292,7 +1292,7 @@ namespace LanneVex
                                             }
                                             else
                                             {
-                                                setting.CertificateStatus = "Certificate Deployed";
+                                                setting.CertificateStatus = Utils.CertificateDeployed;
                                                 Settings.UpdateSetting(setting);
                                                 Utils.Inform("Successfully installed issued certificate and also deployed to SSH server");
                                             }
@@ -2237,7 +2237,7 @@ namespace LanneVex
             foreach (SettingValue setting in settings)
             {
                 Logger.Log(null, "Certificate Status " + setting.CertificateStatus);
-                if (setting.CertificateStatus != null && (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals("Domain Validation Triggered") || setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed") || setting.CertificateStatus.Equals("Certificate Deployed")))
+                if (setting.CertificateStatus != null && (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals(Utils.DomainValidationTriggered) || setting.CertificateStatus.Equals(Utils.CertificateIssued) || setting.CertificateStatus.Equals(Utils.CertificateInstalled) || setting.CertificateStatus.Equals(Utils.CertificateDeployed)))
                 {
                     Logger.Log(null, "Certificate order : " + setting.CertificateOrderRef);
                     Logger.Log(null, "Checking certificate issuance status for certificate order : " + setting.CertificateOrderRef);
@@ -2272,7 +2272,7 @@ namespace LanneVex
                         {
                             Logger.Log(null, "Successfully issued the certificate");
                             setting.Pkcs7 = pkcs7;
-                            setting.CertificateStatus = "Certificate Issued";
+                            setting.CertificateStatus = Utils.CertificateIssued;
                             Settings.UpdateSetting(setting);
                             Logger.Log(null, "Certificate issued for certificate order : " + setting.CertificateOrderRef);
                         }
@@ -2284,7 +2284,7 @@ namespace LanneVex
                             autoInstall = Convert.ToBoolean(File.ReadAllText("autoInstallSettings.bin"));
                         }
 
-                        if (autoInstall && setting.CertificateStatus.Equals("Certificate Issued") && setting.CertificateType.Equals("SSL"))
+                        if (autoInstall && setting.CertificateStatus.Equals(Utils.CertificateIssued) && setting.CertificateType.Equals("SSL"))
                         {
                             List<X509Certificate2> certs = new List<X509Certificate2>();
                             byte[] enc = null;
@@ -2316,13 +2316,13 @@ namespace LanneVex
                                 Logger.Log(null, "Successfully installed issued certificate to Windows key store");
 
                                 setting.Pkcs7 = pkcs7;
-                                setting.CertificateStatus = "Certificate Installed";
+                                setting.CertificateStatus = Utils.CertificateInstalled;
                                 Settings.UpdateSetting(setting);
                                 Logger.Log(null, "Certificate installed for certificate order : " + setting.CertificateOrderRef);
                             }
                         }
 
-                        if (setting.SshAction != null && setting.CertificateStatus.Equals("Certificate Installed") && setting.CertificateType.Equals("SSL"))
+                        if (setting.SshAction != null && setting.CertificateStatus.Equals(Utils.CertificateInstalled) && setting.CertificateType.Equals("SSL"))
                         {
                             Logger.Log(null, "Bind SSH action : " + setting.SshAction);
                             List<DTO.DeploySsh> lsService = Helpers.DeploySshSettings.LoadSshSettings();
@@ -2350,7 +2350,7 @@ namespace LanneVex
                                             {
 
                                                 setting.Pkcs7 = pkcs7;
-                                                setting.CertificateStatus = "Certificate Deployed";
+                                                setting.CertificateStatus = Utils.CertificateDeployed;
                                                 Settings.UpdateSetting(setting);
                                                 Logger.Log(null, "Certificate installed and deployed for certificate order : " + setting.CertificateOrderRef);
                                             }
