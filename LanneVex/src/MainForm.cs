@@ -588,7 +588,7 @@ namespace LanneVex
                     this.sslCert = certificates[i - Utils.Requests(lvCert)];
                     tsBindToIIS.Visible = tsBindSep.Visible = this.sslCert != null && Utils.IsSSL(this.sslCert) && Utils.IsIISInstalled();
 
-                    if (File.Exists("SshSettings.bin"))
+                    if (File.Exists(Helpers.DeploySshSettings.SshSettingsFilename))
                     {
                         if (Utils.IsSSL(this.sslCert))
                         {
@@ -644,7 +644,7 @@ namespace LanneVex
 
         private void cmCSR_Opening(object sender, CancelEventArgs e)
         {
-            if (File.Exists("SshSettings.bin"))
+            if (File.Exists(Helpers.DeploySshSettings.SshSettingsFilename))
             {
                 if (Helpers.DeploySshSettings.LoadSshSettings().Count == 0)
                 {
@@ -2654,7 +2654,7 @@ namespace LanneVex
 
         private void sSHDeploymentsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (File.Exists("SshSettings.bin"))
+            if (File.Exists(Helpers.DeploySshSettings.SshSettingsFilename))
             {
                 if (Helpers.DeploySshSettings.LoadSshSettings().Count == 0)
                 {
