@@ -434,10 +434,10 @@ namespace LanneVex
             {
                 yubikeyCheckIssued = true;
 
-                var odersToUpdate = YubikeyFileUtils.LoadCerts();
-                if (odersToUpdate != null && odersToUpdate.Count > 0)
+                var ordersToUpdate = YubikeyFileUtils.LoadCerts();
+                if (ordersToUpdate != null && ordersToUpdate.Count > 0)
                 {
-                    foreach (var orderToUpdate in odersToUpdate)
+                    foreach (var orderToUpdate in ordersToUpdate)
                     {
                         if (!orderToUpdate.IsInstalled)
                         {
