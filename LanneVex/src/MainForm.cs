@@ -496,15 +496,15 @@ namespace LanneVex
             }
         }
 
-        private bool selectAllChekbokClicked;
+        private bool selectAllCheckboxClicked;
 
         private void lvCert_ColumnClick(object sender, ColumnClickEventArgs e)
         {
             if (e.Column.Equals(0))
             {
-                selectAllChekbokClicked = !selectAllChekbokClicked;
-                selectAllCheckboxState = selectAllChekbokClicked ? CheckBoxState.CheckedPressed : CheckBoxState.UncheckedNormal;
-                lvCert.Items.OfType<ListViewItem>().ToList<ListViewItem>().ForEach(i => i.Checked = selectAllChekbokClicked);
+                selectAllCheckboxClicked = !selectAllCheckboxClicked;
+                selectAllCheckboxState = selectAllCheckboxClicked ? CheckBoxState.CheckedPressed : CheckBoxState.UncheckedNormal;
+                lvCert.Items.OfType<ListViewItem>().ToList<ListViewItem>().ForEach(i => i.Checked = selectAllCheckboxClicked);
                 lvCert.Invalidate();
             }
         }
@@ -779,8 +779,8 @@ namespace LanneVex
             if (lvCert.OwnerDraw)
             {
                 bool allChecked = lvCert.Items.Count.Equals(lvCert.CheckedItems.Count);
-                selectAllChekbokClicked = allChecked;
-                selectAllCheckboxState = selectAllChekbokClicked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
+                selectAllCheckboxClicked = allChecked;
+                selectAllCheckboxState = selectAllCheckboxClicked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
                 lvCert.Invalidate(true);
             }
         }
