@@ -1347,7 +1347,7 @@ namespace LanneVex
             return certs[0];
         }
 
-        public static bool deploy(string actioName, string hostname, string username, string sshKey, string preDeployCommands, string copyCertLoc, string copyKeyLoc, string postDeployCommands, string sshKeyPass, X509Certificate2 cert, bool deployResultUI = false)
+        public static bool deploy(string actionName, string hostname, string username, string sshKey, string preDeployCommands, string copyCertLoc, string copyKeyLoc, string postDeployCommands, string sshKeyPass, X509Certificate2 cert, bool deployResultUI = false)
         {
             StringBuilder deployResult = new StringBuilder();
 
@@ -1365,7 +1365,7 @@ namespace LanneVex
                     }
                     catch
                     {
-                        Utils.Warn("Action - " + actioName + "Error - Invalid private key");
+                        Utils.Warn("Action - " + actionName + "Error - Invalid private key");
                         Logger.Log(null, "Invalid private key");
                         return false;
                     }
@@ -1379,7 +1379,7 @@ namespace LanneVex
                     }
                     catch
                     {
-                        Utils.Warn("Action - " + actioName + "Error - Invalid private key or password");
+                        Utils.Warn("Action - " + actionName + "Error - Invalid private key or password");
                         Logger.Log(null, "Invalid private key or password");
                         return false;
                     }
@@ -1398,19 +1398,19 @@ namespace LanneVex
                 client.Connect();
             }
             catch (Renci.SshNet.Common.SshConnectionException) {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SSH");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SSH");
                 Logger.LogWithStackTrace("Unable to connect using SSH");
                 return false;
             }
             catch (Renci.SshNet.Common.SshAuthenticationException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to authenticate. Please check your credentials and try again");
+                Utils.Warn("Action - " + actionName + "Error - Unable to authenticate. Please check your credentials and try again");
                 Logger.LogWithStackTrace("Unable to authenticate. Please check your credentials and try again");
                 return false;
             }
             catch (Exception)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SSH");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SSH");
                 Logger.LogWithStackTrace("Unable to connect using SSH");
                 return false;
             }
@@ -1432,19 +1432,19 @@ namespace LanneVex
             }
             catch (Renci.SshNet.Common.SshConnectionException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SSH");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SSH");
                 Logger.LogWithStackTrace("Unable to connect using SSH");
                 return false;
             }
             catch (Renci.SshNet.Common.SshAuthenticationException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to authenticate. Please check your credentials and try again");
+                Utils.Warn("Action - " + actionName + "Error - Unable to authenticate. Please check your credentials and try again");
                 Logger.LogWithStackTrace("Unable to authenticate. Please check your credentials and try again");
                 return false;
             }
             catch (Exception)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SFTP");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SFTP");
                 Logger.LogWithStackTrace("Unable to connect using SFTP");
                 return false;
             }
@@ -1460,13 +1460,13 @@ namespace LanneVex
             }
             catch (Renci.SshNet.Common.SftpPermissionDeniedException)
             {
-                Utils.Warn("Action - " + actioName + "Error - No permission to upload key at the specified location");
+                Utils.Warn("Action - " + actionName + "Error - No permission to upload key at the specified location");
                 Logger.LogWithStackTrace("No permission to upload key at the specified location");
                 return false;
             }
             catch (Renci.SshNet.Common.SftpPathNotFoundException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Invalid key path");
+                Utils.Warn("Action - " + actionName + "Error - Invalid key path");
                 Logger.LogWithStackTrace("Invalid key path");
                 return false;
             }
@@ -1479,13 +1479,13 @@ namespace LanneVex
             }
             catch (Renci.SshNet.Common.SftpPermissionDeniedException)
             {
-                Utils.Warn("Action - " + actioName + "Error - No permission to upload certificate at the specified location");
+                Utils.Warn("Action - " + actionName + "Error - No permission to upload certificate at the specified location");
                 Logger.LogWithStackTrace("No permission to upload certificate at the specified location");
                 return false;
             }
             catch (Renci.SshNet.Common.SftpPathNotFoundException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Invalid certificate path");
+                Utils.Warn("Action - " + actionName + "Error - Invalid certificate path");
                 Logger.LogWithStackTrace("Invalid certificate path");
                 return false;
             }
@@ -1494,7 +1494,7 @@ namespace LanneVex
 
             if (postCommands == null || postCommands.Length == 0)
             {
-                Utils.Warn("Action - " + actioName + "Error - Use & separator to split post commands");
+                Utils.Warn("Action - " + actionName + "Error - Use & separator to split post commands");
                 Logger.LogWithStackTrace("Use & separator to split post commands");
                 return false;
             }
