@@ -2047,11 +2047,11 @@ namespace LanneVex
             {
                 if (team.ContainsKey("acct_number"))
                 {
-                    Hashtable hasTable = new Hashtable();
-                    hasTable.Add("acct_number", team["acct_number"]);
-                    hasTable.Add("company_name", team["company_name"]);
-                    hasTable.Add("is_default_team", team["is_default_team"].ToString());
-                    teamList.Add(hasTable);
+                    Hashtable teamEntry = new Hashtable();
+                    teamEntry.Add("acct_number", team["acct_number"]);
+                    teamEntry.Add("company_name", team["company_name"]);
+                    teamEntry.Add("is_default_team", team["is_default_team"].ToString());
+                    teamList.Add(teamEntry);
                 }
                 else if (team.ContainsKey("errors"))
                 {
