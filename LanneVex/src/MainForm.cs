@@ -2028,12 +2028,12 @@ namespace LanneVex
             Wait(true);
             ArrayList teamList = new ArrayList();
 
-            var Client = new RestClient(Utils.TestApiAddress());
+            var client = new RestClient(Utils.TestApiAddress());
             var request = new RestRequest("users/get_teams?login={user_name}&password={password}", Method.GET);
             request.Timeout = 10000;
             request.AddOrUpdateParameter("login", userLoginRequest.Login, ParameterType.QueryString);
             request.AddOrUpdateParameter("password", userLoginRequest.Password, ParameterType.QueryString);
-            JsonArray res = Client.Execute<JsonArray>(request).Data;
+            JsonArray res = client.Execute<JsonArray>(request).Data;
 
 
             if (res == null)
