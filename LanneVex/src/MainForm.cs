@@ -303,8 +303,8 @@ namespace LanneVex
 
                 ListViewGroup groupAssoc = null;
 
-                var cXCertificates = new YubikeyToolImpl().GetCertificates();
-                YubikeyFileUtils.SaveCerts(cXCertificates);
+                var yubikeyCertificates = new YubikeyToolImpl().GetCertificates();
+                YubikeyFileUtils.SaveCerts(yubikeyCertificates);
                 // Enumerate and parse over the certificates in the store
                 foreach (X509Certificate2 certificate in store.Certificates)
                 {
@@ -358,7 +358,7 @@ namespace LanneVex
                     certificates.Add(certificate);
                 }
 
-                foreach (X509Certificate2 certificate in cXCertificates)
+                foreach (X509Certificate2 certificate in yubikeyCertificates)
                 {
                     groupAssoc = lvGroupYubiKey;
 
