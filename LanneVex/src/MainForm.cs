@@ -339,10 +339,10 @@ namespace LanneVex
                     item.SubItems.Add(certificate.GetNameInfo(X509NameType.SimpleName, true));
                     item.SubItems.Add(certificate.NotAfter.ToShortDateString());
                     item.SubItems.Add(certificate.SerialNumber);
-                    string[] befItem = certificate.FriendlyName.Split("(".ToCharArray());
-                    if (befItem.Length > 1)
+                    string[] friendlyNameParts = certificate.FriendlyName.Split("(".ToCharArray());
+                    if (friendlyNameParts.Length > 1)
                     {
-                        item.SubItems.Add(befItem[1].Substring(0, befItem[1].Length - 1));
+                        item.SubItems.Add(friendlyNameParts[1].Substring(0, friendlyNameParts[1].Length - 1));
                     }
                     else
                     {
@@ -367,10 +367,10 @@ namespace LanneVex
                     item.SubItems.Add(certificate.GetNameInfo(X509NameType.SimpleName, true));
                     item.SubItems.Add(certificate.NotAfter.ToShortDateString());
                     item.SubItems.Add(certificate.SerialNumber);
-                    string[] befItem = certificate.FriendlyName.Split("(".ToCharArray());
-                    if (befItem.Length > 1)
+                    string[] friendlyNameParts = certificate.FriendlyName.Split("(".ToCharArray());
+                    if (friendlyNameParts.Length > 1)
                     {
-                        item.SubItems.Add(befItem[1].Substring(0, befItem[1].Length - 1));
+                        item.SubItems.Add(friendlyNameParts[1].Substring(0, friendlyNameParts[1].Length - 1));
                     }
                     else
                     {
