@@ -2255,10 +2255,10 @@ namespace LanneVex
                     {
                         if (setting.Pkcs7 != null)
                         {
-                            X509Certificate2 cchOld = getCertificate(setting.Pkcs7);
-                            X509Certificate2 cchNew = getCertificate(pkcs7);
+                            X509Certificate2 oldCert = getCertificate(setting.Pkcs7);
+                            X509Certificate2 newCert = getCertificate(pkcs7);
 
-                            if (!cchOld.Equals(cchNew))
+                            if (!oldCert.Equals(newCert))
                             {
                                 pkcsChanged = true;
                             }
