@@ -2325,9 +2325,9 @@ namespace LanneVex
                         if (setting.SshAction != null && setting.CertificateStatus.Equals(Utils.CertificateInstalled) && setting.CertificateType.Equals("SSL"))
                         {
                             Logger.Log(null, "Bind SSH action : " + setting.SshAction);
-                            List<DTO.DeploySsh> lsService = Helpers.DeploySshSettings.LoadSshSettings();
+                            List<DTO.DeploySsh> sshActions = Helpers.DeploySshSettings.LoadSshSettings();
 
-                            foreach (DTO.DeploySsh dsInfo in lsService)
+                            foreach (DTO.DeploySsh dsInfo in sshActions)
                             {
                                 if (dsInfo.ActionName.Equals(setting.SshAction))
                                 {
