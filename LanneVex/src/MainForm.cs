@@ -2702,8 +2702,8 @@ namespace LanneVex
 
         private void importCodeSigningCertificateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubikeyFORM = new ImportEvCodeSignCertYubiKeyForm();
-            importEvCodeSignCertYubikeyFORM.ShowDialog();
+            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubiKeyForm = new ImportEvCodeSignCertYubiKeyForm();
+            importEvCodeSignCertYubiKeyForm.ShowDialog();
         }
 
         private void btnDelete_Click(object sender, EventArgs e)
@@ -2728,8 +2728,8 @@ namespace LanneVex
 
         private void importCertificateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubikeyFORM = new ImportEvCodeSignCertYubiKeyForm();
-            importEvCodeSignCertYubikeyFORM.ShowDialog();
+            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubiKeyForm = new ImportEvCodeSignCertYubiKeyForm();
+            importEvCodeSignCertYubiKeyForm.ShowDialog();
             RefreshCerts();
         }
 
