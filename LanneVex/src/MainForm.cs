@@ -2558,9 +2558,9 @@ namespace LanneVex
                 {
                     Utils.Error("eToken.dll library not found. Make sure Safenet Authentication Client is installed on your machine.");
                 }
-                catch (Exception ex3)
+                catch (Exception ex)
                 {
-                    Utils.Error("Error : " + ex3.Message);
+                    Utils.Error("Error : " + ex.Message);
                 }
             }
         }
