@@ -217,26 +217,26 @@ namespace LanneVex
                 foreach (var fSetting in filteredSettings)
                 {
                     ListViewItem itemTemp = null;
-                    string tempItem = fSetting.DomainName + " (" + fSetting.CertificateStatus + ")";
-                    X509Certificate2 temp = null;
+                    string itemText = fSetting.DomainName + " (" + fSetting.CertificateStatus + ")";
+                    X509Certificate2 issuedCert = null;
                     if (fSetting.Pkcs7 != null && fSetting.Pkcs7.Length > 0)
                     {
                         try
                         {
-                            temp = getCertificate(fSetting.Pkcs7);
+                            issuedCert = getCertificate(fSetting.Pkcs7);
                         }
                         catch
                         {
 
                         }
 
-                        if (temp != null)
+                        if (issuedCert != null)
                         {
-                            certificates.Add(temp);
-                            itemTemp = new ListViewItem(tempItem, lvGroupIssued);
-                            itemTemp.SubItems.Add(temp.GetNameInfo(X509NameType.SimpleName, true));
-                            itemTemp.SubItems.Add(temp.NotAfter.ToShortDateString().Replace("//", "////"));
-                            itemTemp.SubItems.Add(temp.GetSerialNumberString());
+                            certificates.Add(issuedCert);
+                            itemTemp = new ListViewItem(itemText, lvGroupIssued);
+                            itemTemp.SubItems.Add(issuedCert.GetNameInfo(X509NameType.SimpleName, true));
+                            itemTemp.SubItems.Add(issuedCert.NotAfter.ToShortDateString().Replace("//", "////"));
+                            itemTemp.SubItems.Add(issuedCert.GetSerialNumberString());
                             itemTemp.Font = new System.Drawing.Font(itemTemp.Font, System.Drawing.FontStyle.Bold);
                         }
                     }
