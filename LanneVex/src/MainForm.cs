@@ -1336,9 +1336,7 @@ namespace LanneVex
 
             cms = new CmsSignedData(enc);
 
-            ArrayList c = new ArrayList(cms.GetCertificates("Collection").GetMatches(new Org.BouncyCastle.X509.Store.X509CertStoreSelector()));
-
-            foreach (Org.BouncyCastle.X509.X509Certificate cer in c)
+            foreach (Org.BouncyCastle.X509.X509Certificate cer in new ArrayList(cms.GetCertificates("Collection").GetMatches(new Org.BouncyCastle.X509.Store.X509CertStoreSelector())))
             {
                 X509Certificate cert = DotNetUtilities.ToX509Certificate(cer);
                 certs.Add(new X509Certificate2(cert));
