@@ -1684,8 +1684,7 @@ namespace LanneVex
             tsOrdersVouchers.Visible = tsSwitchTeam.Visible = tsAccountSwitchUser.Visible = tsAccountSep.Visible = loggedIn;
             tsAccountLogin.Visible = !loggedIn;
 
-            string userWithTitle = loggedIn ? String.Format("Logout User ({0})", userLoginResponse.Login) : "Logout User";
-            tsAccountSwitchUser.Text = userWithTitle;
+            tsAccountSwitchUser.Text = loggedIn ? String.Format("Logout User ({0})", userLoginResponse.Login) : "Logout User";
 
             if (userLoginResponse != null && userLoginResponse.UserTeamCount == 1)
             {
