@@ -102,8 +102,8 @@ namespace LanneVex
             if (msg.Msg == WM_SYSCOMMAND)
             {
                 // For WM_SYSCOMMAND, wParam carries the id of the chosen command.
-                Int32 sMsg = msg.WParam.ToInt32();
-                switch (sMsg)
+                Int32 commandId = msg.WParam.ToInt32();
+                switch (commandId)
                 {
                     case CUSTOM_MENU_UPDATE:
                         // The message is shown only when the call returns true.
