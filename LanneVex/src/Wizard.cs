@@ -92,9 +92,9 @@ namespace LanneVex
             }
             while (isPfx && !CertConverter.IsCorrectPass)
             {
-                using (PfxPasswordForm password = new PfxPasswordForm(file))
+                using (PfxPasswordForm passwordForm = new PfxPasswordForm(file))
                 {
-                    if (!password.ShowDialog().Equals(DialogResult.OK))
+                    if (!passwordForm.ShowDialog().Equals(DialogResult.OK))
                     {
                         return false;
                     }
