@@ -127,7 +127,7 @@ namespace LanneVex
         private void UpdateApplicationTitle(string additionalData = null)
         {
             string bitsInfo = Environment.Is64BitProcess ? "64-bit" : "32-bit";
-            this.Text = string.Format("{0} {1} ({2}) {3}", "DormeNix Manager", "3.3", bitsInfo, additionalData);
+            this.Text = string.Format("{0} {1} ({2}) {3}", "DormeNix Manager", Utils.AppVersion, bitsInfo, additionalData);
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace LanneVex
                     string orderNo = setting.CertificateOrderRef;
 
                     ListViewItem itemPending = null;
-                    if ("Certificate Issued".Equals(setting.CertificateStatus))
+                    if (Utils.CertificateIssued.Equals(setting.CertificateStatus))
                     {
                         //Full implementation is taken care of below
                         filteredSettings.Add(setting);
@@ -217,26 +217,26 @@ namespace LanneVex
                 foreach (var fSetting in filteredSettings)
                 {
                     ListViewItem itemTemp = null;
-                    string tempItem = fSetting.DomainName + " (" + fSetting.CertificateStatus + ")";
-                    X509Certificate2 temp = null;
+                    string itemText = fSetting.DomainName + " (" + fSetting.CertificateStatus + ")";
+                    X509Certificate2 issuedCert = null;
                     if (fSetting.Pkcs7 != null && fSetting.Pkcs7.Length > 0)
                     {
                         try
                         {
-                            temp = getCertificate(fSetting.Pkcs7);
+                            issuedCert = getCertificate(fSetting.Pkcs7);
                         }
                         catch
                         {
 
                         }
 
-                        if (temp != null)
+                        if (issuedCert != null)
                         {
-                            certificates.Add(temp);
-                            itemTemp = new ListViewItem(tempItem, lvGroupIssued);
-                            itemTemp.SubItems.Add(temp.GetNameInfo(X509NameType.SimpleName, true));
-                            itemTemp.SubItems.Add(temp.NotAfter.ToShortDateString().Replace("//", "////"));
-                            itemTemp.SubItems.Add(temp.GetSerialNumberString());
+                            certificates.Add(issuedCert);
+                            itemTemp = new ListViewItem(itemText, lvGroupIssued);
+                            itemTemp.SubItems.Add(issuedCert.GetNameInfo(X509NameType.SimpleName, true));
+                            itemTemp.SubItems.Add(issuedCert.NotAfter.ToShortDateString().Replace("//", "////"));
+                            itemTemp.SubItems.Add(issuedCert.GetSerialNumberString());
                             itemTemp.Font = new System.Drawing.Font(itemTemp.Font, System.Drawing.FontStyle.Bold);
                         }
                     }
@@ -303,8 +303,8 @@ namespace LanneVex
 
                 ListViewGroup groupAssoc = null;
 
-                var cXCertificates = new YubikeyToolImpl().GetCertificates();
-                YubikeyFileUtils.SaveCerts(cXCertificates);
+                var yubikeyCertificates = new YubikeyToolImpl().GetCertificates();
+                YubikeyFileUtils.SaveCerts(yubikeyCertificates);
                 // Enumerate and parse over the certificates in the store
                 foreach (X509Certificate2 certificate in store.Certificates)
                 {
@@ -339,10 +339,10 @@ namespace LanneVex
                     item.SubItems.Add(certificate.GetNameInfo(X509NameType.SimpleName, true));
                     item.SubItems.Add(certificate.NotAfter.ToShortDateString());
                     item.SubItems.Add(certificate.SerialNumber);
-                    string[] befItem = certificate.FriendlyName.Split("(".ToCharArray());
-                    if (befItem.Length > 1)
+                    string[] friendlyNameParts = certificate.FriendlyName.Split("(".ToCharArray());
+                    if (friendlyNameParts.Length > 1)
                     {
-                        item.SubItems.Add(befItem[1].Substring(0, befItem[1].Length - 1));
+                        item.SubItems.Add(friendlyNameParts[1].Substring(0, friendlyNameParts[1].Length - 1));
                     }
                     else
                     {
@@ -358,7 +358,7 @@ namespace LanneVex
                     certificates.Add(certificate);
                 }
 
-                foreach (X509Certificate2 certificate in cXCertificates)
+                foreach (X509Certificate2 certificate in yubikeyCertificates)
                 {
                     groupAssoc = lvGroupYubiKey;
 
@@ -367,10 +367,10 @@ namespace LanneVex
                     item.SubItems.Add(certificate.GetNameInfo(X509NameType.SimpleName, true));
                     item.SubItems.Add(certificate.NotAfter.ToShortDateString());
                     item.SubItems.Add(certificate.SerialNumber);
-                    string[] befItem = certificate.FriendlyName.Split("(".ToCharArray());
-                    if (befItem.Length > 1)
+                    string[] friendlyNameParts = certificate.FriendlyName.Split("(".ToCharArray());
+                    if (friendlyNameParts.Length > 1)
                     {
-                        item.SubItems.Add(befItem[1].Substring(0, befItem[1].Length - 1));
+                        item.SubItems.Add(friendlyNameParts[1].Substring(0, friendlyNameParts[1].Length - 1));
                     }
                     else
                     {
@@ -434,10 +434,10 @@ namespace LanneVex
             {
                 yubikeyCheckIssued = true;
 
-                var odersToUpdate = YubikeyFileUtils.LoadCerts();
-                if (odersToUpdate != null && odersToUpdate.Count > 0)
+                var ordersToUpdate = YubikeyFileUtils.LoadCerts();
+                if (ordersToUpdate != null && ordersToUpdate.Count > 0)
                 {
-                    foreach (var orderToUpdate in odersToUpdate)
+                    foreach (var orderToUpdate in ordersToUpdate)
                     {
                         if (!orderToUpdate.IsInstalled)
                         {
@@ -496,15 +496,15 @@ namespace LanneVex
             }
         }
 
-        private bool selectAllChekbokClicked;
+        private bool selectAllCheckboxClicked;
 
         private void lvCert_ColumnClick(object sender, ColumnClickEventArgs e)
         {
             if (e.Column.Equals(0))
             {
-                selectAllChekbokClicked = !selectAllChekbokClicked;
-                selectAllCheckboxState = selectAllChekbokClicked ? CheckBoxState.CheckedPressed : CheckBoxState.UncheckedNormal;
-                lvCert.Items.OfType<ListViewItem>().ToList<ListViewItem>().ForEach(i => i.Checked = selectAllChekbokClicked);
+                selectAllCheckboxClicked = !selectAllCheckboxClicked;
+                selectAllCheckboxState = selectAllCheckboxClicked ? CheckBoxState.CheckedPressed : CheckBoxState.UncheckedNormal;
+                lvCert.Items.OfType<ListViewItem>().ToList<ListViewItem>().ForEach(i => i.Checked = selectAllCheckboxClicked);
                 lvCert.Invalidate();
             }
         }
@@ -588,7 +588,7 @@ namespace LanneVex
                     this.sslCert = certificates[i - Utils.Requests(lvCert)];
                     tsBindToIIS.Visible = tsBindSep.Visible = this.sslCert != null && Utils.IsSSL(this.sslCert) && Utils.IsIISInstalled();
 
-                    if (File.Exists("SshSettings.bin"))
+                    if (File.Exists(Helpers.DeploySshSettings.SshSettingsFilename))
                     {
                         if (Utils.IsSSL(this.sslCert))
                         {
@@ -644,7 +644,7 @@ namespace LanneVex
 
         private void cmCSR_Opening(object sender, CancelEventArgs e)
         {
-            if (File.Exists("SshSettings.bin"))
+            if (File.Exists(Helpers.DeploySshSettings.SshSettingsFilename))
             {
                 if (Helpers.DeploySshSettings.LoadSshSettings().Count == 0)
                 {
@@ -703,13 +703,13 @@ namespace LanneVex
                         tsBindSsh.Visible = false;
                     }
 
-                    if (setting.CertificateStatus.Equals("CSR Generated") || setting.CertificateStatus.Equals("Key Pair Attested"))
+                    if (setting.CertificateStatus.Equals(Utils.CsrGenerated) || setting.CertificateStatus.Equals(Utils.KeyPairAttested))
                     {
                         tsSendToCA.Visible = true;
                         tsValidationInfo.Visible = false;
                         tsInstallCert.Visible = false;
                     }
-                    else if (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals("Domain Validation Triggered"))
+                    else if (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals(Utils.DomainValidationTriggered))
                     {
                         tsSendToCA.Visible = false;
                         if (setting.CertificateType.Equals("CS") || setting.CertificateType.Equals("EVCS") || setting.CertificateType.Equals("DS"))
@@ -722,19 +722,19 @@ namespace LanneVex
                         
                         tsInstallCert.Visible = false;
                     }
-                    else if (setting.CertificateStatus.Equals("Certificate Issued"))
+                    else if (setting.CertificateStatus.Equals(Utils.CertificateIssued))
                     {
                         tsSendToCA.Visible = false;
                         tsValidationInfo.Visible = false;
                         tsInstallCert.Visible = true;
                     }
-                    else if (setting.CertificateStatus.Equals("Certificate Installed"))
+                    else if (setting.CertificateStatus.Equals(Utils.CertificateInstalled))
                     {
                         tsSendToCA.Visible = false;
                         tsValidationInfo.Visible = false;
                         tsInstallCert.Visible = true;
                     }
-                    else if (setting.CertificateStatus.Equals("Certificate Deployed"))
+                    else if (setting.CertificateStatus.Equals(Utils.CertificateDeployed))
                     {
                         tsSendToCA.Visible = false;
                         tsValidationInfo.Visible = false;
@@ -779,8 +779,8 @@ namespace LanneVex
             if (lvCert.OwnerDraw)
             {
                 bool allChecked = lvCert.Items.Count.Equals(lvCert.CheckedItems.Count);
-                selectAllChekbokClicked = allChecked;
-                selectAllCheckboxState = selectAllChekbokClicked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
+                selectAllCheckboxClicked = allChecked;
+                selectAllCheckboxState = selectAllCheckboxClicked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
                 lvCert.Invalidate(true);
             }
         }
@@ -1218,7 +1218,7 @@ namespace LanneVex
                 {
                     SettingValue setting = SettingOf(i);
 
-                    if (setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed"))
+                    if (setting.CertificateStatus.Equals(Utils.CertificateIssued) || setting.CertificateStatus.Equals(Utils.CertificateInstalled))
                     {
                         string pkcs7 = setting.Pkcs7;
                         Logger.Log(null, "PEM : " + pkcs7);
@@ -1270,7 +1270,7 @@ namespace LanneVex
                             return;
                         }
 
-                        setting.CertificateStatus = "Certificate Installed";
+                        setting.CertificateStatus = Utils.CertificateInstalled;
                         Settings.UpdateSetting(setting);
 
                         if (setting.SshAction != null && setting.CertificateType.Equals("SSL"))
@@ -1292,7 +1292,7 @@ namespace LanneVex
                                             }
                                             else
                                             {
-                                                setting.CertificateStatus = "Certificate Deployed";
+                                                setting.CertificateStatus = Utils.CertificateDeployed;
                                                 Settings.UpdateSetting(setting);
                                                 Utils.Inform("Successfully installed issued certificate and also deployed to SSH server");
                                             }
@@ -1336,9 +1336,7 @@ namespace LanneVex
 
             cms = new CmsSignedData(enc);
 
-            ArrayList c = new ArrayList(cms.GetCertificates("Collection").GetMatches(new Org.BouncyCastle.X509.Store.X509CertStoreSelector()));
-
-            foreach (Org.BouncyCastle.X509.X509Certificate cer in c)
+            foreach (Org.BouncyCastle.X509.X509Certificate cer in new ArrayList(cms.GetCertificates("Collection").GetMatches(new Org.BouncyCastle.X509.Store.X509CertStoreSelector())))
             {
                 X509Certificate cert = DotNetUtilities.ToX509Certificate(cer);
                 certs.Add(new X509Certificate2(cert));
@@ -1347,7 +1345,7 @@ namespace LanneVex
             return certs[0];
         }
 
-        public static bool deploy(string actioName, string hostname, string username, string sshKey, string preDeployCommands, string copyCertLoc, string copyKeyLoc, string postDeployCommands, string sshKeyPass, X509Certificate2 cert, bool deployResultUI = false)
+        public static bool deploy(string actionName, string hostname, string username, string sshKey, string preDeployCommands, string copyCertLoc, string copyKeyLoc, string postDeployCommands, string sshKeyPass, X509Certificate2 cert, bool deployResultUI = false)
         {
             StringBuilder deployResult = new StringBuilder();
 
@@ -1365,7 +1363,7 @@ namespace LanneVex
                     }
                     catch
                     {
-                        Utils.Warn("Action - " + actioName + "Error - Invalid private key");
+                        Utils.Warn("Action - " + actionName + "Error - Invalid private key");
                         Logger.Log(null, "Invalid private key");
                         return false;
                     }
@@ -1379,7 +1377,7 @@ namespace LanneVex
                     }
                     catch
                     {
-                        Utils.Warn("Action - " + actioName + "Error - Invalid private key or password");
+                        Utils.Warn("Action - " + actionName + "Error - Invalid private key or password");
                         Logger.Log(null, "Invalid private key or password");
                         return false;
                     }
@@ -1398,19 +1396,19 @@ namespace LanneVex
                 client.Connect();
             }
             catch (Renci.SshNet.Common.SshConnectionException) {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SSH");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SSH");
                 Logger.LogWithStackTrace("Unable to connect using SSH");
                 return false;
             }
             catch (Renci.SshNet.Common.SshAuthenticationException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to authenticate. Please check your credentials and try again");
+                Utils.Warn("Action - " + actionName + "Error - Unable to authenticate. Please check your credentials and try again");
                 Logger.LogWithStackTrace("Unable to authenticate. Please check your credentials and try again");
                 return false;
             }
             catch (Exception)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SSH");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SSH");
                 Logger.LogWithStackTrace("Unable to connect using SSH");
                 return false;
             }
@@ -1432,19 +1430,19 @@ namespace LanneVex
             }
             catch (Renci.SshNet.Common.SshConnectionException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SSH");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SSH");
                 Logger.LogWithStackTrace("Unable to connect using SSH");
                 return false;
             }
             catch (Renci.SshNet.Common.SshAuthenticationException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to authenticate. Please check your credentials and try again");
+                Utils.Warn("Action - " + actionName + "Error - Unable to authenticate. Please check your credentials and try again");
                 Logger.LogWithStackTrace("Unable to authenticate. Please check your credentials and try again");
                 return false;
             }
             catch (Exception)
             {
-                Utils.Warn("Action - " + actioName + "Error - Unable to connect using SFTP");
+                Utils.Warn("Action - " + actionName + "Error - Unable to connect using SFTP");
                 Logger.LogWithStackTrace("Unable to connect using SFTP");
                 return false;
             }
@@ -1460,13 +1458,13 @@ namespace LanneVex
             }
             catch (Renci.SshNet.Common.SftpPermissionDeniedException)
             {
-                Utils.Warn("Action - " + actioName + "Error - No permission to upload key at the specified location");
+                Utils.Warn("Action - " + actionName + "Error - No permission to upload key at the specified location");
                 Logger.LogWithStackTrace("No permission to upload key at the specified location");
                 return false;
             }
             catch (Renci.SshNet.Common.SftpPathNotFoundException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Invalid key path");
+                Utils.Warn("Action - " + actionName + "Error - Invalid key path");
                 Logger.LogWithStackTrace("Invalid key path");
                 return false;
             }
@@ -1479,13 +1477,13 @@ namespace LanneVex
             }
             catch (Renci.SshNet.Common.SftpPermissionDeniedException)
             {
-                Utils.Warn("Action - " + actioName + "Error - No permission to upload certificate at the specified location");
+                Utils.Warn("Action - " + actionName + "Error - No permission to upload certificate at the specified location");
                 Logger.LogWithStackTrace("No permission to upload certificate at the specified location");
                 return false;
             }
             catch (Renci.SshNet.Common.SftpPathNotFoundException)
             {
-                Utils.Warn("Action - " + actioName + "Error - Invalid certificate path");
+                Utils.Warn("Action - " + actionName + "Error - Invalid certificate path");
                 Logger.LogWithStackTrace("Invalid certificate path");
                 return false;
             }
@@ -1494,7 +1492,7 @@ namespace LanneVex
 
             if (postCommands == null || postCommands.Length == 0)
             {
-                Utils.Warn("Action - " + actioName + "Error - Use & separator to split post commands");
+                Utils.Warn("Action - " + actionName + "Error - Use & separator to split post commands");
                 Logger.LogWithStackTrace("Use & separator to split post commands");
                 return false;
             }
@@ -1686,8 +1684,7 @@ namespace LanneVex
             tsOrdersVouchers.Visible = tsSwitchTeam.Visible = tsAccountSwitchUser.Visible = tsAccountSep.Visible = loggedIn;
             tsAccountLogin.Visible = !loggedIn;
 
-            string userWithTitle = loggedIn ? String.Format("Logout User ({0})", userLoginResponse.Login) : "Logout User";
-            tsAccountSwitchUser.Text = userWithTitle;
+            tsAccountSwitchUser.Text = loggedIn ? String.Format("Logout User ({0})", userLoginResponse.Login) : "Logout User";
 
             if (userLoginResponse != null && userLoginResponse.UserTeamCount == 1)
             {
@@ -2028,12 +2025,12 @@ namespace LanneVex
             Wait(true);
             ArrayList teamList = new ArrayList();
 
-            var Client = new RestClient(Utils.TestApiAddress());
+            var client = new RestClient(Utils.TestApiAddress());
             var request = new RestRequest("users/get_teams?login={user_name}&password={password}", Method.GET);
             request.Timeout = 10000;
             request.AddOrUpdateParameter("login", userLoginRequest.Login, ParameterType.QueryString);
             request.AddOrUpdateParameter("password", userLoginRequest.Password, ParameterType.QueryString);
-            JsonArray res = Client.Execute<JsonArray>(request).Data;
+            JsonArray res = client.Execute<JsonArray>(request).Data;
 
 
             if (res == null)
@@ -2047,11 +2044,11 @@ namespace LanneVex
             {
                 if (team.ContainsKey("acct_number"))
                 {
-                    Hashtable hasTable = new Hashtable();
-                    hasTable.Add("acct_number", team["acct_number"]);
-                    hasTable.Add("company_name", team["company_name"]);
-                    hasTable.Add("is_default_team", team["is_default_team"].ToString());
-                    teamList.Add(hasTable);
+                    Hashtable teamEntry = new Hashtable();
+                    teamEntry.Add("acct_number", team["acct_number"]);
+                    teamEntry.Add("company_name", team["company_name"]);
+                    teamEntry.Add("is_default_team", team["is_default_team"].ToString());
+                    teamList.Add(teamEntry);
                 }
                 else if (team.ContainsKey("errors"))
                 {
@@ -2237,7 +2234,7 @@ namespace LanneVex
             foreach (SettingValue setting in settings)
             {
                 Logger.Log(null, "Certificate Status " + setting.CertificateStatus);
-                if (setting.CertificateStatus != null && (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals("Domain Validation Triggered") || setting.CertificateStatus.Equals("Certificate Issued") || setting.CertificateStatus.Equals("Certificate Installed") || setting.CertificateStatus.Equals("Certificate Deployed")))
+                if (setting.CertificateStatus != null && (setting.CertificateStatus.Equals("DormeNix Order Submitted") || setting.CertificateStatus.Equals(Utils.DomainValidationTriggered) || setting.CertificateStatus.Equals(Utils.CertificateIssued) || setting.CertificateStatus.Equals(Utils.CertificateInstalled) || setting.CertificateStatus.Equals(Utils.CertificateDeployed)))
                 {
                     Logger.Log(null, "Certificate order : " + setting.CertificateOrderRef);
                     Logger.Log(null, "Checking certificate issuance status for certificate order : " + setting.CertificateOrderRef);
@@ -2255,10 +2252,10 @@ namespace LanneVex
                     {
                         if (setting.Pkcs7 != null)
                         {
-                            X509Certificate2 cchOld = getCertificate(setting.Pkcs7);
-                            X509Certificate2 cchNew = getCertificate(pkcs7);
+                            X509Certificate2 oldCert = getCertificate(setting.Pkcs7);
+                            X509Certificate2 newCert = getCertificate(pkcs7);
 
-                            if (!cchOld.Equals(cchNew))
+                            if (!oldCert.Equals(newCert))
                             {
                                 pkcsChanged = true;
                             }
@@ -2272,7 +2269,7 @@ namespace LanneVex
                         {
                             Logger.Log(null, "Successfully issued the certificate");
                             setting.Pkcs7 = pkcs7;
-                            setting.CertificateStatus = "Certificate Issued";
+                            setting.CertificateStatus = Utils.CertificateIssued;
                             Settings.UpdateSetting(setting);
                             Logger.Log(null, "Certificate issued for certificate order : " + setting.CertificateOrderRef);
                         }
@@ -2284,7 +2281,7 @@ namespace LanneVex
                             autoInstall = Convert.ToBoolean(File.ReadAllText("autoInstallSettings.bin"));
                         }
 
-                        if (autoInstall && setting.CertificateStatus.Equals("Certificate Issued") && setting.CertificateType.Equals("SSL"))
+                        if (autoInstall && setting.CertificateStatus.Equals(Utils.CertificateIssued) && setting.CertificateType.Equals("SSL"))
                         {
                             List<X509Certificate2> certs = new List<X509Certificate2>();
                             byte[] enc = null;
@@ -2316,18 +2313,18 @@ namespace LanneVex
                                 Logger.Log(null, "Successfully installed issued certificate to Windows key store");
 
                                 setting.Pkcs7 = pkcs7;
-                                setting.CertificateStatus = "Certificate Installed";
+                                setting.CertificateStatus = Utils.CertificateInstalled;
                                 Settings.UpdateSetting(setting);
                                 Logger.Log(null, "Certificate installed for certificate order : " + setting.CertificateOrderRef);
                             }
                         }
 
-                        if (setting.SshAction != null && setting.CertificateStatus.Equals("Certificate Installed") && setting.CertificateType.Equals("SSL"))
+                        if (setting.SshAction != null && setting.CertificateStatus.Equals(Utils.CertificateInstalled) && setting.CertificateType.Equals("SSL"))
                         {
                             Logger.Log(null, "Bind SSH action : " + setting.SshAction);
-                            List<DTO.DeploySsh> lsService = Helpers.DeploySshSettings.LoadSshSettings();
+                            List<DTO.DeploySsh> sshActions = Helpers.DeploySshSettings.LoadSshSettings();
 
-                            foreach (DTO.DeploySsh dsInfo in lsService)
+                            foreach (DTO.DeploySsh dsInfo in sshActions)
                             {
                                 if (dsInfo.ActionName.Equals(setting.SshAction))
                                 {
@@ -2350,7 +2347,7 @@ namespace LanneVex
                                             {
 
                                                 setting.Pkcs7 = pkcs7;
-                                                setting.CertificateStatus = "Certificate Deployed";
+                                                setting.CertificateStatus = Utils.CertificateDeployed;
                                                 Settings.UpdateSetting(setting);
                                                 Logger.Log(null, "Certificate installed and deployed for certificate order : " + setting.CertificateOrderRef);
                                             }
@@ -2558,9 +2555,9 @@ namespace LanneVex
                 {
                     Utils.Error("eToken.dll library not found. Make sure Safenet Authentication Client is installed on your machine.");
                 }
-                catch (Exception ex3)
+                catch (Exception ex)
                 {
-                    Utils.Error("Error : " + ex3.Message);
+                    Utils.Error("Error : " + ex.Message);
                 }
             }
         }
@@ -2654,7 +2651,7 @@ namespace LanneVex
 
         private void sSHDeploymentsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (File.Exists("SshSettings.bin"))
+            if (File.Exists(Helpers.DeploySshSettings.SshSettingsFilename))
             {
                 if (Helpers.DeploySshSettings.LoadSshSettings().Count == 0)
                 {
@@ -2702,8 +2699,8 @@ namespace LanneVex
 
         private void importCodeSigningCertificateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubikeyFORM = new ImportEvCodeSignCertYubiKeyForm();
-            importEvCodeSignCertYubikeyFORM.ShowDialog();
+            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubiKeyForm = new ImportEvCodeSignCertYubiKeyForm();
+            importEvCodeSignCertYubiKeyForm.ShowDialog();
         }
 
         private void btnDelete_Click(object sender, EventArgs e)
@@ -2728,8 +2725,8 @@ namespace LanneVex
 
         private void importCertificateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubikeyFORM = new ImportEvCodeSignCertYubiKeyForm();
-            importEvCodeSignCertYubikeyFORM.ShowDialog();
+            ImportEvCodeSignCertYubiKeyForm importEvCodeSignCertYubiKeyForm = new ImportEvCodeSignCertYubiKeyForm();
+            importEvCodeSignCertYubiKeyForm.ShowDialog();
             RefreshCerts();
         }
 
