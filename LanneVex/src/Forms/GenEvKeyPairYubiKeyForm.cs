@@ -280,8 +280,8 @@ namespace LanneVex.Forms
             // Unchecking empties the field, which also discards a key the user typed.
             if (useDefaultKeyMgr.Checked)
             {
-                byte[] defaulKey = YubikeyTool.SampleKeyCollector.GetDefaultValue("01 02 ... 08 three times");
-                this.txtMgmtKey.Text = YubikeyTool.KeyConverter.ByteArrayToString(defaulKey);
+                byte[] defaultKey = YubikeyTool.SampleKeyCollector.GetDefaultValue("01 02 ... 08 three times");
+                this.txtMgmtKey.Text = YubikeyTool.KeyConverter.ByteArrayToString(defaultKey);
             }
             else
                 this.txtMgmtKey.Text = "";
