@@ -79,7 +79,7 @@ namespace LanneVex.Tests
             {
                 var texts = new Dictionary<string, string> { ["txtActionName"] = name, ["txtHostname"] = SshServer.Host, ["txtUsername"] = "root",
                     ["txtSshKey"] = key ?? sshd.Key, ["txtPreDeployCommands"] = pre, ["txtCopyCertLoc"] = dir + "/site.crt",
-                    ["txtCopyKeyLoc"] = dir + "/site.key", ["txtPostDepolyCommands"] = post };
+                    ["txtCopyKeyLoc"] = dir + "/site.key", ["txtPostDeployCommands"] = post };
                 foreach (var text in texts) Ui.Field<TextBox>(form, text.Key).Text = text.Value;
                 Ui.Call(form, "btnOk_Click", Ui.Field<Button>(form, "btnOk"), EventArgs.Empty);
             }

@@ -19,7 +19,7 @@ namespace LanneVex.Forms
 {
 	public class DeploySshForm : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.TextBox txtPostDepolyCommands;
+		private System.Windows.Forms.TextBox txtPostDeployCommands;
 		private System.Windows.Forms.TextBox txtCopyKeyLoc;
 		private System.Windows.Forms.Label lblCopyKeyLoc;
 		private System.Windows.Forms.TextBox txtCopyCertLoc;
@@ -27,7 +27,7 @@ namespace LanneVex.Forms
 		private System.Windows.Forms.TextBox txtPreDeployCommands;
 		private System.Windows.Forms.Label lblPreDeployCommands;
 		private System.Windows.Forms.GroupBox groupBox1;
-		private System.Windows.Forms.Label lblPostDepolyCommands;
+		private System.Windows.Forms.Label lblPostDeployCommands;
 		private System.Windows.Forms.TextBox txtSshKey;
 		private System.Windows.Forms.Label lblSshKey;
 		private System.Windows.Forms.TextBox txtUsername;
@@ -90,7 +90,7 @@ namespace LanneVex.Forms
 					txtPreDeployCommands.Text = deploySsh.PreDeployCommands;
 					txtCopyCertLoc.Text = deploySsh.CopyCertLocation;
 					txtCopyKeyLoc.Text = deploySsh.CopyKeyLocation;
-					txtPostDepolyCommands.Text = deploySsh.PostDeployCommands;
+					txtPostDeployCommands.Text = deploySsh.PostDeployCommands;
 				}
 			}
 
@@ -108,7 +108,7 @@ namespace LanneVex.Forms
 				txtPreDeployCommands.Enabled = false;
 				txtCopyCertLoc.Enabled = false;
 				txtCopyKeyLoc.Enabled = false;
-				txtPostDepolyCommands.Enabled = false;
+				txtPostDeployCommands.Enabled = false;
 
 				if (mode.Equals("DEPLOY"))
 				{
@@ -145,7 +145,7 @@ namespace LanneVex.Forms
 			string preDeployCommands = txtPreDeployCommands.Text;
 			string copyCertLoc = txtCopyCertLoc.Text;
 			string copyKeyLoc = txtCopyKeyLoc.Text;
-			string postDepolyCommands = txtPostDepolyCommands.Text;
+			string postDeployCommands = txtPostDeployCommands.Text;
 
 			StringBuilder errorMessages = new StringBuilder();
 			bool valid = true;
@@ -197,7 +197,7 @@ namespace LanneVex.Forms
 			if (okButton.Text.Equals("Deploy"))
 			{
 				deploy(curActionName, hostName, username, sshKey, preDeployCommands, 
-						copyCertLoc, copyKeyLoc, postDepolyCommands, sshKeyPass);
+						copyCertLoc, copyKeyLoc, postDeployCommands, sshKeyPass);
 				return;
 			}
 
@@ -214,7 +214,7 @@ namespace LanneVex.Forms
 				deploySsh.PreDeployCommands = preDeployCommands;
 				deploySsh.CopyCertLocation = copyCertLoc;
 				deploySsh.CopyKeyLocation = copyKeyLoc;
-				deploySsh.PostDeployCommands = postDepolyCommands;
+				deploySsh.PostDeployCommands = postDeployCommands;
 
 				deploySshList.Add(deploySsh);
 				DeploySshSettings.Save(deploySshList);
@@ -246,7 +246,7 @@ namespace LanneVex.Forms
 						deploySsh1.PreDeployCommands = preDeployCommands;
 						deploySsh1.CopyCertLocation = copyCertLoc;
 						deploySsh1.CopyKeyLocation = copyKeyLoc;
-						deploySsh1.PostDeployCommands = postDepolyCommands;
+						deploySsh1.PostDeployCommands = postDeployCommands;
 
 						DeploySshSettings.Save(deploySshList1);
 						Utils.Inform("SSH deployment settings updated successfully");
@@ -269,7 +269,7 @@ namespace LanneVex.Forms
 				deploySsh1.PreDeployCommands = preDeployCommands;
 				deploySsh1.CopyCertLocation = copyCertLoc;
 				deploySsh1.CopyKeyLocation = copyKeyLoc;
-				deploySsh1.PostDeployCommands = postDepolyCommands;
+				deploySsh1.PostDeployCommands = postDeployCommands;
 
 				deploySshList1.Add(deploySsh1);
 				DeploySshSettings.Save(deploySshList1);
@@ -539,7 +539,7 @@ namespace LanneVex.Forms
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DeploySshForm));
-			this.txtPostDepolyCommands = new System.Windows.Forms.TextBox();
+			this.txtPostDeployCommands = new System.Windows.Forms.TextBox();
 			this.txtCopyKeyLoc = new System.Windows.Forms.TextBox();
 			this.lblCopyKeyLoc = new System.Windows.Forms.Label();
 			this.txtCopyCertLoc = new System.Windows.Forms.TextBox();
@@ -549,7 +549,7 @@ namespace LanneVex.Forms
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this.txtSshKeyPass = new System.Windows.Forms.TextBox();
 			this.lblSshKeyPass = new System.Windows.Forms.Label();
-			this.lblPostDepolyCommands = new System.Windows.Forms.Label();
+			this.lblPostDeployCommands = new System.Windows.Forms.Label();
 			this.txtSshKey = new System.Windows.Forms.TextBox();
 			this.lblSshKey = new System.Windows.Forms.Label();
 			this.txtUsername = new System.Windows.Forms.TextBox();
@@ -563,14 +563,14 @@ namespace LanneVex.Forms
 			this.groupBox1.SuspendLayout();
 			this.SuspendLayout();
 			// 
-			// txtPostDepolyCommands
+			// txtPostDeployCommands
 			// 
-			this.txtPostDepolyCommands.Location = new System.Drawing.Point(17, 483);
-			this.txtPostDepolyCommands.Multiline = true;
-			this.txtPostDepolyCommands.Name = "txtPostDepolyCommands";
-			this.txtPostDepolyCommands.ScrollBars = System.Windows.Forms.ScrollBars.Both;
-			this.txtPostDepolyCommands.Size = new System.Drawing.Size(518, 108);
-			this.txtPostDepolyCommands.TabIndex = 16;
+			this.txtPostDeployCommands.Location = new System.Drawing.Point(17, 483);
+			this.txtPostDeployCommands.Multiline = true;
+			this.txtPostDeployCommands.Name = "txtPostDeployCommands";
+			this.txtPostDeployCommands.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+			this.txtPostDeployCommands.Size = new System.Drawing.Size(518, 108);
+			this.txtPostDeployCommands.TabIndex = 16;
 			// 
 			// txtCopyKeyLoc
 			// 
@@ -626,8 +626,8 @@ namespace LanneVex.Forms
 			// 
 			this.groupBox1.Controls.Add(this.txtSshKeyPass);
 			this.groupBox1.Controls.Add(this.lblSshKeyPass);
-			this.groupBox1.Controls.Add(this.txtPostDepolyCommands);
-			this.groupBox1.Controls.Add(this.lblPostDepolyCommands);
+			this.groupBox1.Controls.Add(this.txtPostDeployCommands);
+			this.groupBox1.Controls.Add(this.lblPostDeployCommands);
 			this.groupBox1.Controls.Add(this.txtCopyKeyLoc);
 			this.groupBox1.Controls.Add(this.lblCopyKeyLoc);
 			this.groupBox1.Controls.Add(this.txtCopyCertLoc);
@@ -666,14 +666,14 @@ namespace LanneVex.Forms
 			this.lblSshKeyPass.TabIndex = 17;
 			this.lblSshKeyPass.Text = "SSH key password:";
 			// 
-			// lblPostDepolyCommands
+			// lblPostDeployCommands
 			// 
-			this.lblPostDepolyCommands.AutoSize = true;
-			this.lblPostDepolyCommands.Location = new System.Drawing.Point(14, 467);
-			this.lblPostDepolyCommands.Name = "lblPostDepolyCommands";
-			this.lblPostDepolyCommands.Size = new System.Drawing.Size(336, 13);
-			this.lblPostDepolyCommands.TabIndex = 15;
-			this.lblPostDepolyCommands.Text = "Post-deploy commands (Use && operator to separate commands):";
+			this.lblPostDeployCommands.AutoSize = true;
+			this.lblPostDeployCommands.Location = new System.Drawing.Point(14, 467);
+			this.lblPostDeployCommands.Name = "lblPostDeployCommands";
+			this.lblPostDeployCommands.Size = new System.Drawing.Size(336, 13);
+			this.lblPostDeployCommands.TabIndex = 15;
+			this.lblPostDeployCommands.Text = "Post-deploy commands (Use && operator to separate commands):";
 			// 
 			// txtSshKey
 			// 
