@@ -295,7 +295,7 @@ namespace LanneVex.Forms
 		/// <summary>
 		/// Actually deploys the certificate to specified host
 		/// </summary>
-		private void deploy(string actioName, string hostname, string username, string sshKey, 
+		private void deploy(string actionName, string hostname, string username, string sshKey, 
 							string preDeployCommands, string copyCertLoc, string copyKeyLoc, 
 							string postDeployCommands, string sshKeyPass)
 		{
