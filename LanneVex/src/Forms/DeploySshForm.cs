@@ -428,7 +428,7 @@ namespace LanneVex.Forms
 				// Begin actual deployment
 
 				string pkPem = Utils.getPrivateKey(sslCert);
-				string pkCert = Utils.packagePemCertificate(sslCert.GetRawCertData());
+				string certPem = Utils.packagePemCertificate(sslCert.GetRawCertData());
 
 				var pkInputStream = new MemoryStream(Encoding.ASCII.GetBytes(pkPem));
 
@@ -453,7 +453,7 @@ namespace LanneVex.Forms
 					return;
 				}
 
-				var certInputStream = new MemoryStream(Encoding.ASCII.GetBytes(pkCert));
+				var certInputStream = new MemoryStream(Encoding.ASCII.GetBytes(certPem));
 				
 				try
 				{
