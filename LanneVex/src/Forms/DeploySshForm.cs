@@ -225,11 +225,11 @@ namespace LanneVex.Forms
 				return;
 			}
 
-			List<DeploySsh> deploySshList1 = DeploySshSettings.LoadSshSettings();
+			List<DeploySsh> savedDeploySshList = DeploySshSettings.LoadSshSettings();
 
-			foreach (DeploySsh deploySsh1 in deploySshList1)
+			foreach (DeploySsh deploySsh in savedDeploySshList)
 			{
-				if (deploySsh1.ActionName.Equals(curActionName))
+				if (deploySsh.ActionName.Equals(curActionName))
 				{
 					if (mode.Equals("CREATE"))
 					{
@@ -239,16 +239,16 @@ namespace LanneVex.Forms
 					}
 					else if (mode.Equals("UPDATE"))
 					{
-						deploySsh1.Hostname = hostName;
-						deploySsh1.Username = username;
-						deploySsh1.SshKey = sshKey;
-						deploySsh1.SshKeyPassword = sshKeyPass;
-						deploySsh1.PreDeployCommands = preDeployCommands;
-						deploySsh1.CopyCertLocation = copyCertLoc;
-						deploySsh1.CopyKeyLocation = copyKeyLoc;
-						deploySsh1.PostDeployCommands = postDeployCommands;
+						deploySsh.Hostname = hostName;
+						deploySsh.Username = username;
+						deploySsh.SshKey = sshKey;
+						deploySsh.SshKeyPassword = sshKeyPass;
+						deploySsh.PreDeployCommands = preDeployCommands;
+						deploySsh.CopyCertLocation = copyCertLoc;
+						deploySsh.CopyKeyLocation = copyKeyLoc;
+						deploySsh.PostDeployCommands = postDeployCommands;
 
-						DeploySshSettings.Save(deploySshList1);
+						DeploySshSettings.Save(savedDeploySshList);
 						Utils.Inform("SSH deployment settings updated successfully");
 
 						Close();
@@ -260,19 +260,19 @@ namespace LanneVex.Forms
 
 			if (!actionNameExists)
 			{
-				DeploySsh deploySsh1 = new DeploySsh();
-				deploySsh1.ActionName = curActionName;
-				deploySsh1.Hostname = hostName;
-				deploySsh1.Username = username;
-				deploySsh1.SshKey = sshKey;
-				deploySsh1.SshKeyPassword = sshKeyPass;
-				deploySsh1.PreDeployCommands = preDeployCommands;
-				deploySsh1.CopyCertLocation = copyCertLoc;
-				deploySsh1.CopyKeyLocation = copyKeyLoc;
-				deploySsh1.PostDeployCommands = postDeployCommands;
+				DeploySsh deploySsh = new DeploySsh();
+				deploySsh.ActionName = curActionName;
+				deploySsh.Hostname = hostName;
+				deploySsh.Username = username;
+				deploySsh.SshKey = sshKey;
+				deploySsh.SshKeyPassword = sshKeyPass;
+				deploySsh.PreDeployCommands = preDeployCommands;
+				deploySsh.CopyCertLocation = copyCertLoc;
+				deploySsh.CopyKeyLocation = copyKeyLoc;
+				deploySsh.PostDeployCommands = postDeployCommands;
 
-				deploySshList1.Add(deploySsh1);
-				DeploySshSettings.Save(deploySshList1);
+				savedDeploySshList.Add(deploySsh);
+				DeploySshSettings.Save(savedDeploySshList);
 
 				Utils.Inform("SSH deployment settings saved successfully");
 
