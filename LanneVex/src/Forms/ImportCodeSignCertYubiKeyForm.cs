@@ -60,7 +60,7 @@ namespace LanneVex.Forms
                 SettingValue setting = Settings.Load().Find(x => x.CertificateOrderRef == yubikeyCert.OderId);
                 if (setting != null)
                 {
-                    setting.CertificateStatus = "Certificate Installed";
+                    setting.CertificateStatus = Utils.CertificateInstalled;
                     Settings.UpdateSetting(setting);
                 }
                 Close();
