@@ -671,7 +671,7 @@ namespace LanneVex
         /// Fills the country and order lists when the form is first shown. It reads the keys from
         /// MainForm, so a login must already exist.
         /// </summary>
-        private void ServerForm_Shown(object sender, EventArgs e)
+        private void SendCSRForm_Shown(object sender, EventArgs e)
         {
             cbCountry.DataSource = Country.Countries;
             // The current region name, upper-cased, is matched against the country codes. When
@@ -1452,7 +1452,7 @@ namespace LanneVex
             this.Name = "SendCSRForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Place Order";
-            this.Shown += new System.EventHandler(this.ServerForm_Shown);
+            this.Shown += new System.EventHandler(this.SendCSRForm_Shown);
             this.gbContatcInfo.ResumeLayout(false);
             this.gbContatcInfo.PerformLayout();
             this.gbOption.ResumeLayout(false);

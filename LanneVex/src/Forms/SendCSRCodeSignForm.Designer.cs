@@ -395,7 +395,7 @@ namespace LanneVex.Forms
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Place Order";
             this.Load += new System.EventHandler(this.SendCSRCodeSignForm_Load);
-            this.Shown += new System.EventHandler(this.ServerForm_Shown);
+            this.Shown += new System.EventHandler(this.SendCSRCodeSignForm_Shown);
             this.gbOption.ResumeLayout(false);
             this.gbOption.PerformLayout();
             this.gbContatcInfo.ResumeLayout(false);

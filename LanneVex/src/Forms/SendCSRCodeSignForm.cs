@@ -604,7 +604,7 @@ namespace LanneVex.Forms
         /// Loads the country list and the user's existing code-signing orders when the form first
         /// appears. The form closes if the list cannot be fetched or the server reports an error.
         /// </summary>
-        private void ServerForm_Shown(object sender, EventArgs e)
+        private void SendCSRCodeSignForm_Shown(object sender, EventArgs e)
         {
             cbCountry.DataSource = Country.Countries;
             string userCode = RegionInfo.CurrentRegion.Name.ToUpper();
