@@ -171,7 +171,7 @@ namespace LanneVex
                         _setting.SentToCA = true;
                         _setting.CertificateOrderRef = orderNumber;
                         _setting.Pkcs7 = certificates;
-                        _setting.CertificateStatus = "Certificate Issued";
+                        _setting.CertificateStatus = Utils.CertificateIssued;
                         Settings.UpdateSetting(_setting);
                         Logger.Log(null, "Certificate issued for certificate order : " + _setting.CertificateOrderRef);
                         successfulMessage = ("Certificate issued for certificate order : " + _setting.CertificateOrderRef);
@@ -192,7 +192,7 @@ namespace LanneVex
                         {
                             // The status was set just above, so this holds here. The check keeps
                             // the install step tied to that state.
-                            if (_setting.CertificateStatus.Equals("Certificate Issued"))
+                            if (_setting.CertificateStatus.Equals(Utils.CertificateIssued))
                             {
                                 List<X509Certificate2> netCertificates = new List<X509Certificate2>();
                                 byte[] bytes = null;
@@ -232,7 +232,7 @@ namespace LanneVex
                                 }
                                 Logger.Log(null, "Successfully installed issued certificate to Windows key store");
                                 _setting.Pkcs7 = certificates;
-                                _setting.CertificateStatus = "Certificate Installed";
+                                _setting.CertificateStatus = Utils.CertificateInstalled;
                                 Settings.UpdateSetting(_setting);
                                 Logger.Log(null, "Certificate installed for certificate order : " + _setting.CertificateOrderRef);
                                 successfulMessage = ("Certificate isssued and installed for certificate order : " + _setting.CertificateOrderRef);
@@ -240,7 +240,7 @@ namespace LanneVex
                             // Deployment runs only after a successful install in this same call.
                             // The action is matched on its exact, case-sensitive name, and every
                             // matching action is deployed.
-                            if (_setting.SshAction != null && _setting.CertificateStatus.Equals("Certificate Installed"))
+                            if (_setting.SshAction != null && _setting.CertificateStatus.Equals(Utils.CertificateInstalled))
                             {
                                 foreach (var action in Helpers.DeploySshSettings.LoadSshSettings())
                                 {
@@ -263,7 +263,7 @@ namespace LanneVex
                                                 if (MainForm.deploy(action.ActionName, action.Hostname, action.Username, action.SshKey, action.PreDeployCommands, action.CopyCertLocation, action.CopyKeyLocation, action.PostDeployCommands, action.SshKeyPassword, selCert, true) == true)
                                                 {
                                                     _setting.Pkcs7 = certificates;
-                                                    _setting.CertificateStatus = "Certificate Deployed";
+                                                    _setting.CertificateStatus = Utils.CertificateDeployed;
                                                     Settings.UpdateSetting(_setting);
                                                     Logger.Log(null, "Certificate installed and deployed for certificate order : " + _setting.CertificateOrderRef);
                                                     successfulMessage = ("Certificate issued, installed and deployed for certificate order : " + _setting.CertificateOrderRef + ", SSH Action : " + _setting.SshAction);
@@ -321,7 +321,7 @@ namespace LanneVex
                     _setting.SentToCA = true;
                     _setting.CertificateOrderRef = orderNumber2;
                     _setting.Pkcs7 = certificates2;
-                    _setting.CertificateStatus = "Certificate Issued";
+                    _setting.CertificateStatus = Utils.CertificateIssued;
                     Settings.UpdateSetting(_setting);
                     Logger.Log(null, "Certificate issued for certificate order : " + _setting.CertificateOrderRef);
                     successfulMessage = ("Certificate issued for certificate order : " + _setting.CertificateOrderRef);
@@ -334,7 +334,7 @@ namespace LanneVex
                     }
                     if (isAutoInstallEnabled == true)
                     {
-                        if (_setting.CertificateStatus.Equals("Certificate Issued"))
+                        if (_setting.CertificateStatus.Equals(Utils.CertificateIssued))
                         {
                             List<X509Certificate2> netCertificates = new List<X509Certificate2>();
                             byte[] bytes = null;
@@ -365,12 +365,12 @@ namespace LanneVex
                             }
                             Logger.Log(null, "Successfully installed issued certificate to Windows key store");
                             _setting.Pkcs7 = certificates2;
-                            _setting.CertificateStatus = "Certificate Installed";
+                            _setting.CertificateStatus = Utils.CertificateInstalled;
                             Settings.UpdateSetting(_setting);
                             Logger.Log(null, "Certificate installed for certificate order : " + _setting.CertificateOrderRef);
                             successfulMessage = ("Certificate isssued and installed for certificate order : " + _setting.CertificateOrderRef);
                         }
-                        if (_setting.SshAction != null && _setting.CertificateStatus.Equals("Certificate Installed"))
+                        if (_setting.SshAction != null && _setting.CertificateStatus.Equals(Utils.CertificateInstalled))
                         {
                             foreach (var action in Helpers.DeploySshSettings.LoadSshSettings())
                             {
@@ -388,7 +388,7 @@ namespace LanneVex
                                             if (MainForm.deploy(action.ActionName, action.Hostname, action.Username, action.SshKey, action.PreDeployCommands, action.CopyCertLocation, action.CopyKeyLocation, action.PostDeployCommands, action.SshKeyPassword, selCert, true) == true)
                                             {
                                                 _setting.Pkcs7 = certificates2;
-                                                _setting.CertificateStatus = "Certificate Deployed";
+                                                _setting.CertificateStatus = Utils.CertificateDeployed;
                                                 Settings.UpdateSetting(_setting);
                                                 Logger.Log(null, "Certificate installed and deployed for certificate order : " + _setting.CertificateOrderRef);
                                                 successfulMessage = ("Certificate issued, installed and deployed for certificate order : " + _setting.CertificateOrderRef + ", SSH Action : " + _setting.SshAction);
