@@ -17,7 +17,7 @@ namespace LanneVex.Forms
         /// certificate-type radio button.
         /// </summary>
         private string productOVCodeSign = "350";
-        private string productESigneEVCodeSign = "360";
+        private string productESignerEVCodeSign = "360";
         private string productIVCodeSign = "400";
         private string productIVEVCodeSign = "450";
         private string productIVOVDocSign = "302";
@@ -515,7 +515,7 @@ namespace LanneVex.Forms
             }
             else if (rbESignerEVCodeSign.Checked)
             {
-                product = productESigneEVCodeSign;
+                product = productESignerEVCodeSign;
             }
             else if (rbIVCodeSign.Checked)
             {
