@@ -415,7 +415,7 @@ namespace LanneVex.Forms
             String secret_key = MainForm.userLoginResponse.SecretKey;
 
             // The validity label becomes a day count, for example "2 years" gives "730".
-            string p_product = GetPeriod(cbValidity.SelectedItem.ToString());
+            string period = GetPeriod(cbValidity.SelectedItem.ToString());
             string first_name = null;
             string last_name = null;
             string email = null;
@@ -539,7 +539,7 @@ namespace LanneVex.Forms
             }
 
             form.Add("product", product);
-            form.Add("period", p_product);
+            form.Add("period", period);
             form.Add("server_software", "1");
 
             form.Add("first_name", first_name);
