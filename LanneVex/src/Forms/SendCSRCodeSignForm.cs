@@ -479,16 +479,16 @@ namespace LanneVex.Forms
             RestRequest request = new RestRequest("certificates", Method.POST);
             request.Timeout = 20000;
 
-            Dictionary<string, string> cont_family = new Dictionary<string, string>();
-            cont_family.Add("first_name", cont_firstName);
-            cont_family.Add("last_name", cont_lastName);
-            cont_family.Add("email", cont_email);
-            cont_family.Add("phone", cont_phoneNo);
-            cont_family.Add("country", cont_country);
+            Dictionary<string, string> cont_all = new Dictionary<string, string>();
+            cont_all.Add("first_name", cont_firstName);
+            cont_all.Add("last_name", cont_lastName);
+            cont_all.Add("email", cont_email);
+            cont_all.Add("phone", cont_phoneNo);
+            cont_all.Add("country", cont_country);
 
 
             Dictionary<string, object> contacts = new Dictionary<string, object>();
-            contacts.Add("all", cont_family);
+            contacts.Add("all", cont_all);
 
             Dictionary<string, object> form = new Dictionary<string, object>();
             form.Add("account_key", account_key);
