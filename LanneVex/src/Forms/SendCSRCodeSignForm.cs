@@ -1,4 +1,3 @@
-using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Utilities.Encoders;
 using RestSharp;
@@ -266,7 +265,7 @@ namespace LanneVex.Forms
             {
                 // The PEM header and footer lines are removed so only the Base64 body is decoded
                 // into a PKCS#10 request.
-                var cr = (((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))))
+                var cr = (new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
                         .GetCertificationRequestInfo());
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
@@ -391,7 +390,7 @@ namespace LanneVex.Forms
                     String field = error_item.Key;
                     // A field can carry several messages, and each becomes its own line. For
                     // example, {"email":["a","b"]} gives "email : a" and "email : b".
-                    foreach (var value in (List<object>)(JsonArray)error_item.Value)
+                    foreach (var value in (JsonArray)error_item.Value)
                     {
                         ebuilder.Append(field + " : " + value + "\r\n");
                     }
@@ -438,7 +437,7 @@ namespace LanneVex.Forms
 
             if (_csr != null)
             {
-                var cr = (((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))))
+                var cr = (new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
                         .GetCertificationRequestInfo());
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
@@ -585,7 +584,7 @@ namespace LanneVex.Forms
                 foreach (KeyValuePair<String, Object> error_item in (Dictionary<string, object>)resobj["errors"])
                 {
                     String field = error_item.Key;
-                    foreach (var value in (List<object>)(JsonArray)error_item.Value)
+                    foreach (var value in (JsonArray)error_item.Value)
                     {
                         ebuilder.Append(field + " : " + value + "\r\n");
                     }
@@ -654,7 +653,7 @@ namespace LanneVex.Forms
 
             // Each element is either an order with "ref", an error object with "errors", or one
             // with "status" and "error". The first error message shown closes the form.
-            foreach (var obj in (List<Object>)resobj)
+            foreach (var obj in resobj)
             {
                 Dictionary<String, Object> dict = (Dictionary<string, object>)obj;
 
@@ -677,7 +676,7 @@ namespace LanneVex.Forms
                     foreach (KeyValuePair<String, Object> error_item in (Dictionary<string, object>)dict["errors"])
                     {
                         String field = error_item.Key;
-                        foreach (var value in (List<object>)(JsonArray)error_item.Value)
+                        foreach (var value in (JsonArray)error_item.Value)
                         {
                             Utils.Error(field + " : " + value + "\r\n");
                             Close();
