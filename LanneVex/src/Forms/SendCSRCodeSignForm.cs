@@ -366,9 +366,7 @@ namespace LanneVex.Forms
 
             // Data is null when the call fails, times out (20 s above) or the body does not
             // deserialize into a dictionary.
-            var result = client.Execute<Dictionary<String, Object>>(request);
-
-            var resobj = result.Data;
+            var resobj = client.Execute<Dictionary<String, Object>>(request).Data;
 
             if (resobj == null)
             {
@@ -564,9 +562,7 @@ namespace LanneVex.Forms
 
             request.AddJsonBody(form);
 
-            var result = client.Execute<Dictionary<String, Object>>(request);
-
-            var resobj = result.Data;
+            var resobj = client.Execute<Dictionary<String, Object>>(request).Data;
 
             if (resobj == null)
             {
@@ -638,9 +634,7 @@ namespace LanneVex.Forms
             request.AddOrUpdateParameter("account_key", MainForm.userLoginResponse.AccountKey, ParameterType.QueryString);
             request.AddOrUpdateParameter("secret_key", MainForm.userLoginResponse.SecretKey, ParameterType.QueryString);
 
-            var result = client.Execute<JsonArray>(request);
-
-            var resobj = result.Data;
+            var resobj = client.Execute<JsonArray>(request).Data;
             Wait(false);
 
 
