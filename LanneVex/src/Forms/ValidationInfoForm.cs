@@ -115,11 +115,11 @@ namespace LanneVex.Forms
             {
                 foreach (KeyValuePair<string, object> error in ((Dictionary<string, object>)responseObject["errors"]))
                 {
-                    string From = error.Key;
+                    string field = error.Key;
                     foreach (var value in (JsonArray)error.Value)
                     {
                         Wait(false);
-                        Utils.Error(From + " : " + value?.ToString() + "\r\n");
+                        Utils.Error(field + " : " + value?.ToString() + "\r\n");
                         Close();
                         return;
                     }
@@ -353,10 +353,10 @@ namespace LanneVex.Forms
                 {
                     foreach (KeyValuePair<string, object> error in ((Dictionary<string, object>)responseObject["errors"]))
                     {
-                        string From = error.Key;
+                        string field = error.Key;
                         foreach (var value in (JsonArray)error.Value)
                         {
-                            Utils.Error(From + " : " + value?.ToString() + "\r\n");
+                            Utils.Error(field + " : " + value?.ToString() + "\r\n");
                             return;
                         }
                     }
