@@ -157,8 +157,7 @@ namespace LanneVex.Forms
             JsonArray emailAddresses = (JsonArray)domainObject["email_addresses"];
             listBox1.Items.Clear();
 
-            // RestSharp's JsonArray is a List<object>, so this cast only changes the static type.
-            foreach (var emailAddress in (List<object>)emailAddresses)
+            foreach (var emailAddress in emailAddresses)
             {
                 listBox1.Items.Add(emailAddress);
             }
@@ -186,7 +185,7 @@ namespace LanneVex.Forms
             JsonArray emailAddresses = (JsonArray)domainObject["email_addresses"];
             listBox1.Items.Clear();
 
-            foreach (var emailAddress in (List<object>)emailAddresses)
+            foreach (var emailAddress in emailAddresses)
             {
                 listBox1.Items.Add(emailAddress);
             }
