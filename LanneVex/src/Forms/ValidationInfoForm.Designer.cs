@@ -18,7 +18,7 @@ namespace LanneVex.Forms
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ValidationInfoForm));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.cbDomain = new System.Windows.Forms.ComboBox();
-            this.lblValidity = new System.Windows.Forms.Label();
+            this.lblDomain = new System.Windows.Forms.Label();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.radioDns = new System.Windows.Forms.RadioButton();
             this.radioHttp = new System.Windows.Forms.RadioButton();
@@ -70,14 +70,14 @@ namespace LanneVex.Forms
             this.cbDomain.TabIndex = 16;
             this.cbDomain.SelectedIndexChanged += new System.EventHandler(this.cbSelectedIndex_Changed);
             // 
-            // lblValidity
+            // lblDomain
             // 
-            this.lblValidity.AutoSize = true;
-            this.lblValidity.Location = new System.Drawing.Point(32, 36);
-            this.lblValidity.Name = "lblValidity";
-            this.lblValidity.Size = new System.Drawing.Size(47, 13);
-            this.lblValidity.TabIndex = 15;
-            this.lblValidity.Text = "Domain";
+            this.lblDomain.AutoSize = true;
+            this.lblDomain.Location = new System.Drawing.Point(32, 36);
+            this.lblDomain.Name = "lblDomain";
+            this.lblDomain.Size = new System.Drawing.Size(47, 13);
+            this.lblDomain.TabIndex = 15;
+            this.lblDomain.Text = "Domain";
             // 
             // groupBox2
             // 
@@ -344,7 +344,7 @@ namespace LanneVex.Forms
             this.Controls.Add(this.txHttp);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.cbDomain);
-            this.Controls.Add(this.lblValidity);
+            this.Controls.Add(this.lblDomain);
             this.Controls.Add(this.groupBox1);
             this.Font = new System.Drawing.Font("Segoe UI", 8.25F);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -367,7 +367,7 @@ namespace LanneVex.Forms
 
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.ComboBox cbDomain;
-        private System.Windows.Forms.Label lblValidity;
+        private System.Windows.Forms.Label lblDomain;
         private System.Windows.Forms.GroupBox groupBox2;
         private System.Windows.Forms.GroupBox groupBox3;
         private System.Windows.Forms.GroupBox groupBox4;
