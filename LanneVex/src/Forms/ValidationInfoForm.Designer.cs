@@ -36,7 +36,7 @@ namespace LanneVex.Forms
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.listBox1 = new System.Windows.Forms.ListBox();
             this.label1 = new System.Windows.Forms.Label();
-            this.lblFirstName = new System.Windows.Forms.Label();
+            this.lblHttp = new System.Windows.Forms.Label();
             this.txHttp = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.textAllowHttps = new System.Windows.Forms.TextBox();
@@ -249,14 +249,14 @@ namespace LanneVex.Forms
             this.label1.TabIndex = 16;
             this.label1.Text = "Email Address";
             // 
-            // lblFirstName
+            // lblHttp
             // 
-            this.lblFirstName.AutoSize = true;
-            this.lblFirstName.Location = new System.Drawing.Point(51, 242);
-            this.lblFirstName.Name = "lblFirstName";
-            this.lblFirstName.Size = new System.Drawing.Size(31, 13);
-            this.lblFirstName.TabIndex = 19;
-            this.lblFirstName.Text = "HTTP";
+            this.lblHttp.AutoSize = true;
+            this.lblHttp.Location = new System.Drawing.Point(51, 242);
+            this.lblHttp.Name = "lblHttp";
+            this.lblHttp.Size = new System.Drawing.Size(31, 13);
+            this.lblHttp.TabIndex = 19;
+            this.lblHttp.Text = "HTTP";
             // 
             // txHttp
             // 
@@ -340,7 +340,7 @@ namespace LanneVex.Forms
             this.Controls.Add(this.txtContents);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.textAllowHttps);
-            this.Controls.Add(this.lblFirstName);
+            this.Controls.Add(this.lblHttp);
             this.Controls.Add(this.txHttp);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.cbDomain);
@@ -373,7 +373,7 @@ namespace LanneVex.Forms
         private System.Windows.Forms.GroupBox groupBox4;
         private System.Windows.Forms.ListBox listBox1;
         private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label lblFirstName;
+        private System.Windows.Forms.Label lblHttp;
         private System.Windows.Forms.TextBox txHttp;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.TextBox textAllowHttps;
