@@ -513,8 +513,8 @@ namespace LanneVex
                     // back by the click handler. Certificate order follows the response.
                     CmsSignedDataGenerator cmsSignedDataGenerator = new CmsSignedDataGenerator();
                     CmsProcessableByteArray contentBytes = new CmsProcessableByteArray(Encoding.ASCII.GetBytes(""));
-                    IX509Store certificates2 = X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(certificateChain));
-                    cmsSignedDataGenerator.AddCertificates(certificates2);
+                    IX509Store certificateStore = X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(certificateChain));
+                    cmsSignedDataGenerator.AddCertificates(certificateStore);
                     CmsSignedData signedData = cmsSignedDataGenerator.Generate(contentBytes);
                     certificates = Convert.ToBase64String(signedData.GetEncoded());
                 }
@@ -635,8 +635,8 @@ namespace LanneVex
                     }
                     CmsSignedDataGenerator cmsSignedDataGenerator = new CmsSignedDataGenerator();
                     CmsProcessableByteArray contentBytes = new CmsProcessableByteArray(Encoding.ASCII.GetBytes(""));
-                    IX509Store certificates2 = X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(certificateChain));
-                    cmsSignedDataGenerator.AddCertificates(certificates2);
+                    IX509Store certificateStore = X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(certificateChain));
+                    cmsSignedDataGenerator.AddCertificates(certificateStore);
                     CmsSignedData signedData = cmsSignedDataGenerator.Generate(contentBytes);
                     certificates = Convert.ToBase64String(signedData.GetEncoded());
                 }
