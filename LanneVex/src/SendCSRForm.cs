@@ -503,10 +503,10 @@ namespace LanneVex
                     // before it becomes a piece of its own.
                     string[] split = certificates.Split(new string[] { "-----BEGIN CERTIFICATE-----" }, StringSplitOptions.RemoveEmptyEntries);
                     IList certificateChain = new ArrayList();
-                    foreach (string i in split)
+                    foreach (string piece in split)
                     {
-                        X509Certificate2 ca = new X509Certificate2(Encoding.ASCII.GetBytes("-----BEGIN CERTIFICATE-----" + i));
-                        certificateChain.Add(DotNetUtilities.FromX509Certificate(ca));
+                        X509Certificate2 chainCertificate = new X509Certificate2(Encoding.ASCII.GetBytes("-----BEGIN CERTIFICATE-----" + piece));
+                        certificateChain.Add(DotNetUtilities.FromX509Certificate(chainCertificate));
                     }
                     // The chain is repackaged as a certs-only PKCS#7 with empty content and no
                     // signers, then base64 encoded. This is the form stored in Pkcs7 and parsed
@@ -628,10 +628,10 @@ namespace LanneVex
 
                     string[] split = certificates.Split(new string[] { "-----BEGIN CERTIFICATE-----" }, StringSplitOptions.RemoveEmptyEntries);
                     IList certificateChain = new ArrayList();
-                    foreach (string i in split)
+                    foreach (string piece in split)
                     {
-                        X509Certificate2 ca = new X509Certificate2(Encoding.ASCII.GetBytes("-----BEGIN CERTIFICATE-----" + i));
-                        certificateChain.Add(DotNetUtilities.FromX509Certificate(ca));
+                        X509Certificate2 chainCertificate = new X509Certificate2(Encoding.ASCII.GetBytes("-----BEGIN CERTIFICATE-----" + piece));
+                        certificateChain.Add(DotNetUtilities.FromX509Certificate(chainCertificate));
                     }
                     CmsSignedDataGenerator cmsSignedDataGenerator = new CmsSignedDataGenerator();
                     CmsProcessableByteArray contentBytes = new CmsProcessableByteArray(Encoding.ASCII.GetBytes(""));
