@@ -1,4 +1,3 @@
-using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Utilities.Encoders;
 using RestSharp;
@@ -17,7 +16,7 @@ namespace LanneVex.Forms
         /// certificate-type radio button.
         /// </summary>
         private string productOVCodeSign = "350";
-        private string productESigneEVCodeSign = "360";
+        private string productESignerEVCodeSign = "360";
         private string productIVCodeSign = "400";
         private string productIVEVCodeSign = "450";
         private string productIVOVDocSign = "302";
@@ -266,7 +265,7 @@ namespace LanneVex.Forms
             {
                 // The PEM header and footer lines are removed so only the Base64 body is decoded
                 // into a PKCS#10 request.
-                var cr = (((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))))
+                var cr = (new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
                         .GetCertificationRequestInfo());
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
@@ -367,9 +366,7 @@ namespace LanneVex.Forms
 
             // Data is null when the call fails, times out (20 s above) or the body does not
             // deserialize into a dictionary.
-            var result = client.Execute<Dictionary<String, Object>>(request);
-
-            var resobj = result.Data;
+            var resobj = client.Execute<Dictionary<String, Object>>(request).Data;
 
             if (resobj == null)
             {
@@ -391,7 +388,7 @@ namespace LanneVex.Forms
                     String field = error_item.Key;
                     // A field can carry several messages, and each becomes its own line. For
                     // example, {"email":["a","b"]} gives "email : a" and "email : b".
-                    foreach (var value in (List<object>)(JsonArray)error_item.Value)
+                    foreach (var value in (JsonArray)error_item.Value)
                     {
                         ebuilder.Append(field + " : " + value + "\r\n");
                     }
@@ -415,7 +412,7 @@ namespace LanneVex.Forms
             String secret_key = MainForm.userLoginResponse.SecretKey;
 
             // The validity label becomes a day count, for example "2 years" gives "730".
-            string p_product = GetPeriod(cbValidity.SelectedItem.ToString());
+            string period = GetPeriod(cbValidity.SelectedItem.ToString());
             string first_name = null;
             string last_name = null;
             string email = null;
@@ -438,7 +435,7 @@ namespace LanneVex.Forms
 
             if (_csr != null)
             {
-                var cr = (((CertificationRequest)(new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))))
+                var cr = (new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
                         .GetCertificationRequestInfo());
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
@@ -479,16 +476,16 @@ namespace LanneVex.Forms
             RestRequest request = new RestRequest("certificates", Method.POST);
             request.Timeout = 20000;
 
-            Dictionary<string, string> cont_family = new Dictionary<string, string>();
-            cont_family.Add("first_name", cont_firstName);
-            cont_family.Add("last_name", cont_lastName);
-            cont_family.Add("email", cont_email);
-            cont_family.Add("phone", cont_phoneNo);
-            cont_family.Add("country", cont_country);
+            Dictionary<string, string> cont_all = new Dictionary<string, string>();
+            cont_all.Add("first_name", cont_firstName);
+            cont_all.Add("last_name", cont_lastName);
+            cont_all.Add("email", cont_email);
+            cont_all.Add("phone", cont_phoneNo);
+            cont_all.Add("country", cont_country);
 
 
             Dictionary<string, object> contacts = new Dictionary<string, object>();
-            contacts.Add("all", cont_family);
+            contacts.Add("all", cont_all);
 
             Dictionary<string, object> form = new Dictionary<string, object>();
             form.Add("account_key", account_key);
@@ -515,7 +512,7 @@ namespace LanneVex.Forms
             }
             else if (rbESignerEVCodeSign.Checked)
             {
-                product = productESigneEVCodeSign;
+                product = productESignerEVCodeSign;
             }
             else if (rbIVCodeSign.Checked)
             {
@@ -539,7 +536,7 @@ namespace LanneVex.Forms
             }
 
             form.Add("product", product);
-            form.Add("period", p_product);
+            form.Add("period", period);
             form.Add("server_software", "1");
 
             form.Add("first_name", first_name);
@@ -565,9 +562,7 @@ namespace LanneVex.Forms
 
             request.AddJsonBody(form);
 
-            var result = client.Execute<Dictionary<String, Object>>(request);
-
-            var resobj = result.Data;
+            var resobj = client.Execute<Dictionary<String, Object>>(request).Data;
 
             if (resobj == null)
             {
@@ -585,7 +580,7 @@ namespace LanneVex.Forms
                 foreach (KeyValuePair<String, Object> error_item in (Dictionary<string, object>)resobj["errors"])
                 {
                     String field = error_item.Key;
-                    foreach (var value in (List<object>)(JsonArray)error_item.Value)
+                    foreach (var value in (JsonArray)error_item.Value)
                     {
                         ebuilder.Append(field + " : " + value + "\r\n");
                     }
@@ -604,7 +599,7 @@ namespace LanneVex.Forms
         /// Loads the country list and the user's existing code-signing orders when the form first
         /// appears. The form closes if the list cannot be fetched or the server reports an error.
         /// </summary>
-        private void ServerForm_Shown(object sender, EventArgs e)
+        private void SendCSRCodeSignForm_Shown(object sender, EventArgs e)
         {
             cbCountry.DataSource = Country.Countries;
             string userCode = RegionInfo.CurrentRegion.Name.ToUpper();
@@ -639,9 +634,7 @@ namespace LanneVex.Forms
             request.AddOrUpdateParameter("account_key", MainForm.userLoginResponse.AccountKey, ParameterType.QueryString);
             request.AddOrUpdateParameter("secret_key", MainForm.userLoginResponse.SecretKey, ParameterType.QueryString);
 
-            var result = client.Execute<JsonArray>(request);
-
-            var resobj = result.Data;
+            var resobj = client.Execute<JsonArray>(request).Data;
             Wait(false);
 
 
@@ -654,7 +647,7 @@ namespace LanneVex.Forms
 
             // Each element is either an order with "ref", an error object with "errors", or one
             // with "status" and "error". The first error message shown closes the form.
-            foreach (var obj in (List<Object>)resobj)
+            foreach (var obj in resobj)
             {
                 Dictionary<String, Object> dict = (Dictionary<string, object>)obj;
 
@@ -677,7 +670,7 @@ namespace LanneVex.Forms
                     foreach (KeyValuePair<String, Object> error_item in (Dictionary<string, object>)dict["errors"])
                     {
                         String field = error_item.Key;
-                        foreach (var value in (List<object>)(JsonArray)error_item.Value)
+                        foreach (var value in (JsonArray)error_item.Value)
                         {
                             Utils.Error(field + " : " + value + "\r\n");
                             Close();

@@ -18,7 +18,7 @@ namespace LanneVex.Forms
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ValidationInfoForm));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.cbDomain = new System.Windows.Forms.ComboBox();
-            this.lblValidity = new System.Windows.Forms.Label();
+            this.lblDomain = new System.Windows.Forms.Label();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.radioDns = new System.Windows.Forms.RadioButton();
             this.radioHttp = new System.Windows.Forms.RadioButton();
@@ -36,7 +36,7 @@ namespace LanneVex.Forms
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.listBox1 = new System.Windows.Forms.ListBox();
             this.label1 = new System.Windows.Forms.Label();
-            this.lblFirstName = new System.Windows.Forms.Label();
+            this.lblHttp = new System.Windows.Forms.Label();
             this.txHttp = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.textAllowHttps = new System.Windows.Forms.TextBox();
@@ -70,14 +70,14 @@ namespace LanneVex.Forms
             this.cbDomain.TabIndex = 16;
             this.cbDomain.SelectedIndexChanged += new System.EventHandler(this.cbSelectedIndex_Changed);
             // 
-            // lblValidity
+            // lblDomain
             // 
-            this.lblValidity.AutoSize = true;
-            this.lblValidity.Location = new System.Drawing.Point(32, 36);
-            this.lblValidity.Name = "lblValidity";
-            this.lblValidity.Size = new System.Drawing.Size(47, 13);
-            this.lblValidity.TabIndex = 15;
-            this.lblValidity.Text = "Domain";
+            this.lblDomain.AutoSize = true;
+            this.lblDomain.Location = new System.Drawing.Point(32, 36);
+            this.lblDomain.Name = "lblDomain";
+            this.lblDomain.Size = new System.Drawing.Size(47, 13);
+            this.lblDomain.TabIndex = 15;
+            this.lblDomain.Text = "Domain";
             // 
             // groupBox2
             // 
@@ -249,14 +249,14 @@ namespace LanneVex.Forms
             this.label1.TabIndex = 16;
             this.label1.Text = "Email Address";
             // 
-            // lblFirstName
+            // lblHttp
             // 
-            this.lblFirstName.AutoSize = true;
-            this.lblFirstName.Location = new System.Drawing.Point(51, 242);
-            this.lblFirstName.Name = "lblFirstName";
-            this.lblFirstName.Size = new System.Drawing.Size(31, 13);
-            this.lblFirstName.TabIndex = 19;
-            this.lblFirstName.Text = "HTTP";
+            this.lblHttp.AutoSize = true;
+            this.lblHttp.Location = new System.Drawing.Point(51, 242);
+            this.lblHttp.Name = "lblHttp";
+            this.lblHttp.Size = new System.Drawing.Size(31, 13);
+            this.lblHttp.TabIndex = 19;
+            this.lblHttp.Text = "HTTP";
             // 
             // txHttp
             // 
@@ -340,11 +340,11 @@ namespace LanneVex.Forms
             this.Controls.Add(this.txtContents);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.textAllowHttps);
-            this.Controls.Add(this.lblFirstName);
+            this.Controls.Add(this.lblHttp);
             this.Controls.Add(this.txHttp);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.cbDomain);
-            this.Controls.Add(this.lblValidity);
+            this.Controls.Add(this.lblDomain);
             this.Controls.Add(this.groupBox1);
             this.Font = new System.Drawing.Font("Segoe UI", 8.25F);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -367,13 +367,13 @@ namespace LanneVex.Forms
 
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.ComboBox cbDomain;
-        private System.Windows.Forms.Label lblValidity;
+        private System.Windows.Forms.Label lblDomain;
         private System.Windows.Forms.GroupBox groupBox2;
         private System.Windows.Forms.GroupBox groupBox3;
         private System.Windows.Forms.GroupBox groupBox4;
         private System.Windows.Forms.ListBox listBox1;
         private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label lblFirstName;
+        private System.Windows.Forms.Label lblHttp;
         private System.Windows.Forms.TextBox txHttp;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.TextBox textAllowHttps;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Console = System.Console;
 
 
 
@@ -115,11 +114,11 @@ namespace LanneVex.Forms
             {
                 foreach (KeyValuePair<string, object> error in ((Dictionary<string, object>)responseObject["errors"]))
                 {
-                    string From = error.Key;
+                    string field = error.Key;
                     foreach (var value in (JsonArray)error.Value)
                     {
                         Wait(false);
-                        Utils.Error(From + " : " + value?.ToString() + "\r\n");
+                        Utils.Error(field + " : " + value?.ToString() + "\r\n");
                         Close();
                         return;
                     }
@@ -157,8 +156,7 @@ namespace LanneVex.Forms
             JsonArray emailAddresses = (JsonArray)domainObject["email_addresses"];
             listBox1.Items.Clear();
 
-            // RestSharp's JsonArray is a List<object>, so this cast only changes the static type.
-            foreach (var emailAddress in (List<object>)emailAddresses)
+            foreach (var emailAddress in emailAddresses)
             {
                 listBox1.Items.Add(emailAddress);
             }
@@ -186,7 +184,7 @@ namespace LanneVex.Forms
             JsonArray emailAddresses = (JsonArray)domainObject["email_addresses"];
             listBox1.Items.Clear();
 
-            foreach (var emailAddress in (List<object>)emailAddresses)
+            foreach (var emailAddress in emailAddresses)
             {
                 listBox1.Items.Add(emailAddress);
             }
@@ -353,10 +351,10 @@ namespace LanneVex.Forms
                 {
                     foreach (KeyValuePair<string, object> error in ((Dictionary<string, object>)responseObject["errors"]))
                     {
-                        string From = error.Key;
+                        string field = error.Key;
                         foreach (var value in (JsonArray)error.Value)
                         {
-                            Utils.Error(From + " : " + value?.ToString() + "\r\n");
+                            Utils.Error(field + " : " + value?.ToString() + "\r\n");
                             return;
                         }
                     }
