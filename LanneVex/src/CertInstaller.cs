@@ -179,7 +179,7 @@ namespace LanneVex
                 store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
                 store.Open(OpenFlags.OpenExistingOnly | OpenFlags.ReadWrite);
                 X509Certificate2Collection certs =
-                    store.Certificates.Find(X509FindType.FindByIssuerName, "DO_NOT_TRUST_FiddlerRoot", false);
+                    store.Certificates.Find(X509FindType.FindByIssuerName, Utils.FiddlerCertificatesIssuerName, false);
                 if (certs != null && certs.Count > 0)
                 {
                     store.RemoveRange(certs);
