@@ -41,7 +41,7 @@ namespace LanneVex
 
         #region Events
 
-        void ServerForm_Shown(object sender, EventArgs e)
+        void ConvertForm_Shown(object sender, EventArgs e)
         {
             // set window title
             Text = string.Format("{0} - {1}", Constants.PROD_NAME, "Convert Certificate");
@@ -265,7 +265,7 @@ namespace LanneVex
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Convert Certificate";
-            this.Shown += new System.EventHandler(this.ServerForm_Shown);
+            this.Shown += new System.EventHandler(this.ConvertForm_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
 
