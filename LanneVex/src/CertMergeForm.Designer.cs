@@ -253,7 +253,7 @@ namespace LanneVex
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "CSR";
-            this.Shown += new System.EventHandler(this.CertMatcherForm_Shown);
+            this.Shown += new System.EventHandler(this.CertMergeForm_Shown);
             this.pnlButtons.ResumeLayout(false);
             this.pnlButtons.PerformLayout();
             this.ssStatus.ResumeLayout(false);

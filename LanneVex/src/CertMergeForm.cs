@@ -76,7 +76,7 @@ namespace LanneVex
             return !CSR.GetKeySize(keyPair).Equals(0);
         }
 
-        private void CertMatcherForm_Shown(object sender, EventArgs e)
+        private void CertMergeForm_Shown(object sender, EventArgs e)
         {
             this.Text = string.Format("{0} - Merge Certificate and Private Key", "DormeNix Manager");
             // This clears every TextBox, so it must run before the preloaded content is assigned
