@@ -482,7 +482,7 @@ namespace LanneVex
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "CSR";
-            this.Shown += new System.EventHandler(this.DecodeCSRForm_Shown);
+            this.Shown += new System.EventHandler(this.ViewCSRForm_Shown);
             this.pnlButtons.ResumeLayout(false);
             this.pnlButtons.PerformLayout();
             this.ssStatus.ResumeLayout(false);

@@ -72,7 +72,7 @@ namespace LanneVex
             }
         }
 
-        private void DecodeCSRForm_Shown(object sender, EventArgs e)
+        private void ViewCSRForm_Shown(object sender, EventArgs e)
         {
             this.Text = string.Format("{0} - View Certificate Request", "DormeNix Manager");
             // Skipped when the constructor already decoded a request, so its fields survive.
