@@ -222,17 +222,17 @@ namespace LanneVex
                     {
                         // A leading "*." is removed so the rest is checked as a plain domain:
                         // "*.example.com" is validated as "example.com".
-                        string _d = subjectSplit[i].Trim();
-                        if (_d.IndexOf("*.") == 0)
+                        string domain = subjectSplit[i].Trim();
+                        if (domain.IndexOf("*.") == 0)
                         {
-                            _d = _d.Substring(2);
+                            domain = domain.Substring(2);
                         }
 
-                        Console.WriteLine("SAN : " + _d);
+                        Console.WriteLine("SAN : " + domain);
 
                         // Blank entries, such as the one after a trailing comma, are skipped
                         // rather than reported.
-                        if (!String.IsNullOrWhiteSpace(_d) && !Utils.IsValidDomain(_d))
+                        if (!String.IsNullOrWhiteSpace(domain) && !Utils.IsValidDomain(domain))
                         {
                             // The report lists the entry as typed, wildcard included, not the
                             // stripped form that was validated.
@@ -550,15 +550,15 @@ namespace LanneVex
 
                     for (int i = 0; i < subjectSplit.Length; i++)
                     {
-                        string _d = subjectSplit[i].Trim();
-                        if (_d.IndexOf("*.") == 0)
+                        string domain = subjectSplit[i].Trim();
+                        if (domain.IndexOf("*.") == 0)
                         {
-                            _d = _d.Substring(2);
+                            domain = domain.Substring(2);
                         }
 
-                        Console.WriteLine("SAN : " + _d);
+                        Console.WriteLine("SAN : " + domain);
 
-                        if (!String.IsNullOrWhiteSpace(_d) && !Utils.IsValidDomain(_d))
+                        if (!String.IsNullOrWhiteSpace(domain) && !Utils.IsValidDomain(domain))
                         {
                             notValidDomains.Append("   - " + subjectSplit[i] + "\r\n");
                             isDomainValid = false;
