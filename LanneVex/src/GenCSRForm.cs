@@ -259,7 +259,7 @@ namespace LanneVex
                     // null for the same fields. Country is the selected Code, because
                     // cbCountry.ValueMember is "Code". KeySize is parsed from the combo text, for
                     // example "2048" gives 2048.
-                    InputCSR _input = new InputCSR
+                    InputCSR input = new InputCSR
                     {
                         CommonName = string.IsNullOrWhiteSpace(txCommonName.Text.Trim()) ? "" : txCommonName.Text.Trim(),
                         Subject = txSubject.Text.Trim(),
@@ -274,7 +274,7 @@ namespace LanneVex
                         KeySize = Convert.ToInt32(cbKeySize.Text),
                         ImportedPrivateKey = _importedPrivateKey
                     };
-                    _csr = CSR.CreateCSR(_input, _isCodeSigningRequest);
+                    _csr = CSR.CreateCSR(input, _isCodeSigningRequest);
                     string privateKey = string.Empty;
                     if (ckShowPK.Checked)
                     {
@@ -579,7 +579,7 @@ namespace LanneVex
 
             Wait(true);
 
-        InputCSR _input = new InputCSR
+        InputCSR input = new InputCSR
             {
                 CommonName = string.IsNullOrWhiteSpace(txCommonName.Text.Trim()) ? null : txCommonName.Text.Trim(),
                 Subject = txSubject.Text.Trim(),
@@ -596,7 +596,7 @@ namespace LanneVex
             };
 
             // A null certificate is the only failure checked before the form closes.
-            var cert = CertGenerator.CreateSelfSignedCert( _input,  _isCodeSigningRequest);
+            var cert = CertGenerator.CreateSelfSignedCert( input,  _isCodeSigningRequest);
             if (cert==null)
             {
                 Wait(false);
