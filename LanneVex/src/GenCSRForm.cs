@@ -455,8 +455,7 @@ namespace LanneVex
         {
             if (!_isCodeSigningRequest)
             {
-                var newSubject = txCommonName.Text + ",";
-                txSubject.Text = newSubject;
+                txSubject.Text = txCommonName.Text + ",";
             }
         }
         /// <summary>
