@@ -32,7 +32,7 @@ namespace LanneVex
         /// Chains with a null source, so the Shown handler skips prefilling fields from an existing
         /// certificate.
         /// </summary>
-        public GenCSRForm(bool importPrivateKey = false, bool isCodeSigningRequest = false) : this((X509Certificate2)null)
+        public GenCSRForm(bool importPrivateKey = false, bool isCodeSigningRequest = false) : this(null)
         {
             _importPrivateKey = importPrivateKey;
             _isCodeSigningRequest = isCodeSigningRequest;
