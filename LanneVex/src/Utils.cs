@@ -566,8 +566,7 @@ namespace LanneVex
                 {
                     var ekus = (extension as X509EnhancedKeyUsageExtension).EnhancedKeyUsages.OfType<Oid>();
 
-                    var isValidSSL = ekus.Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
-                    return isValidSSL;
+                    return ekus.Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
                 }
                 else
                 {
