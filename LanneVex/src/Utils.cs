@@ -896,7 +896,7 @@ namespace LanneVex
 
             AlgorithmIdentifier aid = new AlgorithmIdentifier(new DerObjectIdentifier("1.2.840.113549.1.1.1"), DerNull.Instance);
             Asn1Encodable encs = privateKeyStructure.ToAsn1Object();
-            PrivateKeyInfo pkInfo = new PrivateKeyInfo(aid, ((Asn1Object)encs).ToAsn1Object());
+            PrivateKeyInfo pkInfo = new PrivateKeyInfo(aid, encs.ToAsn1Object());
             // Only the inner RSA key structure is encoded, not the whole key info, which matches
             // the RSA PRIVATE KEY header.
             Asn1Encodable privateKeyAsn = pkInfo.PrivateKey;
