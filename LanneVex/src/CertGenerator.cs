@@ -294,9 +294,9 @@ namespace LanneVex
 
             // Build returns false for any chain status these flags do not cover, not only
             // revocation. Every such failure is reported as revoked.
-            bool isRevocationSuccessfull = ch.Build(certificate);
+            bool isRevocationSuccessful = ch.Build(certificate);
 
-            if (!isRevocationSuccessfull)
+            if (!isRevocationSuccessful)
             {
                 foreach (var revocationStatus in ch.ChainStatus)
                 {
