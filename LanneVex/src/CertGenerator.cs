@@ -334,9 +334,7 @@ namespace LanneVex
                 {
                     distinctNames[i] = new GeneralName(GeneralName.DnsName, distinctURLs[i]);
                 }
-                Asn1Encodable[] asn1Encodables = distinctNames;
-                var sanDerSequence = new DerSequence(asn1Encodables);
-                return sanDerSequence;
+                return new DerSequence(distinctNames);
             }
         }
     }
