@@ -327,14 +327,14 @@ namespace LanneVex
             {
                 // Each comma-separated entry becomes one DNS name, in order. Duplicates are kept
                 // as given.
-                string[] distinctURLs = urls.Split(',');
+                string[] sanURLs = urls.Split(',');
                 
-                GeneralName[] distinctNames = new GeneralName[distinctURLs.Length];
-                for (int i = 0; i < distinctURLs.Length; i++)
+                GeneralName[] sanNames = new GeneralName[sanURLs.Length];
+                for (int i = 0; i < sanURLs.Length; i++)
                 {
-                    distinctNames[i] = new GeneralName(GeneralName.DnsName, distinctURLs[i]);
+                    sanNames[i] = new GeneralName(GeneralName.DnsName, sanURLs[i]);
                 }
-                return new DerSequence(distinctNames);
+                return new DerSequence(sanNames);
             }
         }
     }
