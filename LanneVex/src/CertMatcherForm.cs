@@ -208,10 +208,7 @@ namespace LanneVex
                         {
 
                             // Both values are the pasted PEM text from the boxes, not file paths.
-                            string certPath = txCert.Text;
-                            string keyData = txPayload.Text;
-
-                            using (var form = new CertMergeForm(certPath, keyData))
+                            using (var form = new CertMergeForm(txCert.Text, txPayload.Text))
                             {
                                 // Close is requested before the merge dialog opens. The merge
                                 // dialog then runs modally and is disposed when the using block
