@@ -99,11 +99,11 @@ namespace LanneVex
 
         private void content_TextChanged(object sender, EventArgs e)
         {
-            int certItem = txCert.Text.Trim().Length;
-            int pkItem = txPrivateKey.Text.Trim().Length;
+            int certLength = txCert.Text.Trim().Length;
+            int pkLength = txPrivateKey.Text.Trim().Length;
             
             // Merge is enabled only while both boxes hold non-whitespace text.
-            this.btnMerge.Enabled = !certItem.Equals(0) && !pkItem.Equals(0);
+            this.btnMerge.Enabled = !certLength.Equals(0) && !pkLength.Equals(0);
         }
 
         /// <summary>
