@@ -294,9 +294,9 @@ namespace LanneVex
 
             // Build returns false for any chain status these flags do not cover, not only
             // revocation. Every such failure is reported as revoked.
-            bool isRevocationSuccessfull = ch.Build(certificate);
+            bool isRevocationSuccessful = ch.Build(certificate);
 
-            if (!isRevocationSuccessfull)
+            if (!isRevocationSuccessful)
             {
                 foreach (var revocationStatus in ch.ChainStatus)
                 {
@@ -327,16 +327,14 @@ namespace LanneVex
             {
                 // Each comma-separated entry becomes one DNS name, in order. Duplicates are kept
                 // as given.
-                string[] distinctURLs = urls.Split(',');
+                string[] sanURLs = urls.Split(',');
                 
-                GeneralName[] distinctNames = new GeneralName[distinctURLs.Length];
-                for (int i = 0; i < distinctURLs.Length; i++)
+                GeneralName[] sanNames = new GeneralName[sanURLs.Length];
+                for (int i = 0; i < sanURLs.Length; i++)
                 {
-                    distinctNames[i] = new GeneralName(GeneralName.DnsName, distinctURLs[i]);
+                    sanNames[i] = new GeneralName(GeneralName.DnsName, sanURLs[i]);
                 }
-                Asn1Encodable[] asn1Encodables = distinctNames;
-                var sanDerSequence = new DerSequence(asn1Encodables);
-                return sanDerSequence;
+                return new DerSequence(sanNames);
             }
         }
     }

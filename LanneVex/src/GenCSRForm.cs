@@ -32,7 +32,7 @@ namespace LanneVex
         /// Chains with a null source, so the Shown handler skips prefilling fields from an existing
         /// certificate.
         /// </summary>
-        public GenCSRForm(bool importPrivateKey = false, bool isCodeSigningRequest = false) : this((X509Certificate2)null)
+        public GenCSRForm(bool importPrivateKey = false, bool isCodeSigningRequest = false) : this(null)
         {
             _importPrivateKey = importPrivateKey;
             _isCodeSigningRequest = isCodeSigningRequest;
@@ -222,17 +222,17 @@ namespace LanneVex
                     {
                         // A leading "*." is removed so the rest is checked as a plain domain:
                         // "*.example.com" is validated as "example.com".
-                        string _d = subjectSplit[i].Trim();
-                        if (_d.IndexOf("*.") == 0)
+                        string domain = subjectSplit[i].Trim();
+                        if (domain.IndexOf("*.") == 0)
                         {
-                            _d = _d.Substring(2);
+                            domain = domain.Substring(2);
                         }
 
-                        Console.WriteLine("SAN : " + _d);
+                        Console.WriteLine("SAN : " + domain);
 
                         // Blank entries, such as the one after a trailing comma, are skipped
                         // rather than reported.
-                        if (!String.IsNullOrWhiteSpace(_d) && !Utils.IsValidDomain(_d))
+                        if (!String.IsNullOrWhiteSpace(domain) && !Utils.IsValidDomain(domain))
                         {
                             // The report lists the entry as typed, wildcard included, not the
                             // stripped form that was validated.
@@ -259,7 +259,7 @@ namespace LanneVex
                     // null for the same fields. Country is the selected Code, because
                     // cbCountry.ValueMember is "Code". KeySize is parsed from the combo text, for
                     // example "2048" gives 2048.
-                    InputCSR _input = new InputCSR
+                    InputCSR input = new InputCSR
                     {
                         CommonName = string.IsNullOrWhiteSpace(txCommonName.Text.Trim()) ? "" : txCommonName.Text.Trim(),
                         Subject = txSubject.Text.Trim(),
@@ -274,7 +274,7 @@ namespace LanneVex
                         KeySize = Convert.ToInt32(cbKeySize.Text),
                         ImportedPrivateKey = _importedPrivateKey
                     };
-                    _csr = CSR.CreateCSR(_input, _isCodeSigningRequest);
+                    _csr = CSR.CreateCSR(input, _isCodeSigningRequest);
                     string privateKey = string.Empty;
                     if (ckShowPK.Checked)
                     {
@@ -455,8 +455,7 @@ namespace LanneVex
         {
             if (!_isCodeSigningRequest)
             {
-                var newSubject = txCommonName.Text + ",";
-                txSubject.Text = newSubject;
+                txSubject.Text = txCommonName.Text + ",";
             }
         }
         /// <summary>
@@ -550,15 +549,15 @@ namespace LanneVex
 
                     for (int i = 0; i < subjectSplit.Length; i++)
                     {
-                        string _d = subjectSplit[i].Trim();
-                        if (_d.IndexOf("*.") == 0)
+                        string domain = subjectSplit[i].Trim();
+                        if (domain.IndexOf("*.") == 0)
                         {
-                            _d = _d.Substring(2);
+                            domain = domain.Substring(2);
                         }
 
-                        Console.WriteLine("SAN : " + _d);
+                        Console.WriteLine("SAN : " + domain);
 
-                        if (!String.IsNullOrWhiteSpace(_d) && !Utils.IsValidDomain(_d))
+                        if (!String.IsNullOrWhiteSpace(domain) && !Utils.IsValidDomain(domain))
                         {
                             notValidDomains.Append("   - " + subjectSplit[i] + "\r\n");
                             isDomainValid = false;
@@ -579,7 +578,7 @@ namespace LanneVex
 
             Wait(true);
 
-        InputCSR _input = new InputCSR
+        InputCSR input = new InputCSR
             {
                 CommonName = string.IsNullOrWhiteSpace(txCommonName.Text.Trim()) ? null : txCommonName.Text.Trim(),
                 Subject = txSubject.Text.Trim(),
@@ -596,7 +595,7 @@ namespace LanneVex
             };
 
             // A null certificate is the only failure checked before the form closes.
-            var cert = CertGenerator.CreateSelfSignedCert( _input,  _isCodeSigningRequest);
+            var cert = CertGenerator.CreateSelfSignedCert( input,  _isCodeSigningRequest);
             if (cert==null)
             {
                 Wait(false);

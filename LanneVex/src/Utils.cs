@@ -566,8 +566,7 @@ namespace LanneVex
                 {
                     var ekus = (extension as X509EnhancedKeyUsageExtension).EnhancedKeyUsages.OfType<Oid>();
 
-                    var isValidSSL = ekus.Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
-                    return isValidSSL;
+                    return ekus.Any(o => o.Value.Equals(KeyPurposeID.IdKPServerAuth.Id));
                 }
                 else
                 {
@@ -897,7 +896,7 @@ namespace LanneVex
 
             AlgorithmIdentifier aid = new AlgorithmIdentifier(new DerObjectIdentifier("1.2.840.113549.1.1.1"), DerNull.Instance);
             Asn1Encodable encs = privateKeyStructure.ToAsn1Object();
-            PrivateKeyInfo pkInfo = new PrivateKeyInfo(aid, ((Asn1Object)encs).ToAsn1Object());
+            PrivateKeyInfo pkInfo = new PrivateKeyInfo(aid, encs.ToAsn1Object());
             // Only the inner RSA key structure is encoded, not the whole key info, which matches
             // the RSA PRIVATE KEY header.
             Asn1Encodable privateKeyAsn = pkInfo.PrivateKey;
