@@ -28,7 +28,7 @@ namespace LanneVex
             InitializeComponent();
         }
 
-        private void ServerForm_Shown(object sender, EventArgs e)
+        private void DiagnosticsForm_Shown(object sender, EventArgs e)
         {
             Text = string.Format("{0} - SSL Diagnostics", AppInfo.AppName);
             txURL.Focus();
@@ -393,7 +393,7 @@ namespace LanneVex
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Check Server";
-            this.Shown += new System.EventHandler(this.ServerForm_Shown);
+            this.Shown += new System.EventHandler(this.DiagnosticsForm_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
 
