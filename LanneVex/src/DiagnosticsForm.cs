@@ -80,10 +80,10 @@ namespace LanneVex
                     result = result[0].ToString().ToUpper() + result.Substring(1);
                 }
 
-                string parent = string.Format(label, result);
+                string text = string.Format(label, result);
                 tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes[tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes.Count -
                                                                  1].Nodes
-                    .Add(parent);
+                    .Add(text);
             }
         }
 
