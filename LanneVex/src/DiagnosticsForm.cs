@@ -157,11 +157,11 @@ namespace LanneVex
                     result = string.Empty;
                 }
                 string parent = string.Format(label, result);
-                var nodes = tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes;
-                var nodes2 = nodes[nodes.Count - 1].Nodes;
+                var sections = tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes;
+                var chainNodes = sections[sections.Count - 1].Nodes;
                 // The issuer node, with its Subject and Valid from children, is searched from the
                 // same start offset as the subject.
-                TreeNode node = AddChildIfExists(html, "Issuer Name :", "{0}", start, nodes2);
+                TreeNode node = AddChildIfExists(html, "Issuer Name :", "{0}", start, chainNodes);
                 if (node != null)
                 {
                     AddChildIfExists(html, "Subject :", "Subject: {0}", start, node.Nodes);
