@@ -227,13 +227,13 @@ namespace LanneVex
 
             try
             {
-                bool flag = false;
+                bool unsuitable = false;
                 if (storeCertificate == null)
-                    flag = !Utils.IsCodeSigning(new X509Certificate2(dlgOpenCert.FileName, txPass.Text), true);
+                    unsuitable = !Utils.IsCodeSigning(new X509Certificate2(dlgOpenCert.FileName, txPass.Text), true);
                 else
-                    flag = !Utils.IsCodeSigning(storeCertificate, true);
+                    unsuitable = !Utils.IsCodeSigning(storeCertificate, true);
 
-                if (!flag)
+                if (!unsuitable)
                 {
                     // The input path is proposed as the target. Keeping it signs the input in
                     // place.
