@@ -83,7 +83,7 @@ namespace LanneVex
 
             // The path is relative, so the check depends on the current working directory. On
             // first run the default list is written so later runs load it.
-            if (File.Exists("TsaSettings.bin"))
+            if (File.Exists(LanneVex.Helpers.TsaSettings.TsaSettingsFilename))
                 cbTimeStampingServer.DataSource = LanneVex.Helpers.TsaSettings.LoadTimestampAuthorities();
             else
             {
