@@ -62,7 +62,7 @@ namespace LanneVex
         {
             string prefix = host.Replace("https://", string.Empty).Replace("http://", string.Empty);
 
-            string[] prefixParts = prefix.Split(Convert.ToChar("."));
+            string[] prefixParts = prefix.Split('.');
             if (prefixParts.Length == 2)
             {
                 prefix = "www." + prefix;

@@ -37,7 +37,7 @@ namespace LanneVex
             // appended as "&alert[]=…", so "30,60,90" becomes "30&alert[]=60&alert[]=90". Written
             // after "alert[]=", this reads as three alert[] parameters. The alert values
             // themselves are not encoded. Empty input gives an empty value.
-            string[] alertArray = alerts.Split(Convert.ToChar(","));
+            string[] alertArray = alerts.Split(',');
             string all = string.Empty;
             foreach (var s in alertArray)
             {
