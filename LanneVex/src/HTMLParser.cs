@@ -60,24 +60,24 @@ namespace LanneVex
 
         public static bool BuildUrl(string protocol, string host, out string url, bool isDiag = false)
         {
-            string prefix = host.Replace("https://", string.Empty).Replace("http://", string.Empty);
+            string address = host.Replace("https://", string.Empty).Replace("http://", string.Empty);
 
-            string[] prefixParts = prefix.Split('.');
-            if (prefixParts.Length == 2)
+            string[] addressParts = address.Split('.');
+            if (addressParts.Length == 2)
             {
-                prefix = "www." + prefix;
+                address = "www." + address;
             }
-            prefix = string.Format("{0}{1}", protocol, prefix);
+            address = string.Format("{0}{1}", protocol, address);
             Uri result;
-            Boolean validUrl = Uri.TryCreate(prefix, UriKind.RelativeOrAbsolute, out result);
+            Boolean validUrl = Uri.TryCreate(address, UriKind.RelativeOrAbsolute, out result);
             if (isDiag && validUrl)
             {
                 url = host;
                 return true;
             }
-            if (ValidateUrl(prefix) && validUrl)
+            if (ValidateUrl(address) && validUrl)
             {
-                url = prefix;
+                url = address;
                 return true;
             }
 
