@@ -50,9 +50,7 @@ namespace LanneVex
             {
                 // Takes the simple name from the subject, not the issuer (false selects the
                 // subject).
-                string domainName   = source.GetNameInfo(X509NameType.SimpleName, false);
-
-                txDomainName.Text   = domainName;
+                txDomainName.Text = source.GetNameInfo(X509NameType.SimpleName, false);
             }
         }
 
