@@ -56,13 +56,11 @@ namespace LanneVex
         private static NameValueCollection PrepareReminderUnsubscribeData(string email)
         {
             //Prepare the parameters we'll be submitting with our request.
-            NameValueCollection parameters = new NameValueCollection()
+            return new NameValueCollection()
             {
                 {"email", HttpUtility.UrlEncode(email)},
                 {"action", "check"}
             };
-
-            return parameters;
         }
 
         /// <summary>
