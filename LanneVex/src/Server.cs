@@ -34,10 +34,10 @@ namespace LanneVex
                 chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
                 chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreWrongUsage;
                 //Build the chain from a copy of the source certificate
-                X509Certificate2 cert2 = new X509Certificate2(source);
+                X509Certificate2 copy = new X509Certificate2(source);
                 // When Build fails, any partial chain it found is dropped in favour of the source
                 // alone.
-                if (!chain.Build(cert2) || chain.ChainElements.Count == 0)
+                if (!chain.Build(copy) || chain.ChainElements.Count == 0)
                 {
                     certs.Add(source);
                     return certs;
