@@ -28,7 +28,7 @@ namespace LanneVex
             InitializeComponent();
         }
 
-        private void ServerForm_Shown(object sender, EventArgs e)
+        private void DiagnosticsForm_Shown(object sender, EventArgs e)
         {
             Text = string.Format("{0} - SSL Diagnostics", AppInfo.AppName);
             txURL.Focus();
@@ -80,10 +80,10 @@ namespace LanneVex
                     result = result[0].ToString().ToUpper() + result.Substring(1);
                 }
 
-                string parent = string.Format(label, result);
+                string text = string.Format(label, result);
                 tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes[tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes.Count -
                                                                  1].Nodes
-                    .Add(parent);
+                    .Add(text);
             }
         }
 
@@ -157,11 +157,11 @@ namespace LanneVex
                     result = string.Empty;
                 }
                 string parent = string.Format(label, result);
-                var nodes = tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes;
-                var nodes2 = nodes[nodes.Count - 1].Nodes;
+                var sections = tvResults.Nodes[tvResults.Nodes.Count - 1].Nodes;
+                var chainNodes = sections[sections.Count - 1].Nodes;
                 // The issuer node, with its Subject and Valid from children, is searched from the
                 // same start offset as the subject.
-                TreeNode node = AddChildIfExists(html, "Issuer Name :", "{0}", start, nodes2);
+                TreeNode node = AddChildIfExists(html, "Issuer Name :", "{0}", start, chainNodes);
                 if (node != null)
                 {
                     AddChildIfExists(html, "Subject :", "Subject: {0}", start, node.Nodes);
@@ -393,7 +393,7 @@ namespace LanneVex
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Check Server";
-            this.Shown += new System.EventHandler(this.ServerForm_Shown);
+            this.Shown += new System.EventHandler(this.DiagnosticsForm_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
 
