@@ -340,7 +340,7 @@ namespace LanneVex.Forms
                 // decides which radio is preselected next time.
                 var apiSettings = Settings.Load().Find(x => x.CertificateOrderRef == certOrderNo);
 
-                apiSettings.CertificateStatus = "Domain Validation Triggered";
+                apiSettings.CertificateStatus = Utils.DomainValidationTriggered;
                 apiSettings.lastDcvMethod = dcvMethodType;
 
                 Settings.UpdateSetting(apiSettings);
