@@ -265,8 +265,8 @@ namespace LanneVex.Forms
             {
                 // The PEM header and footer lines are removed so only the Base64 body is decoded
                 // into a PKCS#10 request.
-                var cr = (new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
-                        .GetCertificationRequestInfo());
+                var cr = new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
+                        .GetCertificationRequestInfo();
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
 
@@ -435,8 +435,8 @@ namespace LanneVex.Forms
 
             if (_csr != null)
             {
-                var cr = (new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
-                        .GetCertificationRequestInfo());
+                var cr = new Pkcs10CertificationRequest(Base64.Decode(_csr.Replace("-----BEGIN CERTIFICATE REQUEST-----", "").Replace("-----END CERTIFICATE REQUEST-----", "")))
+                        .GetCertificationRequestInfo();
                 DecodedCSR decodedCSR = CSR.ParseCSRInfo(cr);
 
 
